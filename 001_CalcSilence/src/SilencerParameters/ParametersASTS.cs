@@ -1,0 +1,42 @@
+using CalcSilence.Enums;
+
+namespace CalcSilence.SilencerParameters
+{
+    /// <summary>
+    /// Search ranges for ASTS. The defaults mirror ParametersASGS except that d stops at 315. H and
+    /// B ranges match the ASGS catalogue extremes.
+    /// </summary>
+    public class ParametersASTS : SilencerParameters
+    {
+        public int d_min { get; set; }                //int(100, 315, 100)
+        public int d_max { get; set; }                //int(100, 315, 315)
+        public int H_min { get; set; }                //int(140, 730, 140)
+        public int H_max { get; set; }                //int(140, 730, 730)
+        public int B_min { get; set; }                //int(200, 830, 200)
+        public int B_max { get; set; }                //int(200, 830, 830)
+        public int L_min { get; set; }                //int(600, 1200, 600)
+        public int L_max { get; set; }                //int(600, 1200, 1200)
+        /// <summary>
+        /// Parameter order is d, l, h, b, unlike the property order, so callers passing positional
+        /// arguments must follow this signature.
+        /// </summary>
+        public ParametersASTS(
+            int d_min = 100, int d_max = 315,
+            int l_min = 600, int l_max = 1200, 
+            int h_min = 140, int h_max = 730,
+            int b_min = 200, int b_max = 830)
+        {
+            this.d_min = d_min;
+            this.d_max = d_max;
+
+            H_min = h_min;
+            H_max = h_max;
+
+            B_min = b_min;
+            B_max = b_max;
+
+            L_min = l_min;
+            L_max = l_max;
+        }
+    }
+}

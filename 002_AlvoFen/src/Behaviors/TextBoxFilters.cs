@@ -1,0 +1,115 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace AlvoFen.Behaviors
+{
+    public static class TextBoxFilters
+    {
+
+        public static DependencyProperty IsPositiveIntegerFilterProperty =
+            DependencyProperty.RegisterAttached("IsPositiveIntegerFilter"
+                    , typeof(bool)
+                    , typeof(TextBoxFilters)
+                    , new PropertyMetadata(false, IsPositiveIntegerFilterChanged));
+
+        public static bool GetIsPositiveIntegerFilter(DependencyObject src)
+        {
+            return (bool)src.GetValue(IsPositiveIntegerFilterProperty);
+        }
+
+        public static void SetIsPositiveIntegerFilter(DependencyObject src, bool value)
+        {
+            src.SetValue(IsPositiveIntegerFilterProperty, value);
+        }
+
+        public static void IsPositiveIntegerFilterChanged(DependencyObject src, DependencyPropertyChangedEventArgs args)
+        {
+            if (src != null && src is TextBox)
+            {
+                TextBox textBox = src as TextBox;
+                if ((bool)args.NewValue)
+                {
+                    textBox.PreviewTextInput += BlockNonDigitCharacters;
+                }
+            }
+        }
+
+        private static void BlockNonDigitCharacters(object sender, TextCompositionEventArgs e)
+        {
+            e.Handled = e.Text.Any(ch => !char.IsDigit(ch));
+        }
+
+        public static DependencyProperty IsPositiveDecimalFilterProperty =
+        DependencyProperty.RegisterAttached("IsPositiveDecimalFilter"
+                , typeof(bool)
+                , typeof(TextBoxFilters)
+                , new PropertyMetadata(false, IsPositiveDecimalFilterChanged));
+
+        public static bool GetIsPositiveDecimalFilter(DependencyObject src)
+        {
+            return (bool)src.GetValue(IsPositiveDecimalFilterProperty);
+        }
+
+        public static void SetIsPositiveDecimalFilter(DependencyObject src, bool value)
+        {
+            src.SetValue(IsPositiveDecimalFilterProperty, value);
+        }
+
+        public static void IsPositiveDecimalFilterChanged(DependencyObject src, DependencyPropertyChangedEventArgs args)
+        {
+            if (src != null && src is TextBox)
+            {
+                TextBox textBox = src as TextBox;
+                if ((bool)args.NewValue)
+                {
+                    textBox.PreviewKeyDown += TextBox_PreviewKeyDown;
+                    textBox.PreviewTextInput += BlockNonDecimalValues;
+                }
+            }
+        }
+
+        private static void TextBox_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Decimal || e.Key == Key.OemComma || e.Key == Key.OemPeriod)
+            {
+                e.Handled = true;
+                if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.Length > 0)
+                {
+                    Keyboard.FocusedElement.RaiseEvent(new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice, 
+                        new TextComposition(InputManager.Current, Keyboard.FocusedElement, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator))
+                        {
+                            RoutedEvent = TextCompositionManager.PreviewTextInputEvent,
+                            Handled = false
+                        });
+                }
+            }
+        }
+
+        private static void BlockNonDecimalValues(object sender, TextCompositionEventArgs e)
+        {
+            if (e.Text == CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)
+            {
+                if ((sender as TextBox).Text.Contains(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator) == true)
+                {
+                    e.Handled = true;
+                }
+                else
+                {
+                    Keyboard.FocusedElement.RaiseEvent(new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice,
+                        new TextComposition(InputManager.Current, Keyboard.FocusedElement, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator))
+                    {
+                        RoutedEvent = TextCompositionManager.TextInputEvent
+                    });
+                }
+            }
+            else
+            {
+                BlockNonDigitCharacters(sender, e);
+            }
+        }
+    }
+}

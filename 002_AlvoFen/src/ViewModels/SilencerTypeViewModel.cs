@@ -1,0 +1,256 @@
+using Caliburn.Micro;
+using CalcSilence;
+using CalcSilence.Enums;
+using AlvoFen.Events;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Xml;
+
+namespace AlvoFen.ViewModels
+{
+    // View model for SilencerTypeControl
+    [DataContract]
+    public class SilencerTypeViewModel : PropertyChangedBase, IShell, IHandle<LanguageChanged>
+    {
+        private readonly IEventAggregator events;
+
+        // Silencer type combobox items
+        public List<Border> SilencerTypesImages => new()
+        {
+            new Border() 
+            { 
+                // List position is the type index, which is cast to SilencerType and compared with
+                // its int values, so the order must follow that enum. The getter builds new
+                // borders and reloads the XAML on every read.
+                BorderBrush = new SolidColorBrush(Color.FromArgb(255, 165, 172, 175)), 
+                BorderThickness = new Thickness(3),
+                Width = 120, Height = 120, 
+                Child = (Viewbox)XamlReader.Load(new XmlTextReader(Application.GetResourceStream(new Uri("AlvoFen;component/Resources/Schemos/Forma/Staciakampis.xaml", UriKind.Relative)).Stream))
+            },
+            new Border() 
+            {
+                BorderBrush = new SolidColorBrush(Color.FromArgb(255, 165, 172, 175)), 
+                BorderThickness = new Thickness(3),
+                Width = 120, Height = 120, 
+                Child = (Viewbox)XamlReader.Load(new XmlTextReader(Application.GetResourceStream(new Uri("AlvoFen;component/Resources/Schemos/Forma/StaciakampisApvalus.xaml", UriKind.Relative)).Stream))
+            },
+            new Border() 
+            {
+                BorderBrush = new SolidColorBrush(Color.FromArgb(255, 165, 172, 175)), 
+                BorderThickness = new Thickness(3),
+                Width = 120, Height = 120, 
+                Child = (Viewbox)XamlReader.Load(new XmlTextReader(Application.GetResourceStream(new Uri("AlvoFen;component/Resources/Schemos/Forma/Apvalus.xaml", UriKind.Relative)).Stream))
+            },
+        };
+
+        // Save state properties
+        [DataMember(Order = 0)]
+        public int SelectedSilencerTypeIndex { 
+            get { return selectedSilencerTypeIndex; } 
+            set 
+            { 
+                // Order matters: the model list is replaced first, then index 0 selects and
+                // publishes its first model, then the type label updates. With no equality check,
+                // setting the same type again still resets the model. An index outside Rect, Circ
+                // and Round keeps the previous models and type label.
+                selectedSilencerTypeIndex = value;
+                NotifyOfPropertyChange(() => SelectedSilencerTypeIndex);
+
+                AllowSilencerModels();
+                SelectedSilencerModelIndex = 0;
+
+                SetTypeBannerText();
+            }
+        }
+        private int selectedSilencerTypeIndex;
+
+        // Silencer model images
+        public List<Border> SilencerModelsImages
+        {
+            get { return silencerModelsImages; }
+            set
+            {
+                silencerModelsImages = value;
+                NotifyOfPropertyChange(()
+                    => SilencerModelsImages);
+            }
+        }
+        private List<Border> silencerModelsImages = new();
+
+        // Silencer models
+        public List<SilencerModel> SilencerModels
+        {
+            get { return silencerModels; }
+            set
+            {
+                silencerModels = value;
+                NotifyOfPropertyChange(() => SilencerModels);
+                // Images are rebuilt in model order, so an image's index is its model index. Each
+                // model needs a png named after it, e.g. Tipas/SLH.png.
+                SilencerModelsImages = new List<Border>();
+                foreach (SilencerModel s in silencerModels)
+                {
+                    SilencerModelsImages.Add(new Border
+                    {
+                        BorderBrush = new SolidColorBrush(Color.FromArgb(255, 165, 172, 175)),
+                        BorderThickness = new Thickness(3),
+                        Width = 120,
+                        Height = 120,
+                        Background = Brushes.White,
+                        UseLayoutRounding = true,
+                        Child = new Image
+                        {
+                            Source = new BitmapImage(new Uri("pack://application:,,,/AlvoFen;component/Resources/Schemos/Tipas/" + s.ToString() + ".png")),
+                            MaxWidth = 100,
+                            MaxHeight = 100,
+                            Stretch = Stretch.Uniform,
+                        }
+                    });
+
+                    // Bitmaps are scaled to fit within 100 by 100 pixels, so high-quality scaling
+                    // is requested.
+                    RenderOptions.SetBitmapScalingMode(SilencerModelsImages.Last().Child, BitmapScalingMode.HighQuality);
+                    RenderOptions.SetEdgeMode(SilencerModelsImages.Last().Child, EdgeMode.Aliased);
+                }
+            }
+        }
+        private List<SilencerModel> silencerModels = new();
+
+        /// <summary>
+        /// Order 1 keeps this after the type index. Restoring the type, which resets the model to
+        /// 0, therefore comes before the saved model index is applied.
+        /// </summary>
+        [DataMember(Order = 1)]
+        public int SelectedSilencerModelIndex
+        {
+            get { return selectedSilencerModelIndex; }
+            set 
+            {
+                selectedSilencerModelIndex = value;
+                // -1 means no selection. It is stored but not announced or published, and
+                // SelectedSilencerModel must not be read until a valid index arrives.
+                if (selectedSilencerModelIndex == -1) return;
+                NotifyOfPropertyChange(() => SelectedSilencerModelIndex);
+                NotifyOfPropertyChange(() => SelectedSilencerModel);
+
+                PublishSilencerModelChanged();
+                SetSubTypeBannerText();
+            }
+        }
+        private int selectedSilencerModelIndex;
+
+        /// <summary>
+        /// Valid only for 0 to SilencerModels.Count - 1. The constructor fills the list before the
+        /// first read.
+        /// </summary>
+        public SilencerModel SelectedSilencerModel => SilencerModels[SelectedSilencerModelIndex];
+
+        private void AllowSilencerModels()
+        {
+            // For example, Circ offers AST and AVS, so model index 1 is AVS.
+            if (SelectedSilencerTypeIndex == (int)SilencerType.Rect) SilencerModels = new List<SilencerModel> { SilencerModel.ST, SilencerModel.SLH, SilencerModel.SLV };
+            if (SelectedSilencerTypeIndex == (int)SilencerType.Circ) SilencerModels = new List<SilencerModel> { SilencerModel.AST, SilencerModel.AVS };
+            if (SelectedSilencerTypeIndex == (int)SilencerType.Round) SilencerModels = new List<SilencerModel> { SilencerModel.AGS, SilencerModel.AVG, SilencerModel.ALGS };
+        }
+
+        // Silencer type and subtype images / text
+        public string SilencerTypeLabel 
+        { 
+            get { return silencerTypeLabel; } 
+            set 
+            {
+                silencerTypeLabel = value;
+                NotifyOfPropertyChange(() => SilencerTypeLabel);
+            } 
+        }
+        private string silencerTypeLabel;
+
+        public string SilencerSubTypeLabel
+        {
+            get { return silencerSubTypeLabel; }
+            set
+            {
+                silencerSubTypeLabel = value;
+                NotifyOfPropertyChange(() => SilencerSubTypeLabel);
+            }
+        }
+        private string silencerSubTypeLabel;
+
+        // Updating labels based on current user language
+        void SetTypeBannerText()
+        {
+            switch (SelectedSilencerTypeIndex)
+            {
+                case (int)SilencerType.Rect: SilencerTypeLabel = MainViewModel.dict["RectangularLabel"].ToString(); break;
+                // Circ and Round share the CircularLabel text.
+                case (int)SilencerType.Circ: SilencerTypeLabel = MainViewModel.dict["CircularLabel"].ToString(); break;
+                case (int)SilencerType.Round: SilencerTypeLabel = MainViewModel.dict["CircularLabel"].ToString(); break;
+            }
+        }
+        void SetSubTypeBannerText()
+        {
+            switch (SelectedSilencerModel)
+            {
+                case SilencerModel.AGS: SilencerSubTypeLabel = MainViewModel.dict["AGSLabel"].ToString(); break;
+                case SilencerModel.ALGS: SilencerSubTypeLabel = MainViewModel.dict["ALGSLabel"].ToString(); break;
+                case SilencerModel.AST: SilencerSubTypeLabel = MainViewModel.dict["ASTSLabel"].ToString(); break;
+                case SilencerModel.AVG: SilencerSubTypeLabel = MainViewModel.dict["AVGSLabel"].ToString(); break;
+                case SilencerModel.AVS: SilencerSubTypeLabel = MainViewModel.dict["AVSGSLabel"].ToString(); break;
+                case SilencerModel.SLH: SilencerSubTypeLabel = MainViewModel.dict["SLHSLabel"].ToString(); break;
+                case SilencerModel.SLV: SilencerSubTypeLabel = MainViewModel.dict["SLVSLabel"].ToString(); break;
+                case SilencerModel.SP: SilencerSubTypeLabel = MainViewModel.dict["SPSLabel"].ToString(); break;
+                case SilencerModel.ST: SilencerSubTypeLabel = MainViewModel.dict["STSLabel"].ToString(); break;
+            }
+        }
+
+        private void SetLabels()
+        {
+            SetTypeBannerText();
+            SetSubTypeBannerText();
+        }
+
+        [ImportingConstructor]
+        public SilencerTypeViewModel(IEventAggregator events)
+        {
+            this.events = events;
+            events.SubscribeOnPublishedThread(this);
+            // Fills the models for the first type and selects its first model, so
+            // SelectedSilencerModel has a list to index.
+            SelectedSilencerTypeIndex = 0;
+        }
+
+        public void PublishSilencerModelChanged()
+        {
+            if (events == null) return;
+            // The type is cast from the combobox index, which relies on the image order matching
+            // the enum.
+            events.PublishOnUIThreadAsync(new SilencerModelChanged
+            {
+                SilencerType = (SilencerType)SelectedSilencerTypeIndex,
+                SilencerModel = SelectedSilencerModel
+            });
+        }
+
+        #region Event handling
+
+        // Handles language change
+        public Task HandleAsync(LanguageChanged message, CancellationToken cancellationToken)
+        {
+            // Re-reads both banner texts; the images carry no text to translate.
+            SetLabels();
+            return Task.FromResult(false);
+        }
+
+        #endregion
+    }
+}
