@@ -147,7 +147,7 @@ namespace CalcSilence
         #endregion
 
         #region Fields
-        internal static readonly string CurrentPath = Uri.UnescapeDataString(new Uri(Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase)).AbsolutePath);
+        internal static readonly string CurrentPath = Uri.UnescapeDataString(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).AbsolutePath));
         internal static readonly string ApplicationPath = AppDomain.CurrentDomain.BaseDirectory;
         internal static string PathToFenrarixSilenceDb;
         #endregion

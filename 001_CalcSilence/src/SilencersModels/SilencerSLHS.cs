@@ -334,7 +334,7 @@ namespace CalcSilence.SilencersModels
                 return;
             }
 
-            using (SQLiteConnection con = new SQLiteConnection("Data Source=" + PathToFenrarixSilenceDb + " ;Password=YOUR_DB_PASSWORD;"))
+            using (SQLiteConnection con = new SQLiteConnection("Data Source=" + PathToFenrarixSilenceDb))
             {
                 con.Open();
                 // tafutojimo parametrai
@@ -691,7 +691,7 @@ namespace CalcSilence.SilencersModels
 
             using (System.IO.StreamWriter sr = new System.IO.StreamWriter("SLHS_weights.txt"))
             {
-                using (SQLiteConnection con = new SQLiteConnection("Data Source=" + PathToFenrarixSilenceDb + " ;Password=YOUR_DB_PASSWORD;"))
+                using (SQLiteConnection con = new SQLiteConnection("Data Source=" + PathToFenrarixSilenceDb))
                 {
                     con.Open();
 

@@ -367,7 +367,7 @@ namespace CalcSilence.SilencersModels
                 return;
             }
 
-            using (SQLiteConnection dbase = new SQLiteConnection(@"Data Source=" + Silencer.PathToFenrarixSilenceDb + @" ;Password=DB_PASSWORD;"))
+            using (SQLiteConnection dbase = new SQLiteConnection(@"Data Source=" + Silencer.PathToFenrarixSilenceDb))
             {
                 dbase.Open();
                 using (SQLiteCommand selectCommand = new SQLiteCommand(@"SELECT * FROM slvskainos WHERE a = @a AND b = @b AND c = @c AND n = @n AND h = @h", dbase))
@@ -740,7 +740,7 @@ namespace CalcSilence.SilencersModels
 
             using (StreamWriter sw = new StreamWriter(@"SLVS_weights.txt"))
             {
-                using (SQLiteConnection dbase = new SQLiteConnection(@"Data Source=" + Silencer.PathToFenrarixSilenceDb + @" ;Password=DB_PASSWORD;"))
+                using (SQLiteConnection dbase = new SQLiteConnection(@"Data Source=" + Silencer.PathToFenrarixSilenceDb))
                 {
                     dbase.Open();
                     using (SQLiteCommand selectCommand = new SQLiteCommand(@"SELECT * FROM slvskainos", dbase))

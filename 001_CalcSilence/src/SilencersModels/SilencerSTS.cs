@@ -423,7 +423,7 @@ namespace CalcSilence.SilencersModels
                 Price = 0;
                 return;
             }
-            using (SQLiteConnection connection = new SQLiteConnection(@"Data Source=" + PathToFenrarixSilenceDb + @" ;Password=DB_PASSWORD_PLACEHOLDER;"))
+            using (SQLiteConnection connection = new SQLiteConnection(@"Data Source=" + PathToFenrarixSilenceDb))
             {
                 connection.Open();
                 // First an exact size match, with only length corrected through kl. E.g. table l
@@ -698,7 +698,7 @@ namespace CalcSilence.SilencersModels
             string unknown = "0";
             // AxCode is "0" when there is no database or no matching row.
             if (PathToFenrarixSilenceDb == string.Empty) { AxCode = unknown; return; }
-            using (SQLiteConnection connection = new SQLiteConnection(@"Data Source=" + PathToFenrarixSilenceDb + @" ;Password=DB_PASSWORD_PLACEHOLDER;"))
+            using (SQLiteConnection connection = new SQLiteConnection(@"Data Source=" + PathToFenrarixSilenceDb))
             {
                 connection.Open();
                 using (SQLiteCommand command = new SQLiteCommand("SELECT * FROM AxCodes WHERE SilencerName = @name", connection))
@@ -748,7 +748,7 @@ namespace CalcSilence.SilencersModels
         {
             if (PathToFenrarixSilenceDb == string.Empty) return;
             using (StreamWriter sw = new StreamWriter(@"STS_weights.txt"))
-            using (SQLiteConnection connection = new SQLiteConnection(@"Data Source=" + PathToFenrarixSilenceDb + @" ;Password=DB_PASSWORD_PLACEHOLDER;"))
+            using (SQLiteConnection connection = new SQLiteConnection(@"Data Source=" + PathToFenrarixSilenceDb))
             {
                 connection.Open();
                 using (SQLiteCommand command = new SQLiteCommand("SELECT * FROM stskainos", connection))

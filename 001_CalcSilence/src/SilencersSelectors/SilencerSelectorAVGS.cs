@@ -26,6 +26,11 @@ namespace CalcSilence.SilencersSelectors
 		{
 		}
 
+		public override Silencer GetFixedSilencer(SilencerParameters.SilencerParameters silencerParameters)
+		{
+			throw new System.NotImplementedException();
+		}
+
 		public override System.Collections.Generic.List<Silencer> GetSilencersList(SilencerParameters.SilencerParameters silencerParameters)
 		{
 			var sp = (ParametersAVGS)silencerParameters;

@@ -25,6 +25,11 @@ namespace CalcSilence.SilencersSelectors
 			MinAirChannelVelocity = 1;
 		}
 
+		public override Silencer GetFixedSilencer(SilencerParameters.SilencerParameters silencerParameters)
+		{
+			throw new System.NotImplementedException();
+		}
+
 		public override System.Collections.Generic.List<Silencer> GetSilencersList(SilencerParameters.SilencerParameters silencerParameters)
 		{
 			var sp = (ParametersAVSGS)silencerParameters;

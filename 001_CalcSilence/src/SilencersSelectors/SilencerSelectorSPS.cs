@@ -29,6 +29,11 @@ namespace CalcSilence.SilencersSelectors
 			AirVolumeFlowrate = q;
 		}
 
+		public override Silencer GetFixedSilencer(SilencerParameters.SilencerParameters silencerParameters)
+		{
+			throw new System.NotImplementedException();
+		}
+
 		public override System.Collections.Generic.List<Silencer> GetSilencersList(SilencerParameters.SilencerParameters silencerParameters)
 		{
 			var sp = (ParametersSPS)silencerParameters;

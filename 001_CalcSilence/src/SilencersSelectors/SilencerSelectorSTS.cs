@@ -98,7 +98,7 @@ namespace CalcSilence.SilencersSelectors
 										l = gp.L_max;// ends while loop
 										break;
 									}
-									if (silencerGap.GapState == GapState.Impossible || silencerGap.ErrorCode != ErrorCode.NoError)
+									if (silencerGap.GapState == GapState.Impossible || silencerGap.ErrorCode != (int)ErrorCode.NoError)
 									{
 										silencer.ErrorCode = ErrorCode.BadSTSgap;
 										continue;// go to next silencer
