@@ -16,7 +16,7 @@ namespace AlvoFen.ViewModels
 	/// rebuilt at run time.
 	/// </summary>
 	[DataContract]
-	public class DimensionsAGSViewModel : PropertyChangedBase, IShell, IDimensions, IHandle<LanguageChanged>
+	public partial class DimensionsAGSViewModel : PropertyChangedBase, IShell, IDimensions, IHandle<LanguageChanged>
 	{
 		readonly IEventAggregator events;
 
@@ -75,19 +75,22 @@ namespace AlvoFen.ViewModels
 			set
 			{
 				selectedSilencerConnectionDiameter = value;
+
+				// 100–160 allow 600 and 900, 315–630 allow 900 and 1200, and 200 and 250 allow all
+				// three.
+				if (value <= 160)
+					SilencerLength = new List<int> { 600, 900 };
+				else if(value >= 315)
+					SilencerLength = new List<int> { 900, 1200 };
+				else
+					SilencerLength = new List<int> { 600, 900, 1200 };
+
 				NotifyOfPropertyChange(() => SelectedSilencerConnectionDiameter);
 			}
 		}
 		#endregion
 
 		#region Length
-		public List<int> SilencerLength
-		{
-			get
-			{
-				return new List<int>() { 600, 900, 1200 };
-			}
-		}
 		int selectedSilencerLength;
 		[DataMember(EmitDefaultValue=false)]
 		public int SelectedSilencerLength
@@ -198,7 +201,7 @@ namespace AlvoFen.ViewModels
 			this.events = events;
 			events.SubscribeOnPublishedThread(this);
 
-			// Index 5 is 315. Length and insulation start at their first values, 600 and 50.
+			// Index 5 is 315. Length and insulation start at their first values, 900 and 50.
 			SelectedSilencerConnectionDiameter = SilencerConnectionDiameter[5];
 			SelectedSilencerLength = SilencerLength.FirstOrDefault();
 			SelectedSilencerInsulation = SilencerInsulation.FirstOrDefault();

@@ -110,7 +110,7 @@ namespace AlvoFen.ViewModels
 
         public Task HandleAsync(SilencerModelChanged message, CancellationToken cancellationToken)
         {
-            if (message.SilencerModel == SilencerModel.Regular)
+            if (message.SilencerModel == SilencerModel.STS)
             {
                 IntegratedOptionEnabled = true;
             }

@@ -274,7 +274,7 @@ namespace AlvoFen.ViewModels
 
                 switch (my.MainViewModel.SilencerTypeView.SelectedSilencerModel)
                 {
-                    case SilencerModel.KVAD:
+                    case SilencerModel.AGS:
                         var sidAGS = (DimensionsAGSViewModel)my.MainViewModel.DimensionsView;
                         ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedDiameterIndex = sidAGS.SelectedDiameterIndex;
                         ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedLengthIndex = sidAGS.SelectedLengthIndex;
@@ -283,26 +283,26 @@ namespace AlvoFen.ViewModels
                         ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedSilencerLength = sidAGS.SelectedSilencerLength;
                         ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedSilencerInsulation = sidAGS.SelectedSilencerInsulation;
                         break;
-                    case SilencerModel.KVAU:
+                    case SilencerModel.ALGS:
                         var sidALGS = (DimensionsALGSViewModel)my.MainViewModel.DimensionsView;
                         ((DimensionsALGSViewModel)this.DimensionsALGSView).SelectedDiameterIndex = sidALGS.SelectedDiameterIndex;
                         ((DimensionsALGSViewModel)this.DimensionsALGSView).SelectedSilencerConnectionDiameter = sidALGS.SelectedSilencerConnectionDiameter;
                         break;
-                    case SilencerModel.KVAT:
+                    case SilencerModel.ASTS:
                         var sidASTS = (DimensionsASTSViewModel)my.MainViewModel.DimensionsView;
                         ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedDiameterIndex = sidASTS.SelectedDiameterIndex;
                         ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedSilencerConnectionDiameter = sidASTS.SelectedSilencerConnectionDiameter;
                         ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedLengthIndex = sidASTS.SelectedLengthIndex;
                         ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedSilencerLength = sidASTS.SelectedSilencerLength;
                         break;
-                    case SilencerModel.KVAV:
+                    case SilencerModel.AVGS:
                         var sidAVGS = (DimensionsAVGSViewModel)my.MainViewModel.DimensionsView;
                         ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedDiameterIndex = sidAVGS.SelectedDiameterIndex;
                         ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedSilencerConnectionDiameter = sidAVGS.SelectedSilencerConnectionDiameter;
                         ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedLengthIndex = sidAVGS.SelectedLengthIndex;
                         ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedSilencerLength = sidAVGS.SelectedSilencerLength;
                         break;
-                    case SilencerModel.KVAVS:
+                    case SilencerModel.AVSGS:
                         var sidAVSGS = (DimensionsAVSGSViewModel)my.MainViewModel.DimensionsView;
                         ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedDiameterIndex = sidAVSGS.SelectedDiameterIndex;
                         ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedSilencerConnectionDiameter = sidAVSGS.SelectedSilencerConnectionDiameter;
@@ -1179,7 +1179,7 @@ namespace AlvoFen.ViewModels
             int width, height, length, baseDiameter, connectionDiameter, baseHeight, baseLength;
             switch (this.SilencerTypeView.SelectedSilencerModel)
             {
-                case SilencerModel.KVAD:
+                case SilencerModel.AGS:
                     connectionDiameter = ((DimensionsAGSViewModel)this.DimensionsView).SelectedSilencerConnectionDiameter;
                     baseDiameter = (int)((DimensionsAGSViewModel)this.DimensionsView).DiameterType == 0
                         ? 100
@@ -1199,7 +1199,7 @@ namespace AlvoFen.ViewModels
                         MaxLwA = this.UsageDataView.MaxTotalLwA ?? 0,
                     };
                     break;
-                case SilencerModel.KVAU:
+                case SilencerModel.ALGS:
                     connectionDiameter = ((DimensionsALGSViewModel)this.DimensionsView).SelectedSilencerConnectionDiameter;
                     baseDiameter = (int)((DimensionsALGSViewModel)this.DimensionsView).DiameterType == 0
                         ? 100
@@ -1215,7 +1215,7 @@ namespace AlvoFen.ViewModels
                         MaxLwA = this.UsageDataView.MaxTotalLwA ?? 0,
                     };
                     break;
-                case SilencerModel.KVAT:
+                case SilencerModel.ASTS:
                     connectionDiameter = ((DimensionsASTSViewModel)this.DimensionsView).SelectedSilencerConnectionDiameter;
                     baseDiameter = (int)((DimensionsASTSViewModel)this.DimensionsView).DiameterType == 0
                         ? 100
@@ -1231,7 +1231,7 @@ namespace AlvoFen.ViewModels
                         MaxLwA = this.UsageDataView.MaxTotalLwA ?? 0,
                     };
                     break;
-                case SilencerModel.KVAV:
+                case SilencerModel.AVGS:
                     connectionDiameter = ((DimensionsAVGSViewModel)this.DimensionsView).SelectedSilencerConnectionDiameter;
                     baseDiameter = (int)((DimensionsAVGSViewModel)this.DimensionsView).DiameterType == 0
                         ? 315
@@ -1247,7 +1247,7 @@ namespace AlvoFen.ViewModels
                         MaxLwA = this.UsageDataView.MaxTotalLwA ?? 0,
                     };
                     break;
-                case SilencerModel.KVAVS:
+                case SilencerModel.AVSGS:
                     connectionDiameter = ((DimensionsAVSGSViewModel)this.DimensionsView).SelectedSilencerConnectionDiameter;
                     baseDiameter = (int)((DimensionsAVSGSViewModel)this.DimensionsView).DiameterType == 0
                         ? 315
@@ -1382,15 +1382,15 @@ namespace AlvoFen.ViewModels
                 await this._dialogCoordinator.ShowMessageAsync(this, "Exception", "Message: " + u.Message + " Inner message: " + u.InnerException?.Message);
             }
 
-            if (silencers.Where(s => s.ErrorCode == ErrorCode.Success).Count() == 0)
+            if (silencers.Where(s => s.ErrorCode == ErrorCode.NoError).Count() == 0)
             {
                 if (silencers.Count == 1)
                 {
                     switch (silencers[0].ErrorCode)
                     {
-                        case ErrorCode.Success:
+                        case ErrorCode.NoError:
                             break;
-                        case ErrorCode.NotFound:
+                        case ErrorCode.NoSilencers:
                             await this._dialogCoordinator.ShowMessageAsync(this, dict["Error"].ToString(), dict["NoSilencerFound"].ToString());
                             break;
                         case ErrorCode.TooHighFaceVelocity:
@@ -1405,10 +1405,10 @@ namespace AlvoFen.ViewModels
                         case ErrorCode.TooHighPressureDrop:
                             await this._dialogCoordinator.ShowMessageAsync(this, dict["Error"].ToString(), dict["TooHighPressureDrop"].ToString());
                             break;
-                        case ErrorCode.TooHighPrefAttenuation:
+                        case ErrorCode.TooHighDesirableAttenuation:
                             await this._dialogCoordinator.ShowMessageAsync(this, dict["Error"].ToString(), dict["TooHighPrefAttenuation"].ToString());
                             break;
-                        case ErrorCode.IncorrectStsDimensions:
+                        case ErrorCode.BadSTSgap:
                             await this._dialogCoordinator.ShowMessageAsync(this, dict["Error"].ToString(), dict["IncorrectStsDimensions"].ToString());
                             break;
 
@@ -1421,7 +1421,7 @@ namespace AlvoFen.ViewModels
             }
             else
             {
-                silencers.RemoveAll(s => s.ErrorCode != ErrorCode.Success);
+                silencers.RemoveAll(s => s.ErrorCode != ErrorCode.NoError);
                 this.ResultsView.SilencersList = silencers.OrderBy(s => s.Price).Take(10).ToList();
                 this.ResultsTabIsSelected = true;
             }
@@ -1524,19 +1524,19 @@ namespace AlvoFen.ViewModels
         {
             switch (message.SilencerModel)
             {
-                case SilencerModel.KVAD:
+                case SilencerModel.AGS:
                     this.DimensionsView = this.DimensionsAGSView;
                     break;
-                case SilencerModel.KVAU:
+                case SilencerModel.ALGS:
                     this.DimensionsView = this.DimensionsALGSView;
                     break;
-                case SilencerModel.KVAT:
+                case SilencerModel.ASTS:
                     this.DimensionsView = this.DimensionsASTSView;
                     break;
-                case SilencerModel.KVAV:
+                case SilencerModel.AVGS:
                     this.DimensionsView = this.DimensionsAVGSView;
                     break;
-                case SilencerModel.KVAVS:
+                case SilencerModel.AVSGS:
                     this.DimensionsView = this.DimensionsAVSGSView;
                     break;
                 case SilencerModel.SLHS:
@@ -1616,7 +1616,7 @@ namespace AlvoFen.ViewModels
                     var n = int.Parse(split[2]);
                     var b = wh / (m + n);
                     var flow = (2 * wh * h) / 1000000.0;
-                    var parameters = new ParametersSTS(wh, wh, h, h, l, l, m, m, b, b, false, CasingMaterial.AZ1, SuppElementMaterial.M, CoatingMaterial.Acrylic, false);
+                    var parameters = new ParametersSTS(wh, wh, h, h, l, l, m, m, b, b, false, CasingMaterial.ZinkBody, SuppElementMaterial.RockWool, CoatingMaterial.GlassFibre, false);
                     var silencer = new SilencerSelectorSTS(flow, new double[] { 90, 90, 90, 90, 90, 90, 90, 90 }, 50).GetFixedSilencer(parameters);
                     stsOut.Write(stsCode + "\t");
                     foreach (var att in silencer.SilencerAttenuation)
@@ -1639,7 +1639,7 @@ namespace AlvoFen.ViewModels
                     var n = int.Parse(split[2]);
                     var b = wh / (m + n);
                     var flow = (2 * wh * h) / 1000000.0;
-                    var parameters = new ParametersSLHS(wh, wh, h, h, m, m, b, b, CasingMaterial.AZ1, SuppElementMaterial.M);
+                    var parameters = new ParametersSLHS(wh, wh, h, h, m, m, b, b, CasingMaterial.ZinkBody, SuppElementMaterial.RockWool);
                     var silencer = new SilencerSelectorSLHS(flow, new double[] { 90, 90, 90, 90, 90, 90, 90, 90 }, 50).GetFixedSilencer(parameters);
                     slhsOut.Write(stsCode + "\t");
                     foreach (var att in silencer.SilencerAttenuation)
@@ -1662,7 +1662,7 @@ namespace AlvoFen.ViewModels
                     var n = int.Parse(split[2]);
                     var b = wh / (m + n);
                     var flow = (2 * wh * h) / 1000000.0;
-                    var parameters = new ParametersSLVS(wh, wh, h, h, m, m, b, b, CasingMaterial.AZ1, SuppElementMaterial.M);
+                    var parameters = new ParametersSLVS(wh, wh, h, h, m, m, b, b, CasingMaterial.ZinkBody, SuppElementMaterial.RockWool);
                     var silencer = new SilencerSelectorSLVS(flow, new double[] { 90, 90, 90, 90, 90, 90, 90, 90 }, 50).GetFixedSilencer(parameters);
                     slvsOut.Write(stsCode + "\t");
                     foreach (var att in silencer.SilencerAttenuation)

@@ -14,7 +14,7 @@ namespace AlvoFen.ViewModels
 	/// not written and reads back as the default 0.
 	/// </summary>
 	[DataContract]
-	public class OptionsSTSViewModel : PropertyChangedBase, IShell, IHandle<SilencerModelChanged>, IHandle<LanguageChanged>, IHandle<IntegratedChanged>
+	public partial class OptionsSTSViewModel : PropertyChangedBase, IShell, IHandle<SilencerModelChanged>, IHandle<LanguageChanged>, IHandle<IntegratedChanged>
 	{
 
 		private readonly IEventAggregator events;
@@ -192,27 +192,6 @@ namespace AlvoFen.ViewModels
 			}
 		}
 
-		private void SetLabels()
-		{
-			SplitterMetal = new List<string>
-			{
-				MainViewModel.dict["ZinkBody"].ToString(),
-				MainViewModel.dict["PaintedBody"].ToString(),
-				MainViewModel.dict["StainlessBody304"].ToString(),
-				MainViewModel.dict["StainlessBody316"].ToString()
-			};
-			// The stored index must fit the new list (0–3 for metal, 0–1 for stuffing). Otherwise
-			// this throws.
-			SelectedSplitterMetal = SplitterMetal[SelectedSplitterMetalIndex];
-
-			SplitterStuffing = new List<string>
-			{
-				MainViewModel.dict["RockWool"].ToString(),
-				MainViewModel.dict["Dacron"].ToString(),
-			};
-			SelectedSplitterStuffing = SplitterStuffing[SelectedSplitterStuffingIndex];
-		}
-
 		public bool IsVisible
 		{
 			get => _isVisible;
@@ -234,7 +213,7 @@ namespace AlvoFen.ViewModels
 		}
 
 		/// <summary>
-		/// STS shows the panel in STS mode, RSTS and RVST show it without STS mode, and every other
+		/// STS shows the panel in STS mode, SLHS and SLVS show it without STS mode, and every other
 		/// model hides it.
 		/// </summary>
 		public Task HandleAsync(SilencerModelChanged message, CancellationToken cancellationToken)
@@ -244,7 +223,7 @@ namespace AlvoFen.ViewModels
 				IsVisible = true;
 				IsSTS = true;
 			}
-			else if ((message.SilencerModel == SilencerModel.RSTS) || (message.SilencerModel == SilencerModel.RVST))
+			else if ((message.SilencerModel == SilencerModel.SLHS) || (message.SilencerModel == SilencerModel.SLVS))
 			{
 				IsVisible = true;
 				IsSTS = false;

@@ -319,9 +319,9 @@ namespace AlvoFen.ViewModels
             // user.
             IsPriceVisible = (MainViewModel.IsLocal || MainViewModel.IsRegistered) && SilencersList.Any(s => s.Price != 0);
             // Requires an ST silencer in the list, and both DontCodeStsSilencers and IsLocal.
-            IsPublicNameVisible = SilencersList.Any(s => s.SilencerModel == SilencerModel.ST) && MainViewModel.DontCodeStsSilencers && MainViewModel.IsLocal;
+            IsPublicNameVisible = SilencersList.Any(s => s.SilencerModel == SilencerModel.STS) && MainViewModel.DontCodeStsSilencers && MainViewModel.IsLocal;
             // True when any silencer in the list is rectangular, even if others are not.
-            IsRectangle = SilencersList.Any(s => s.SilencerType == SilencerType.Rect);
+            IsRectangle = SilencersList.Any(s => s.SilencerType == SilencerType.Rectangular);
         }
 
         // Update labels on language changed event

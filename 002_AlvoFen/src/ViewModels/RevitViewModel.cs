@@ -146,7 +146,7 @@ namespace AlvoFen.ViewModels
             // and the name is just "3DM_".
             SilencerType = message.SilencerModel.ToString();
             // Circ silencers have no 3D download; every other type enables it.
-            if (message.SilencerType == CalcSilence.Enums.SilencerType.Circ)
+            if (message.SilencerType == CalcSilence.Enums.SilencerType.RectangularRound)
             {
                 RevitDownloadOptionEnabled = false;
             }

@@ -96,7 +96,7 @@ namespace AlvoFen.ViewModels
                 silencerModels = value;
                 NotifyOfPropertyChange(() => SilencerModels);
                 // Images are rebuilt in model order, so an image's index is its model index. Each
-                // model needs a png named after it, e.g. Tipas/SLH.png.
+                // model needs a png named after it, e.g. Tipas/SLHS.png.
                 SilencerModelsImages = new List<Border>();
                 foreach (SilencerModel s in silencerModels)
                 {
@@ -157,10 +157,10 @@ namespace AlvoFen.ViewModels
 
         private void AllowSilencerModels()
         {
-            // For example, Circ offers AST and AVS, so model index 1 is AVS.
-            if (SelectedSilencerTypeIndex == (int)SilencerType.Rect) SilencerModels = new List<SilencerModel> { SilencerModel.ST, SilencerModel.SLH, SilencerModel.SLV };
-            if (SelectedSilencerTypeIndex == (int)SilencerType.Circ) SilencerModels = new List<SilencerModel> { SilencerModel.AST, SilencerModel.AVS };
-            if (SelectedSilencerTypeIndex == (int)SilencerType.Round) SilencerModels = new List<SilencerModel> { SilencerModel.AGS, SilencerModel.AVG, SilencerModel.ALGS };
+            // For example, RectangularRound offers ASTS and AVSGS, so model index 1 is AVSGS.
+            if (SelectedSilencerTypeIndex == (int)SilencerType.Rectangular) SilencerModels = new List<SilencerModel> { SilencerModel.STS, SilencerModel.SLHS, SilencerModel.SLVS };
+            if (SelectedSilencerTypeIndex == (int)SilencerType.RectangularRound) SilencerModels = new List<SilencerModel> { SilencerModel.ASTS, SilencerModel.AVSGS };
+            if (SelectedSilencerTypeIndex == (int)SilencerType.Round) SilencerModels = new List<SilencerModel> { SilencerModel.AGS, SilencerModel.AVGS, SilencerModel.ALGS };
         }
 
         // Silencer type and subtype images / text
@@ -191,9 +191,9 @@ namespace AlvoFen.ViewModels
         {
             switch (SelectedSilencerTypeIndex)
             {
-                case (int)SilencerType.Rect: SilencerTypeLabel = MainViewModel.dict["RectangularLabel"].ToString(); break;
+                case (int)SilencerType.Rectangular: SilencerTypeLabel = MainViewModel.dict["RectangularLabel"].ToString(); break;
                 // Circ and Round share the CircularLabel text.
-                case (int)SilencerType.Circ: SilencerTypeLabel = MainViewModel.dict["CircularLabel"].ToString(); break;
+                case (int)SilencerType.RectangularRound: SilencerTypeLabel = MainViewModel.dict["CircularLabel"].ToString(); break;
                 case (int)SilencerType.Round: SilencerTypeLabel = MainViewModel.dict["CircularLabel"].ToString(); break;
             }
         }
@@ -203,13 +203,13 @@ namespace AlvoFen.ViewModels
             {
                 case SilencerModel.AGS: SilencerSubTypeLabel = MainViewModel.dict["AGSLabel"].ToString(); break;
                 case SilencerModel.ALGS: SilencerSubTypeLabel = MainViewModel.dict["ALGSLabel"].ToString(); break;
-                case SilencerModel.AST: SilencerSubTypeLabel = MainViewModel.dict["ASTSLabel"].ToString(); break;
-                case SilencerModel.AVG: SilencerSubTypeLabel = MainViewModel.dict["AVGSLabel"].ToString(); break;
-                case SilencerModel.AVS: SilencerSubTypeLabel = MainViewModel.dict["AVSGSLabel"].ToString(); break;
-                case SilencerModel.SLH: SilencerSubTypeLabel = MainViewModel.dict["SLHSLabel"].ToString(); break;
-                case SilencerModel.SLV: SilencerSubTypeLabel = MainViewModel.dict["SLVSLabel"].ToString(); break;
-                case SilencerModel.SP: SilencerSubTypeLabel = MainViewModel.dict["SPSLabel"].ToString(); break;
-                case SilencerModel.ST: SilencerSubTypeLabel = MainViewModel.dict["STSLabel"].ToString(); break;
+                case SilencerModel.ASTS: SilencerSubTypeLabel = MainViewModel.dict["ASTSLabel"].ToString(); break;
+                case SilencerModel.AVGS: SilencerSubTypeLabel = MainViewModel.dict["AVGSLabel"].ToString(); break;
+                case SilencerModel.AVSGS: SilencerSubTypeLabel = MainViewModel.dict["AVSGSLabel"].ToString(); break;
+                case SilencerModel.SLHS: SilencerSubTypeLabel = MainViewModel.dict["SLHSLabel"].ToString(); break;
+                case SilencerModel.SLVS: SilencerSubTypeLabel = MainViewModel.dict["SLVSLabel"].ToString(); break;
+                case SilencerModel.SPS: SilencerSubTypeLabel = MainViewModel.dict["SPSLabel"].ToString(); break;
+                case SilencerModel.STS: SilencerSubTypeLabel = MainViewModel.dict["STSLabel"].ToString(); break;
             }
         }
 

@@ -56,7 +56,7 @@ namespace AlvoFen.ViewModels
                 // Other types return with nothing selected, so Options and AhuElement stay unset.
                 default:
                     return;
-                case ElementType.Filter:
+                case ElementType.PanelFilter:
                     SelectedSupressionElement = SupressionElement[0];
                     SelectedOption = Options[0];
                     break;
@@ -83,7 +83,7 @@ namespace AlvoFen.ViewModels
                             break;
                     }
                     break;
-                case ElementType.HEPAFilter:
+                case ElementType.HepaFilter:
                     SelectedSupressionElement = SupressionElement[0];
                     SelectedOption = Options[4];
                     break;
@@ -91,11 +91,11 @@ namespace AlvoFen.ViewModels
                     SelectedSupressionElement = SupressionElement[0];
                     SelectedOption = Options[5];
                     break;
-                case ElementType.RotaryExchanger:
+                case ElementType.RotaryHeatExchanger:
                     SelectedSupressionElement = SupressionElement[1];
                     SelectedOption = Options[0];
                     break;
-                case ElementType.PlateExchanger:
+                case ElementType.PlateHeatExchanger:
                     SelectedSupressionElement = SupressionElement[1];
                     SelectedOption = Options[1];
                     break;
@@ -103,7 +103,7 @@ namespace AlvoFen.ViewModels
                     SelectedSupressionElement = SupressionElement[2];
                     SelectedOption = Options[0];
                     break;
-                case ElementType.ElectroHeater:
+                case ElementType.ElectricHeater:
                     SelectedSupressionElement = SupressionElement[2];
                     SelectedOption = Options[1];
                     break;
@@ -111,7 +111,7 @@ namespace AlvoFen.ViewModels
                     SelectedSupressionElement = SupressionElement[2];
                     SelectedOption = Options[2];
                     break;
-                case ElementType.Cooler:
+                case ElementType.WaterCooler:
                     SelectedSupressionElement = SupressionElement[3];
                     break;
                 case ElementType.DropEliminator:
@@ -131,7 +131,7 @@ namespace AlvoFen.ViewModels
                 case ElementType.CornerSection:
                     SelectedSupressionElement = SupressionElement[7];
                     break;
-                case ElementType.CustomElement:
+                case ElementType.Custom:
                     // SuppValues must be filled before the custom entry is selected, because
                     // SetOptions builds the custom AhuElement from SuppValues.ToArray() and throws
                     // if SuppValues is null.
@@ -290,7 +290,7 @@ namespace AlvoFen.ViewModels
                 // Components without variants keep the previous Options list. Only OptionsEnabled
                 // is cleared.
                 case BaseElementType.Cooler:
-                    AhuElement = new AhuElement(ElementType.Cooler);
+                    AhuElement = new AhuElement(ElementType.WaterCooler);
                     break;
                 case BaseElementType.DropEliminator:
                     AhuElement = new AhuElement(ElementType.DropEliminator);
@@ -309,7 +309,7 @@ namespace AlvoFen.ViewModels
                     // The custom element starts from the values currently shown, which are those
                     // of the previously selected element.
                     SuppressionsEnabled = true;
-                    AhuElement = new AhuElement(ElementType.CustomElement, SuppValues.ToArray());
+                    AhuElement = new AhuElement(ElementType.Custom, SuppValues.ToArray());
                     break;
             }
         }
@@ -328,7 +328,7 @@ namespace AlvoFen.ViewModels
                     switch (SelectedOption)
                     {
                         case "Panelinis G2-M5":
-                            AhuElement = new AhuElement(ElementType.Filter);
+                            AhuElement = new AhuElement(ElementType.PanelFilter);
                             break;
                         case "Kišeninis G3-G4":
                             LengthEnabled = true;
@@ -348,7 +348,7 @@ namespace AlvoFen.ViewModels
                             SelectedLength = 635;
                             break;
                         case "Hepa H10-H14":
-                            AhuElement = new AhuElement(ElementType.HEPAFilter);
+                            AhuElement = new AhuElement(ElementType.HepaFilter);
                             break;
                         case "Anglinis":
                             AhuElement = new AhuElement(ElementType.CarbonFilter);
@@ -359,10 +359,10 @@ namespace AlvoFen.ViewModels
                     switch (SelectedOption)
                     {
                         case "Rotacinis":
-                            AhuElement = new AhuElement(ElementType.RotaryExchanger);
+                            AhuElement = new AhuElement(ElementType.RotaryHeatExchanger);
                             break;
                         case "Plokštelinis":
-                            AhuElement = new AhuElement(ElementType.PlateExchanger);
+                            AhuElement = new AhuElement(ElementType.PlateHeatExchanger);
                             break;
                         default:
                             break;
@@ -375,7 +375,7 @@ namespace AlvoFen.ViewModels
                             AhuElement = new AhuElement(ElementType.WaterHeater);
                             break;
                         case "Elektrinis":
-                            AhuElement = new AhuElement(ElementType.ElectroHeater);
+                            AhuElement = new AhuElement(ElementType.ElectricHeater);
                             break;
                         case "Dujinis":
                             AhuElement = new AhuElement(ElementType.GasHeater);
@@ -418,8 +418,8 @@ namespace AlvoFen.ViewModels
         {
             // The custom element holds an array copied when it was built. Edits made since then in
             // SuppValues are copied in again before closing.
-            if (AhuElement.ElementType == ElementType.CustomElement)
-                AhuElement = new AhuElement(ElementType.CustomElement, SuppValues.ToArray());
+            if (AhuElement.ElementType == ElementType.Custom)
+                AhuElement = new AhuElement(ElementType.Custom, SuppValues.ToArray());
             // Passes true as the dialog result when the screen is shown as a dialog.
             await TryCloseAsync(true);
         }

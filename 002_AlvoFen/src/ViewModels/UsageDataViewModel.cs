@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using AlvoFen.Events;
 using static CalcSilence.AcousticCalculations;
-using static CalcSilence.Enums;
+using CalcSilence.Enums;
 
 namespace AlvoFen.ViewModels
 {
@@ -297,7 +297,7 @@ namespace AlvoFen.ViewModels
                 return;
             }
 
-            LwInTotalA = TotalLwx(LwInNotNull);
+            LwInTotalA = TotalLwx(LwInNotNull, WeightingType.A);
         }
 
         private void SwitchDimensions()
@@ -361,7 +361,7 @@ namespace AlvoFen.ViewModels
 
             if (MaxPowerAfterSilencer.Any(i => i == null) != true)
             {
-                MaxTotalLwA = TotalLwx(Array.ConvertAll(MaxPowerAfterSilencer, x => x ?? 0));
+                MaxTotalLwA = TotalLwx(Array.ConvertAll(MaxPowerAfterSilencer, x => x ?? 0), WeightingType.A);
                 MinTotalSuppression = LwInTotalA - MaxTotalLwA;
             }
 

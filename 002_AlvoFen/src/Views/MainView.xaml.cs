@@ -1,6 +1,7 @@
 using MahApps.Metro.Controls;
 using System;
 using System.CodeDom.Compiler;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -27,6 +28,13 @@ namespace AlvoFen.Views
                 Close();
             }
             PreviewKeyDown += MainWindow_PreviewKeyDown;
+
+            // Makes bindings format numbers and dates with the current culture. WPF throws if this
+            // metadata is overridden again, so a second MainView would fail here.
+            FrameworkElement.LanguageProperty.OverrideMetadata(
+                typeof(FrameworkElement),
+                new FrameworkPropertyMetadata(
+                    XmlLanguage.GetLanguage(CultureInfo.CurrentCulture.IetfLanguageTag)));
         }
 
 

@@ -4,6 +4,7 @@ using AlvoFen.Events;
 using AlvoFen.Interfaces;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,26 +12,29 @@ using System.Threading.Tasks;
 namespace AlvoFen.ViewModels
 {
     /// <summary>
-    /// Only members marked DataMember are serialized, so SelectedSilencerConnectionDiameter is not
-    /// saved and goes back to 315 on each construction.
+    /// Diameter and length of AVGS, from CalcSilence's AVGS catalogue (d 315..800, L 900 and 1200).
     /// </summary>
     [DataContract]
-    public class DimensionsALGSViewModel : PropertyChangedBase, IShell, IDimensions, IHandle<LanguageChanged>
+    public class DimensionsAVGSViewModel : PropertyChangedBase, IShell, IDimensions, IHandle<LanguageChanged>
     {
         private readonly IEventAggregator events;
         private int selectedDiameterIndex;
         private List<string> maxFixD;
         private string selectedMaxFixD;
         private int selectedSilencerConnectionDiameter;
+        private int selectedSilencerLength;
+        private List<string> maxFixL;
+        private string selectedMaxFixL;
+        private int selectedLengthIndex;
 
         [ImportingConstructor]
-        public DimensionsALGSViewModel(IEventAggregator events)
+        public DimensionsAVGSViewModel(IEventAggregator events)
         {
             this.events = events;
             this.events.SubscribeOnPublishedThread(this);
 
-            // Index 4 of the standard list is 315, the default diameter.
-            SelectedSilencerConnectionDiameter = SilencerConnectionDiameter[4];
+            SelectedSilencerConnectionDiameter = SilencerConnectionDiameter.Last();
+            SelectedSilencerLength = SilencerLength.Last();
         }
 
         [DataMember(EmitDefaultValue = false)]
@@ -48,7 +52,6 @@ namespace AlvoFen.ViewModels
             }
         }
 
-        [DataMember(EmitDefaultValue = false)]
         public List<string> MaxFixD
         {
             get => maxFixD;
@@ -59,7 +62,6 @@ namespace AlvoFen.ViewModels
             }
         }
 
-        [DataMember(EmitDefaultValue = false)]
         public string SelectedMaxFixD
         {
             get => selectedMaxFixD;
@@ -70,9 +72,9 @@ namespace AlvoFen.ViewModels
             }
         }
 
-        [DataMember(EmitDefaultValue = false)]
-        public List<int> SilencerConnectionDiameter { get => new List<int> { 125, 160, 200, 250, 315, 400, 500, 630 }; }
+        public virtual List<int> SilencerConnectionDiameter => new List<int> { 315, 400, 500, 630, 710, 800 };
 
+        [DataMember(EmitDefaultValue = false)]
         public int SelectedSilencerConnectionDiameter
         {
             get => selectedSilencerConnectionDiameter;
@@ -83,23 +85,68 @@ namespace AlvoFen.ViewModels
             }
         }
 
-        /// <summary>
-        /// The cast relies on index 0 and 1 matching the DimensionType values in the same order as
-        /// the maxD and fixedD labels.
-        /// </summary>
+        public List<int> SilencerLength => new List<int> { 900, 1200 };
+
+        [DataMember(EmitDefaultValue = false)]
+        public int SelectedSilencerLength
+        {
+            get => selectedSilencerLength;
+            set
+            {
+                selectedSilencerLength = value;
+                NotifyOfPropertyChange(() => SelectedSilencerLength);
+            }
+        }
+
+        public List<string> MaxFixL
+        {
+            get => maxFixL;
+            set
+            {
+                maxFixL = value;
+                NotifyOfPropertyChange(() => MaxFixL);
+            }
+        }
+
+        public string SelectedMaxFixL
+        {
+            get => selectedMaxFixL;
+            set
+            {
+                selectedMaxFixL = value;
+                NotifyOfPropertyChange(() => SelectedMaxFixL);
+            }
+        }
+
+        [DataMember(EmitDefaultValue = false)]
+        public int SelectedLengthIndex
+        {
+            get => selectedLengthIndex;
+            set
+            {
+                if (value == -1) return;
+
+                selectedLengthIndex = value;
+                NotifyOfPropertyChange(() => SelectedLengthIndex);
+            }
+        }
+
         public DimensionType DiameterType => (DimensionType)SelectedDiameterIndex;
+
+        public DimensionType LengthType => (DimensionType)SelectedLengthIndex;
 
         private void SetLabels()
         {
             MaxFixD = new List<string> { MainViewModel.dict["maxD"].ToString(), MainViewModel.dict["fixedD"].ToString() };
             // SelectedDiameterIndex must be 0 or 1 here, or the indexer throws.
             SelectedMaxFixD = MaxFixD[SelectedDiameterIndex];
+            MaxFixL = new List<string> { MainViewModel.dict["maxL"].ToString(), MainViewModel.dict["fixedL"].ToString() };
+            SelectedMaxFixL = MaxFixL[SelectedLengthIndex];
         }
 
         public Task HandleAsync(LanguageChanged message, CancellationToken cancellationToken)
         {
             SetLabels();
-            // The handler does synchronous work only, so it returns an already completed task.
             return Task.FromResult(false);
         }
     }
