@@ -1,7 +1,6 @@
 // Stand-in for Caliburn.Micro's WPF BootstrapperBase (own code, written from its callers).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows;
 
@@ -24,8 +23,6 @@ namespace Caliburn.Micro
         }
 
         protected virtual void Configure() { }
-
-        protected virtual IEnumerable<Assembly> SelectAssemblies() => new[] { GetType().Assembly };
 
         protected virtual object GetInstance(Type service, string key) => Activator.CreateInstance(service);
 

@@ -28,6 +28,8 @@ namespace AlvoFen.Behaviors
 
         public static void IsPositiveIntegerFilterChanged(DependencyObject src, DependencyPropertyChangedEventArgs args)
         {
+            // Only TextBox targets are handled. Setting the value back to false leaves the handler
+            // attached.
             if (src != null && src is TextBox)
             {
                 TextBox textBox = src as TextBox;
@@ -40,6 +42,8 @@ namespace AlvoFen.Behaviors
 
         private static void BlockNonDigitCharacters(object sender, TextCompositionEventArgs e)
         {
+            // Rejects the whole composition if any character is not a digit, which also blocks
+            // signs and separators.
             e.Handled = e.Text.Any(ch => !char.IsDigit(ch));
         }
 
@@ -72,11 +76,17 @@ namespace AlvoFen.Behaviors
             }
         }
 
+        /// <summary>
+        /// Maps the keypad decimal, comma and period keys to the culture's separator, so either key
+        /// gives the right character.
+        /// </summary>
         private static void TextBox_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Decimal || e.Key == Key.OemComma || e.Key == Key.OemPeriod)
             {
                 e.Handled = true;
+                // The key itself is swallowed and a PreviewTextInput carrying the separator is
+                // raised in its place, so it passes through BlockNonDecimalValues.
                 if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.Length > 0)
                 {
                     Keyboard.FocusedElement.RaiseEvent(new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice, 
@@ -93,12 +103,15 @@ namespace AlvoFen.Behaviors
         {
             if (e.Text == CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)
             {
+                // At most one separator is allowed in the text. A second one is blocked.
                 if ((sender as TextBox).Text.Contains(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator) == true)
                 {
                     e.Handled = true;
                 }
                 else
                 {
+                    // Raises TextInput directly with the separator, as the composition above was
+                    // built by hand rather than typed.
                     Keyboard.FocusedElement.RaiseEvent(new TextCompositionEventArgs(InputManager.Current.PrimaryKeyboardDevice,
                         new TextComposition(InputManager.Current, Keyboard.FocusedElement, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator))
                     {

@@ -18,6 +18,8 @@ namespace AlvoFen.ViewModels
     /// <summary>
     /// Holds the silencer size and the element width and count choices as a data contract. It
     /// re-clamps sizes when the cleanable or integrated flags change.
+    /// Holds the silencer size limits and element settings; labels are rebuilt on LanguageChanged
+    /// and the length range follows CleanableChanged.
     /// </summary>
     [DataContract]
     public class DimensionsSTSViewModel : PropertyChangedBase, IShell, IDimensions, IHandle<LanguageChanged>, IHandle<CleanableChanged>, IHandle<IntegratedChanged> 
@@ -43,6 +45,8 @@ namespace AlvoFen.ViewModels
         public DimensionsSTSViewModel(IEventAggregator events)
         {
             this.events = events;
+            // Subscribing here lets the language and cleanable messages reach this instance from
+            // its creation onward.
             events.SubscribeOnPublishedThread(this);
 
             // Picks 100, the first of the fixed choices in SuppressElementWidth.
@@ -97,6 +101,8 @@ namespace AlvoFen.ViewModels
                 // Clamps to 200..6000 before rounding to 10 mm. Both bounds are multiples of 10,
                 // so rounding never leaves the range. Example: 1234 becomes 1230, and 1236 becomes
                 // 1240.
+                // Width is clamped to 200..6000 rather than rejected, so 150 is stored as 200 and
+                // 7000 as 6000, and the notification carries the clamped value back to the view.
                 value = Math.Max(value, 200);
 
                 if (IsCleanable) { value = Math.Min(value, 6000); }
@@ -146,6 +152,7 @@ namespace AlvoFen.ViewModels
             {
                 // Clamps to 200..4000, then rounds to 10 mm the same way as width. Example: 4150
                 // clamps to 4000, and 1987 rounds to 1990.
+                // Height is clamped to 200..4000 in the same way, so 5000 is stored as 4000.
                 value = Math.Max(value, 200);
 
                 value = Math.Min(value, 4000);
@@ -179,6 +186,8 @@ namespace AlvoFen.ViewModels
                 // Cleanable units allow 700..2700, others 500..2500. All bounds are multiples of
                 // 50, so the 50 mm rounding stays in range. Example: 1234 gives 24.68, which
                 // rounds to 25, so 1250.
+                // The range depends on IsCleanable: 500..2500 when false and 700..2700 when true.
+                // For example, 600 stays 600 when not cleanable but becomes 700 when cleanable.
                 value = Math.Max(value, IsCleanable ? 700 : 500);
 
                 value = Math.Min(value, IsCleanable ? 2700 : 2500);
@@ -276,6 +285,8 @@ namespace AlvoFen.ViewModels
         /// A new list is built on every read. The selection is kept as the int value, not as an
         /// item reference.
         /// </summary>
+        // A new list is built on every read, so the values are always 100, 150 and 200, and
+        // setting items on the returned list changes nothing.
         public List<int> SuppressElementWidth => new() { 100, 150, 200 };
 
         [DataMember(EmitDefaultValue = false)]
@@ -383,6 +394,8 @@ namespace AlvoFen.ViewModels
             set
             {
                 isLocal = value;
+                // Static properties have no instance PropertyChanged, so StaticPropertyChanged
+                // carries the change to bindings instead.
                 NotifyStaticPropertyChanged(nameof(IsLocal));
             }
         }
@@ -401,6 +414,8 @@ namespace AlvoFen.ViewModels
         /// <summary>
         /// Rebuilds all option lists from MainViewModel.dict in the current language. The selected
         /// indices must be 0 or 1, or the indexing throws.
+        /// Rebuilds every label list in the current language while keeping each current selection,
+        /// matched by index or by Mode instead of by text.
         /// </summary>
         void SetLabels()
         {
@@ -432,6 +447,7 @@ namespace AlvoFen.ViewModels
                     new ElementsCountModel() { Mode = Enums.ElementsCount.Auto, Type = MainViewModel.dict["autoCount"].ToString() },
                     new ElementsCountModel() { Mode = Enums.ElementsCount.Fixed, Type = MainViewModel.dict["fixedCount"].ToString() }
             };
+            // The count mode is kept the same way, falling back to Auto on the first call.
             SelectedElementsCount = SelectedElementsCount is null
                 ? ElementsCount[0]
                 : ElementsCount[ElementsCount.FindIndex(s => s.Mode == SelectedElementsCount.Mode)];
@@ -442,6 +458,7 @@ namespace AlvoFen.ViewModels
         public Task HandleAsync(LanguageChanged message, CancellationToken cancellationToken)
         {
             SetLabels();
+            // The work is done synchronously, so a completed task is returned.
             return Task.FromResult(false);
         }
         public Task HandleAsync(CleanableChanged message, CancellationToken cancellationToken)

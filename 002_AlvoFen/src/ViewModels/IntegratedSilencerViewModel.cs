@@ -35,6 +35,7 @@ namespace AlvoFen.ViewModels
         {
             _windowManager = windowManager;
             this.events = events;
+            // Subscribing here lets SilencerModelChanged messages reach HandleAsync.
             events.SubscribeOnPublishedThread(this);
 
             // Collections and fan arrays are created before any setter can run CalcOutput or
@@ -136,9 +137,12 @@ namespace AlvoFen.ViewModels
 
                 // Turning path 2 on asks for fan 2 levels. Turning it off still recalculates, so
                 // the output falls back to path 1.
+                // SetFan returns at its first await, so CalcOutput below runs with the previous
+                // fan 2 levels. It runs again once the dialog is confirmed.
                 if (AcoustPath2 && !isDeserializing)
                     SetFan(2);
 
+                // Recalculating here makes switching path 2 off drop it from the output at once.
                 CalcOutput();
             }
         }
@@ -187,6 +191,11 @@ namespace AlvoFen.ViewModels
         #endregion Properties
 
         #region Events
+        /// <summary>
+        /// Opens the fan dialog preloaded with the current levels of fan 1 or 2. Only a confirmed
+        /// dialog replaces them and triggers a recalculation. Any n other than 1 or 2 passes a null
+        /// view model to the dialog.
+        /// </summary>
         public async void SetFan(int n)
         {
             // Open windows
@@ -211,6 +220,8 @@ namespace AlvoFen.ViewModels
                     switch (n)
                     {
                         case 1:
+                            // Copying via ToArray keeps the stored levels separate from the dialog's
+                            // collection.
                             InputPowerLevelsFan1 = fanElementViewModel.PowerLevels.ToArray();
                             break;
                         case 2:
@@ -222,6 +233,11 @@ namespace AlvoFen.ViewModels
             }
         }
 
+        /// <summary>
+        /// Path 1 and 2 are the two fan paths and path 3 is the shared section. An element's ID is
+        /// set to its position at insertion, so IDs stay 0..Count-1 as long as removal only takes
+        /// the last element.
+        /// </summary>
         public async void AddElementToPath(int n)
         {
             SupressionElementViewModel supressionElement = new();
@@ -278,6 +294,10 @@ namespace AlvoFen.ViewModels
             CalcOutput();
         }
 
+        /// <summary>
+        /// The edited element replaces the original at the index given by its ID. If none of the
+        /// compared fields differ, the list and output are left unchanged.
+        /// </summary>
         public async void OpenElement(AhuElement ahuElement, int n)
         {
             SupressionElementViewModel supressionElement = new(ahuElement);
@@ -291,6 +311,7 @@ namespace AlvoFen.ViewModels
                     && element.FilterClass == ahuElement.FilterClass
                     && element.Length == ahuElement.Length
                     && element.Suppressions == ahuElement.Suppressions)
+                    //ignore changes
                     return;
 
                 // The edited element takes the original's ID. RemoveAt plus Insert at that index
@@ -315,6 +336,11 @@ namespace AlvoFen.ViewModels
             }
         }
 
+        /// <summary>
+        /// Without path 2, the output is path 1 alone and the shared section is not applied. With
+        /// path 2, both paths are attenuated separately, combined, then passed through the shared
+        /// section. The result is broadcast to subscribers after every recalculation.
+        /// </summary>
         void CalcOutput()
         {
             // Skipped while deserializing, so no stale output is published during load.

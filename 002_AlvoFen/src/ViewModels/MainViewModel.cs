@@ -38,6 +38,8 @@ namespace AlvoFen.ViewModels
     /// <inheritdoc />
     /// <summary>
     ///     Application main viewmodel.
+    /// Exported as the IShell through MEF. Its dependencies arrive through the
+    /// ImportingConstructor.
     /// </summary>
     [Export(typeof(IShell))]
     [DataContract]
@@ -133,8 +135,12 @@ namespace AlvoFen.ViewModels
         [ImportingConstructor]
         public MainViewModel(IEventAggregator events, IDialogCoordinator dialogCoordinator, IWindowManager windowManager)
         {
+            // Merged dictionary 0 is treated as the language dictionary. SetLanguage(string) swaps
+            // its Source, and dict is re-read from the same slot afterwards.
             dict = Application.Current.Resources.MergedDictionaries[0];
             this.events = events;
+            // Subscribes before the child view models are built, so this handler is registered
+            // first.
             events.SubscribeOnPublishedThread(this);
             this._dialogCoordinator = dialogCoordinator;
             this.UsageDataView = new UsageDataViewModel(events);
@@ -150,12 +156,15 @@ namespace AlvoFen.ViewModels
             this.DimensionsALGSView = new DimensionsALGSViewModel(events);
             this.DimensionsASTSView = new DimensionsASTSViewModel(events);
             this.DimensionsAVSGSView = new DimensionsAVSGSViewModel(events);
+            // Starts on the STS dimensions, so DimensionsView is set before any
+            // SilencerModelChanged message arrives.
             this.DimensionsView = this.DimensionsSTSView;
             this.ResultsView = new ResultsViewModel(events);
             this.ProjectInfoView = new ProjectInfoViewModel(events);
             this.PriceView = new PriceViewModel(events);
             this.RevitView = new RevitViewModel(events);
             this.SetLanguage(Settings.Default.Language);
+            // Setting this flag hides the results and printout tabs at start-up.
             this.InputTabIsSelected = true;
             if (Environment.GetCommandLineArgs().Length > 1)
             {
@@ -412,8 +421,14 @@ namespace AlvoFen.ViewModels
         /// </summary>
         public void ShowInstructions()
         {
+            // A path shorter than seven characters, or a failing Process.Start, is swallowed here.
+            // Any code other than EN, LT or RU opens nothing.
             try
             {
+                // The language code is read from the current dictionary's file name. It is the two
+                // characters just before ".xaml": "..\Resources\Languages\EN.xaml" ends in
+                // "EN.xaml", so Substring(Length - 7, 2) gives "EN". This only works when
+                // dictionary files are named with a two-letter code plus ".xaml".
                 var lang = dict.Source.OriginalString.Substring(dict.Source.OriginalString.Length - 7, 2);
                 if (lang == "EN")
                 {
@@ -455,6 +470,8 @@ namespace AlvoFen.ViewModels
         /// </summary>
         public void SetLanguage(string language)
         {
+            // Only slot 0 is replaced. The language name must match a file in Resources\Languages,
+            // because the Uri is built by plain concatenation.
             Application.Current.Resources.MergedDictionaries[0].Source = new Uri($@"..\Resources\Languages\{language}.xaml", UriKind.Relative);
             this.SetLanguage();
             Settings.Default.Language = language;
@@ -749,6 +766,7 @@ namespace AlvoFen.ViewModels
         {
             get
             {
+                // The version is read from the file of the executing assembly on every get.
                 var version = System.Reflection.Assembly.GetExecutingAssembly();
                 return FileVersionInfo.GetVersionInfo(version.Location).ProductVersion;
             }
@@ -911,6 +929,7 @@ namespace AlvoFen.ViewModels
 
         /// <summary>
         ///     Returns values from the string.
+        /// Recomputes the four decoded values from the current code and width.
         /// </summary>
         private void DecodeSts()
         {
@@ -1016,6 +1035,9 @@ namespace AlvoFen.ViewModels
                 this.inputTabIsSelected = value;
                 this.NotifyOfPropertyChange(() => this.InputTabIsSelected);
 
+                // Selecting the input tab hides both later tabs. Going back to input therefore
+                // forces the user through ShowResults again before results or printout can be
+                // reached.
                 if (value)
                 {
                     this.ResultsTabVisibility = Visibility.Hidden;
@@ -1036,6 +1058,8 @@ namespace AlvoFen.ViewModels
                 this.resultsTabIsSelected = value;
                 this.NotifyOfPropertyChange(() => this.ResultsTabIsSelected);
 
+                // Selecting results hides the printout tab. The printout only becomes visible
+                // again through ShowPrintout.
                 if (value)
                 {
                     this.ResultsTabVisibility = Visibility.Visible;
@@ -1053,6 +1077,9 @@ namespace AlvoFen.ViewModels
 
             set
             {
+                // The price is published before the flag is stored and notified, so PriceChanged
+                // subscribers already have the current selection's price when the printout tab
+                // appears.
                 if (value)
                 {
                     this.PublishPriceChanged();
@@ -1061,6 +1088,8 @@ namespace AlvoFen.ViewModels
                 this.printoutTabIsSelected = value;
                 this.NotifyOfPropertyChange(() => this.PrintoutTabIsSelected);
 
+                // Selecting the printout does not touch ResultsTabVisibility, so the results tab
+                // stays reachable from the printout.
                 if (value)
                 {
                     this.PrintoutTabVisibility = Visibility.Visible;
@@ -1171,6 +1200,8 @@ namespace AlvoFen.ViewModels
             var silencerSelector = default(SilencerSelector);
             var parameters = default(SilencerParameters);
 
+            // Any non-zero result means CheckInputData has already shown its own error message, so
+            // this returns quietly.
             if (this.CheckInputData() != 0)
             {
                 return;
@@ -1185,6 +1216,8 @@ namespace AlvoFen.ViewModels
                         ? 100
                         : ((DimensionsAGSViewModel)this.DimensionsView).SelectedSilencerConnectionDiameter;
                     length = ((DimensionsAGSViewModel)this.DimensionsView).SelectedSilencerLength;
+                    // Length mode 0 gives a fixed length of 600, while the selected length is
+                    // still passed as the second length argument.
                     baseHeight = (int)((DimensionsAGSViewModel)this.DimensionsView).LengthType == 0
                         ? 600
                         : ((DimensionsAGSViewModel)this.DimensionsView).SelectedSilencerLength;
@@ -1297,6 +1330,9 @@ namespace AlvoFen.ViewModels
                     break;
                 case SilencerModel.SPS:
                     width = ((DimensionsSPSViewModel)this.DimensionsView).SelectedSilencerWidth;
+                    // SPS width mode 0 takes the smallest width on offer rather than a fixed
+                    // constant. The SilencerWidth list must therefore be non-empty, or Min()
+                    // throws.
                     baseDiameter = (int)((DimensionsSPSViewModel)this.DimensionsView).WidthType == 0
                         ? ((DimensionsSPSViewModel)this.DimensionsView).SilencerWidth.Min()
                         : ((DimensionsSPSViewModel)this.DimensionsView).SelectedSilencerWidth;
@@ -1325,11 +1361,16 @@ namespace AlvoFen.ViewModels
                         ? 200
                         : ((DimensionsSTSViewModel)this.DimensionsView).SilencerHeight;
                     length = ((DimensionsSTSViewModel)this.DimensionsView).SilencerLength;
+                    // This is a nested conditional. Length mode 0 gives 500 when cleaning option
+                    // index 0 is selected and 700 otherwise; any other length mode gives the
+                    // selected length.
                     baseLength = (int)((DimensionsSTSViewModel)this.DimensionsView).LengthType == 0
                         ? (this.OptionsSTSView.SelectedCleaningOptionIndex == 0 ? 500 : 700)
                         : ((DimensionsSTSViewModel)this.DimensionsView).SilencerLength;
 
                     int stringInternalWidth, stringInternaHeight, stringsCount;
+                    // Element width mode 0 passes 100 and 200 as the pair. Otherwise the selected
+                    // element width is passed for both.
                     if ((int)((DimensionsSTSViewModel)this.DimensionsView).SelectedElementWidth.Mode == 0)
                     {
                         stringInternalWidth = 100;
@@ -1341,6 +1382,7 @@ namespace AlvoFen.ViewModels
                         stringInternaHeight = ((DimensionsSTSViewModel)this.DimensionsView).SelectedSuppressElementWidth;
                     }
 
+                    // Count mode 0 passes 1 and 0. Otherwise the chosen count is passed for both.
                     if ((int)((DimensionsSTSViewModel)this.DimensionsView).SelectedElementsCount.Mode == 0)
                     {
                         stringsCount = 1;
@@ -1367,6 +1409,8 @@ namespace AlvoFen.ViewModels
                     break;
             }
 
+            // A model with no case here produces no selector, and the method returns without
+            // any message.
             if (silencerSelector == null)
             {
                 return;
@@ -1375,6 +1419,8 @@ namespace AlvoFen.ViewModels
             var silencers = new List<Silencer>();
             try
             {
+                // parameters is non-null here, because every case that sets a selector also sets
+                // parameters.
                 silencers = silencerSelector.GetSilencersList(parameters);
             }
             catch (Exception u)
@@ -1422,7 +1468,10 @@ namespace AlvoFen.ViewModels
             else
             {
                 silencers.RemoveAll(s => s.ErrorCode != ErrorCode.NoError);
+                // The list holds at most ten entries, cheapest first. OrderBy is stable, so models
+                // with equal prices keep the selector's order.
                 this.ResultsView.SilencersList = silencers.OrderBy(s => s.Price).Take(10).ToList();
+                // Switching to the results tab also hides the printout tab through the setter.
                 this.ResultsTabIsSelected = true;
             }
         }
@@ -1433,12 +1482,16 @@ namespace AlvoFen.ViewModels
         /// <returns>Status code.</returns>
         private int CheckInputData()
         {
+            // A single missing band level blocks selection. The selectors receive LwInNotNull,
+            // which relies on this check.
             if (this.UsageDataView.LwIn.Contains(null))
             {
                 this._dialogCoordinator.ShowMessageAsync(this, dict["Error"].ToString(), dict["MissingLwin"].ToString());
                 return 1;
             }
 
+            // Airflow is required only for STS, SLHS, SLVS and SPS. The other models go on without
+            // it, using AirFlowratems as the UsageDataView supplies it.
             if (this.UsageDataView.AirFlowrate == null && (this.SilencerTypeView.SelectedSilencerModel == SilencerModel.STS || this.SilencerTypeView.SelectedSilencerModel == SilencerModel.SLHS || this.SilencerTypeView.SelectedSilencerModel == SilencerModel.SLVS || this.SilencerTypeView.SelectedSilencerModel == SilencerModel.SPS))
             {
                 this._dialogCoordinator.ShowMessageAsync(this, dict["Error"].ToString(), dict["MissingFlowrate"].ToString());
@@ -1463,6 +1516,8 @@ namespace AlvoFen.ViewModels
         {
             this.PriceView.PriceVisibility = IsLocal || IsRegistered ? Visibility.Visible : Visibility.Hidden;
             this.PrintoutTabIsSelected = true;
+            // The project date is taken each time the printout is shown, not when the PDF is
+            // built.
             this.ProjectInfoView.ProjectDate = DateTime.Now;
         }
 
@@ -1479,8 +1534,13 @@ namespace AlvoFen.ViewModels
         /// </summary>
         public void ShowPrintoutPdf()
         {
+            // IsActive is raised on the UI thread before the worker starts, so the busy indicator
+            // is already on when the report begins.
             this.IsActive = true;
 
+            // Two ThreadStart delegates are combined into one multicast delegate. On the worker
+            // thread they run in order, so IsActive goes back to false only after Report.CreatePdf
+            // has returned.
             var myThreadDelegate = new ThreadStart(() => Report.CreatePdf(this.ProjectInfoView, this.PriceView, this.ResultsView.SelectedSilencersList));
             myThreadDelegate += () =>
             {
@@ -1488,6 +1548,8 @@ namespace AlvoFen.ViewModels
             };
 
             var myThread = new Thread(myThreadDelegate) { IsBackground = true };
+            // The apartment state can only be set before Start. The PDF thread is made STA here,
+            // and IsBackground lets the process exit while it is still running.
             myThread.SetApartmentState(ApartmentState.STA);
             myThread.Start();
         }
@@ -1509,12 +1571,18 @@ namespace AlvoFen.ViewModels
         /// <inheritdoc />
         public void SetLanguage()
         {
+            // The constructor calls this after events is assigned. The guard covers any call made
+            // when no aggregator is present.
             if (events == null)
             {
                 return;
             }
 
+            // dict is refreshed before publishing, so LanguageChanged handlers read strings from
+            // the new dictionary.
             dict = Application.Current.Resources.MergedDictionaries[0];
+            // Published asynchronously on the UI thread, so handlers may run after this method
+            // returns.
             this.events.PublishOnUIThreadAsync(new LanguageChanged());
             this.SettingsFlyout = false;
         }
@@ -1522,6 +1590,9 @@ namespace AlvoFen.ViewModels
         /// <inheritdoc />
         public Task HandleAsync(SilencerModelChanged message, CancellationToken cancellationToken)
         {
+            // A model with no case here leaves DimensionsView unchanged. ShowResults casts
+            // DimensionsView to the type that matches the selected model, so these two switches
+            // must stay in step.
             switch (message.SilencerModel)
             {
                 case SilencerModel.AGS:
@@ -1553,6 +1624,7 @@ namespace AlvoFen.ViewModels
                     break;
             }
 
+            // The work is synchronous, so an already completed task is returned.
             return Task.FromResult(false);
         }
 
@@ -1582,6 +1654,7 @@ namespace AlvoFen.ViewModels
         /// <param name="propertyName">The name of the property that changed.</param>
         private static void NotifyStaticPropertyChanged(string propertyName)
         {
+            // Static properties have no instance, so the sender is null.
             StaticPropertyChanged?.Invoke(null, new PropertyChangedEventArgs(propertyName));
         }
         #endregion

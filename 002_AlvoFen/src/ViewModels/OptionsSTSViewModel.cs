@@ -10,6 +10,9 @@ using AlvoFen.Events;
 namespace AlvoFen.ViewModels
 {
 	/// <summary>
+	/// View model for the silencer construction options. Each option is kept as a localized label
+	/// list, the selected label and the selected index. The index is the state that decides
+	/// behaviour; the labels are rebuilt from it whenever the language changes.
 	/// Only the four selection indexes are serialized. With EmitDefaultValue off, an index of 0 is
 	/// not written and reads back as the default 0.
 	/// </summary>
@@ -78,11 +81,17 @@ namespace AlvoFen.ViewModels
 			{
 				// A bound selector reports -1 when it has no selection, for example while its list
 				// is replaced. Ignoring -1 keeps the stored choice across a language change.
+				// A combo box reports -1 while its item list is being replaced (as SetLabels
+				// does). Ignoring it keeps the last real choice, so SetLabels can index the new
+				// list with it.
 				if (value == -1) return;
 
 				_selectedCleaningOptionIndex = value;
 				// Cleaning index 1 means cleanable. Every accepted value is published, even when
 				// it has not changed.
+				// The clean/no-clean state is published before AllowGlassFabric runs. Subscribers
+				// therefore learn of the new cleaning choice even if the coating is reset
+				// afterwards.
 				PublishCleanableChanged();
 				NotifyOfPropertyChange(() => SelectedCleaningOptionIndex);
 
@@ -234,6 +243,7 @@ namespace AlvoFen.ViewModels
 				IsSTS = false;
 			}
 
+			// The handler works synchronously and returns a completed task.
 			return Task.FromResult(false);
 		}
 
@@ -248,6 +258,8 @@ namespace AlvoFen.ViewModels
 		{
 			// DataContract deserialization skips the constructor, so events is null while restored
 			// index setters run.
+			// Publishing is skipped when there is no aggregator, so the index setter still works
+			// without one.
 			if (events == null)
 				return;
 			events.PublishOnUIThreadAsync(new CleanableChanged()

@@ -13,12 +13,20 @@ using System.Threading.Tasks;
 namespace AlvoFen.ViewModels
 {
     // View model for ResultControl
+    /// <summary>
+    /// View model for the list of calculated silencers and the sound data of the one selected.
+    /// Column headers come from the current language dictionary and are rebuilt on LanguageChanged.
+    /// </summary>
     [DataContract]
     internal class ResultsViewModel : PropertyChangedBase, IShell, IHandle<LanguageChanged>
     {
         private readonly IEventAggregator events;
 
         // List label in current user language
+        /// <summary>
+        /// Evaluated on each access, so the list header picks up the current language every time
+        /// SetLabels runs.
+        /// </summary>
         private string listLabel => MainViewModel.dict["list"].ToString();
 
         [ImportingConstructor]
@@ -31,6 +39,11 @@ namespace AlvoFen.ViewModels
         }
 
         // List of silencers updated
+        /// <summary>
+        /// Assigning a list resets the whole view: column visibility, the selection (the first
+        /// item, or null when empty) and the labels, which include the item count. The list must
+        /// not be null, because the following calls enumerate it.
+        /// </summary>
         public List<Silencer> SilencersList
         {
             get { return silencersList; }
@@ -47,6 +60,8 @@ namespace AlvoFen.ViewModels
                 SetColumnsVisibility();
 
                 // Select first silencer of list as default
+                // Setting the selection also publishes SelectedSilencerChanged, so every new list
+                // announces its first item, or null.
                 SelectedSilencersList = SilencersList.FirstOrDefault();
 
                 // SilencersNumber is rebuilt here because the count changes with the list;
@@ -68,6 +83,8 @@ namespace AlvoFen.ViewModels
                 selectedSilencersList = value;
                 NotifyOfPropertyChange(() => SelectedSilencersList);
 
+                // The band and total properties below are computed from the selection, so they are
+                // notified here instead of in setters of their own.
                 NotifyOfPropertyChange(() => LwIn);
                 NotifyOfPropertyChange(() => LwOut);
 
@@ -90,6 +107,7 @@ namespace AlvoFen.ViewModels
 
         /// <summary>
         /// With no selection the per-band arrays are null and the totals below are 0.
+        /// Returns null when nothing is selected; bindings and charts must accept that.
         /// </summary>
         public double[] LwIn => SelectedSilencersList is not null ? SelectedSilencersList.Lw1 : null;
         public double[] LwOut => SelectedSilencersList is not null ? SelectedSilencersList.Lw2 : null;
@@ -104,6 +122,9 @@ namespace AlvoFen.ViewModels
 
         public double[] SilencerSelfGeneration => SelectedSilencersList is not null ? SelectedSilencersList.SilencerSelfGeneration : null;
 
+        /// <summary>
+        /// With no selection the totals show 0.0 rather than being left empty.
+        /// </summary>
         public double LwInTotalA => SelectedSilencersList is not null ? SelectedSilencersList.LwA1total : 0;
         public double LwOutTotalA => SelectedSilencersList is not null ? SelectedSilencersList.LwA2total : 0;
 
@@ -307,6 +328,10 @@ namespace AlvoFen.ViewModels
         }
 
         // Columns visibility logic
+        /// <summary>
+        /// A column is shown only if at least one silencer has a nonzero value for it. An empty
+        /// list therefore hides every optional column.
+        /// </summary>
         private void SetColumnsVisibility()
         {
             // A column is shown when at least one silencer has a non-zero value. Zero counts as no

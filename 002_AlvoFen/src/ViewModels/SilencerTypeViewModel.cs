@@ -25,6 +25,9 @@ namespace AlvoFen.ViewModels
         private readonly IEventAggregator events;
 
         // Silencer type combobox items
+        // A new list, with each picture parsed again from XAML, is built on every read; a
+        // UI element can have only one parent, so sharing these Borders between two views
+        // would fail.
         public List<Border> SilencerTypesImages => new()
         {
             new Border() 
@@ -67,6 +70,9 @@ namespace AlvoFen.ViewModels
                 NotifyOfPropertyChange(() => SelectedSilencerTypeIndex);
 
                 AllowSilencerModels();
+                // Changing the shape replaces the model list, so the model index is reset to 0,
+                // which is valid for every shape's list; this must run after AllowSilencerModels
+                // so SelectedSilencerModel reads the new list.
                 SelectedSilencerModelIndex = 0;
 
                 SetTypeBannerText();
@@ -97,6 +103,8 @@ namespace AlvoFen.ViewModels
                 NotifyOfPropertyChange(() => SilencerModels);
                 // Images are rebuilt in model order, so an image's index is its model index. Each
                 // model needs a png named after it, e.g. Tipas/SLHS.png.
+                // A new list is assigned instead of clearing the old one so the view gets a change
+                // notification and rebinds to the rebuilt images.
                 SilencerModelsImages = new List<Border>();
                 foreach (SilencerModel s in silencerModels)
                 {
@@ -139,6 +147,9 @@ namespace AlvoFen.ViewModels
                 selectedSilencerModelIndex = value;
                 // -1 means no selection. It is stored but not announced or published, and
                 // SelectedSilencerModel must not be read until a valid index arrives.
+                // A list control may push -1 while its items are being replaced; the value is
+                // stored but notifications, publishing and label updates are skipped, because
+                // SelectedSilencerModel would index the list with -1 and throw.
                 if (selectedSilencerModelIndex == -1) return;
                 NotifyOfPropertyChange(() => SelectedSilencerModelIndex);
                 NotifyOfPropertyChange(() => SelectedSilencerModel);
@@ -153,10 +164,15 @@ namespace AlvoFen.ViewModels
         /// Valid only for 0 to SilencerModels.Count - 1. The constructor fills the list before the
         /// first read.
         /// </summary>
+        // Depends on SelectedSilencerModelIndex being within SilencerModels; the index setter
+        // never reads this while the index is -1.
         public SilencerModel SelectedSilencerModel => SilencerModels[SelectedSilencerModelIndex];
 
         private void AllowSilencerModels()
         {
+            // The shape index is compared to SilencerType values, so the order of
+            // SilencerTypesImages must match that enum. An index matching none of the three leaves
+            // the previous model list in place.
             // For example, RectangularRound offers ASTS and AVSGS, so model index 1 is AVSGS.
             if (SelectedSilencerTypeIndex == (int)SilencerType.Rectangular) SilencerModels = new List<SilencerModel> { SilencerModel.STS, SilencerModel.SLHS, SilencerModel.SLVS };
             if (SelectedSilencerTypeIndex == (int)SilencerType.RectangularRound) SilencerModels = new List<SilencerModel> { SilencerModel.ASTS, SilencerModel.AVSGS };
@@ -224,6 +240,9 @@ namespace AlvoFen.ViewModels
         {
             this.events = events;
             events.SubscribeOnPublishedThread(this);
+            // Setting the shape index here fills SilencerModels and selects the first model, and
+            // that publishes SilencerModelChanged from the constructor, which is why events is
+            // assigned first.
             // Fills the models for the first type and selects its first model, so
             // SelectedSilencerModel has a list to index.
             SelectedSilencerTypeIndex = 0;
@@ -231,6 +250,7 @@ namespace AlvoFen.ViewModels
 
         public void PublishSilencerModelChanged()
         {
+            // With no aggregator there is nobody to notify, so the choice is kept locally.
             if (events == null) return;
             // The type is cast from the combobox index, which relies on the image order matching
             // the enum.
@@ -244,6 +264,10 @@ namespace AlvoFen.ViewModels
         #region Event handling
 
         // Handles language change
+        /// <summary>
+        /// Labels come from the shared dictionary, so a language switch only needs a reread; the
+        /// task is already complete because the work is synchronous.
+        /// </summary>
         public Task HandleAsync(LanguageChanged message, CancellationToken cancellationToken)
         {
             // Re-reads both banner texts; the images carry no text to translate.

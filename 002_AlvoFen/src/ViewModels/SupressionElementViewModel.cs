@@ -71,6 +71,8 @@ namespace AlvoFen.ViewModels
                             // Set after SelectedOption, whose SetLength puts in a default length.
                             // This restores the stored length, which is not checked against
                             // Length.
+                            // Setting the length rebuilds AhuElement for the bag filter class with
+                            // this length, so the length has to come after the option.
                             SelectedLength = ahuElement.Length;
                             break;
                         case FilterClass.M5:
@@ -259,6 +261,9 @@ namespace AlvoFen.ViewModels
                 _ahuElement = value;
                 // Replaces the shown values with a copy of the element's suppressions, so each
                 // selection shows its own values.
+                // Every new element copies its suppression values into a fresh collection, so
+                // values edited in the view never change the element until AddElement writes them
+                // back.
                 SuppValues = new ObservableCollection<double>(_ahuElement.Suppressions);
             }
         }
@@ -270,6 +275,9 @@ namespace AlvoFen.ViewModels
         private void SetOptions()
         {
             // All inputs are disabled first, and each case turns on only what its component needs.
+            // Everything is switched off first, and only the branch for the chosen element
+            // switches its own controls back on. Elements without options build their AhuElement
+            // here, because SetLength has no case for them.
             OptionsEnabled = false;
             LengthEnabled = false;
             SuppressionsEnabled = false;
@@ -325,6 +333,8 @@ namespace AlvoFen.ViewModels
             switch (_baseElement)
             {
                 case BaseElementType.Filter:
+                    // The options are matched by their displayed text, so a name changed in
+                    // SetOptions must be changed here and in SetBagSuppress too.
                     switch (SelectedOption)
                     {
                         case "Panelinis G2-M5":
@@ -335,6 +345,9 @@ namespace AlvoFen.ViewModels
                             // Length is filled before SelectedLength, whose setter builds the bag
                             // filter element through SetBagSuppress.
                             Length = new List<int>() { 200, 300, 360 };
+                            // Each default length is one of the values in its own list, so the
+                            // picker opens with a valid entry: 360 for G3-G4, 500 for M5, 635 for
+                            // M6-F9.
                             SelectedLength = 360;
                             break;
                         case "Kišeninis M5":
@@ -396,6 +409,9 @@ namespace AlvoFen.ViewModels
             }
         }
 
+        /// <summary>
+        /// tik elementui "Kišeninis Filtras"
+        /// </summary>
         private void SetBagSuppress()
         {
             // Only bag filter options build an element here, so for any other option
@@ -418,6 +434,8 @@ namespace AlvoFen.ViewModels
         {
             // The custom element holds an array copied when it was built. Edits made since then in
             // SuppValues are copied in again before closing.
+            // Only a custom element takes the values typed by the user; the other types keep the
+            // values they were built with.
             if (AhuElement.ElementType == ElementType.Custom)
                 AhuElement = new AhuElement(ElementType.Custom, SuppValues.ToArray());
             // Passes true as the dialog result when the screen is shown as a dialog.

@@ -12,6 +12,11 @@ using CalcSilence.Enums;
 
 namespace AlvoFen.ViewModels
 {
+    /// <summary>
+    /// View model for the per-band input: eight octave-band sound power levels in, plus either the
+    /// minimum attenuation or the maximum sound after the silencer, with the other set and the
+    /// A-weighted totals derived.
+    /// </summary>
     [DataContract]
     public class UsageDataViewModel : PropertyChangedBase, IShell,
         IHandle<LanguageChanged>,
@@ -49,13 +54,19 @@ namespace AlvoFen.ViewModels
 
         private void Initialize()
         {
+            // Exactly eight slots, one per octave band; other code indexes 0..7 and zips against
+            // this, so the count must stay in step with SuppInput.
             _LwIn = new BindableCollection<double?> { null, null, null, null, null, null, null, null };
             LwIn.CollectionChanged += LwIn_CollectionChanged;
 
             suppInput = new BindableCollection<double?> { null, null, null, null, null, null, null, null };
             SuppInput.CollectionChanged += SuppInput_CollectionChanged;
 
+            // Assigning a slot raises CollectionChanged, which fills LwInNotNull and the derived
+            // arrays before any binding reads them.
             LwIn[0] = null;
+            // Runs SwitchAttenuation, which swaps in a new SuppInput and subscribes the handler to
+            // it; the collection created above is replaced here.
             SelectedSilencerSetpointIndex = 0;
             SelectedFlowDimensionIndex = 0;
 
@@ -71,8 +82,12 @@ namespace AlvoFen.ViewModels
         private void LwIn_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             NotifyOfPropertyChange(() => LwIn);
+            // Empty bands become 0 here, so this array is only meaningful once every band is
+            // entered; CalculateTotalLwa checks that first.
             LwInNotNull = Array.ConvertAll(LwIn.ToArray(), x => x ?? 0);
             CalculateTotalLwa();
+            // Must follow the total, since the derived per-band arrays depend on LwIn and the
+            // current SuppInput.
             RecalculateSuppression();
         }
 
@@ -158,11 +173,18 @@ namespace AlvoFen.ViewModels
             set
             {
                 suppInputTotalA = value;
+                // Setting the total re-derives its counterpart, so callers only need to assign
+                // this one value.
                 CalcMaxLwa();
                 NotifyOfPropertyChange(() => SuppInputTotalA);
             }
         }
 
+        /// <summary>
+        /// Index 0 means the user gives minimum attenuation, so the maximum after the silencer is
+        /// LwInTotalA minus it; index 1 is the reverse. For example 95 in with 20 attenuation gives
+        /// 75.
+        /// </summary>
         private void CalcMaxLwa()
         {
             if (SelectedSilencerSetpointIndex == 0)
@@ -176,6 +198,7 @@ namespace AlvoFen.ViewModels
 
             RecalculateSuppression();
 
+            // A zero total marks incomplete band input, so no counterpart is derived from it.
             if ((LwInTotalA > 0) && (SuppInputTotalA != null))
             {
                 if (SelectedSilencerSetpointIndex == 0)
@@ -188,6 +211,8 @@ namespace AlvoFen.ViewModels
                 }
             }
 
+            // Clearing the input total clears both derived totals, so none is left over from an
+            // earlier entry.
             if (SuppInputTotalA == null)
             {
                 MaxTotalLwA = null;
@@ -256,6 +281,8 @@ namespace AlvoFen.ViewModels
             }
             set
             {
+                // WPF reports -1 when the selection is cleared, e.g. while the item list is
+                // replaced in SetLabels; ignoring it keeps the last mode.
                 if (value == -1)
                 {
                     return;
@@ -291,6 +318,7 @@ namespace AlvoFen.ViewModels
 
         private void CalculateTotalLwa()
         {
+            // Any missing band gives a total of 0 instead of a partial sum that would look valid.
             if (LwIn.Contains(null))
             {
                 LwInTotalA = 0;
@@ -317,6 +345,8 @@ namespace AlvoFen.ViewModels
             if (SelectedFlowDimensionIndex == 0)
             {
                 AirFlowratemh = AirFlowrate ?? 0;
+                // Converts the flow from per hour to per second, e.g. 7200 gives 2.0; an empty
+                // flow gives 0.
                 AirFlowratems = (AirFlowrate ?? 0) / 3600;
             }
             else
@@ -326,6 +356,10 @@ namespace AlvoFen.ViewModels
             }
         }
 
+        /// <summary>
+        /// Each mode keeps its own array: switching restores the values last derived for that mode,
+        /// so the user sees the equivalent figures.
+        /// </summary>
         private void SwitchAttenuation()
         {
             if (SelectedSilencerSetpointIndex == 0)
@@ -338,6 +372,8 @@ namespace AlvoFen.ViewModels
                 SuppInput = new BindableCollection<double?>(MaxPowerAfterSilencer);
                 SuppInputTotalA = MaxTotalLwA;
             }
+            // The new collection needs the handler again, since the event is not carried over from
+            // the old instance.
             SuppInput.CollectionChanged += SuppInput_CollectionChanged;
         }
 
@@ -346,6 +382,7 @@ namespace AlvoFen.ViewModels
             if (SelectedSilencerSetpointIndex == 0)
             {
                 MinAttenuation = SuppInput.ToArray();
+                // Per band, in minus attenuation; a null on either side yields null for that band.
                 MaxPowerAfterSilencer = LwIn.Zip(SuppInput, (x, y) => x - y).ToArray();
             }
             else if (SelectedSilencerSetpointIndex == 1)
@@ -359,6 +396,8 @@ namespace AlvoFen.ViewModels
         {
             RecalculateSuppression();
 
+            // The totals are recomputed only when every band after the silencer is known;
+            // otherwise the previous totals stay.
             if (MaxPowerAfterSilencer.Any(i => i == null) != true)
             {
                 MaxTotalLwA = TotalLwx(Array.ConvertAll(MaxPowerAfterSilencer, x => x ?? 0), WeightingType.A);
@@ -382,6 +421,7 @@ namespace AlvoFen.ViewModels
                 MainViewModel.dict["minSuppression"].ToString(),
                 MainViewModel.dict["maxSoundAfetrSilencer"].ToString()
             };
+            // Keeps the selected label in the new language at the same index.
             SelectedSilencerSetpoint = SilencerSetpoint[SelectedSilencerSetpointIndex];
         }
 
@@ -393,6 +433,8 @@ namespace AlvoFen.ViewModels
 
         public Task HandleAsync(NoiseLevelsChanged message, CancellationToken cancellationToken)
         {
+            // Copies one band at a time, so each assignment fires CollectionChanged and the totals
+            // recompute eight times. LwLevels needs at least eight entries.
             for (int i = 0; i < 8; i++)
             {
                 LwIn[i] = message.LwLevels[i];

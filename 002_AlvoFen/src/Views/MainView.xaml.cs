@@ -10,6 +10,9 @@ using System.Windows.Markup;
 
 namespace AlvoFen.Views
 {
+    /// <summary>
+    /// Interaction logic for MainView.xaml
+    /// </summary>
     public partial class MainView : MetroWindow, IComponentConnector
     {
         /// <summary>
@@ -21,6 +24,8 @@ namespace AlvoFen.Views
         public MainView()
         {
             InitializeComponent();
+            // Starting the program from this network folder shows a warning and then closes the
+            // window.
             if (AppDomain.CurrentDomain.BaseDirectory.Contains(@"Q:\TMP\operator"))
             {
                 if (MessageBox.Show("NEPALEIDINĖKITE PROGRAMOS TIESIOGIAI IŠ Q DISKO, NUSIKOPIJUOKITE SAU Į VIETINĮ DISKĄ", "LABAI PRAŠAU", MessageBoxButton.OK, MessageBoxImage.Exclamation) ==
@@ -45,6 +50,9 @@ namespace AlvoFen.Views
             if (e.ButtonState == MouseButtonState.Pressed) DragMove();
         }
 
+        /// <summary>
+        /// Requires both template parts; if either is missing, this throws.
+        /// </summary>
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
