@@ -29,7 +29,7 @@ namespace AlvoFen.HelperClasses
             AddRow(info, Label("projectName"), projectInfo.ProjectName);
             AddRow(info, Label("customerName"), projectInfo.CustomerName);
             AddRow(info, Label("systemName"), projectInfo.SystemName);
-            AddRow(info, Label("flow"), projectInfo.SelectedFlow);
+            AddRow(info, Label("airFlow"), projectInfo.SelectedFlow);
             AddRow(info, Label("preparedBy"), projectInfo.PreparedBy);
             AddRow(info, Label("date"), projectInfo.ProjectDate.ToShortDateString());
 
