@@ -38,7 +38,8 @@ namespace AlvoFen.HelperClasses
             AddRow(bands, new[] { Label("dbDim"), "63", "125", "250", "500", "1000", "2000", "4000", "8000", "A" });
             AddRow(bands, Values(Label("soundPowerBeforeSilencer"), silencer.Lw1, silencer.LwA1total));
             AddRow(bands, Values(Label("suppression"), silencer.SilencerAttenuation, silencer.AttenuationTotal));
-            AddRow(bands, Values(Label("selfGeneration"), silencer.SilencerSelfGeneration, silencer.GenerationTotal));
+            if (silencer.SilencerSelfGeneration != null)
+                AddRow(bands, Values(Label("selfGeneration"), silencer.SilencerSelfGeneration, silencer.GenerationTotal));
             AddRow(bands, Values(Label("soundPowerAfterSilencer"), silencer.Lw2, silencer.LwA2total));
 
             var results = NewTable(document);

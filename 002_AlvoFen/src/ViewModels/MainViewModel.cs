@@ -514,20 +514,20 @@ namespace AlvoFen.ViewModels
                 };
 
                 var regaddress = "https://www.vendor.example/Update/Slopintuvai/Registracija2.php";
-                var httpWebRequest = WebRequest.Create(regaddress) as HttpWebRequest;
-                httpWebRequest.AllowAutoRedirect = false;
-                httpWebRequest.Method = "HEAD";
-                if (httpWebRequest.GetResponse() is HttpWebResponse httpWebResponse)
-                {
-                    httpWebResponse.Close();
-                    if (httpWebResponse.StatusCode == HttpStatusCode.Found)
-                    {
-                        regaddress = httpWebResponse.GetResponseHeader("Location");
-                    }
-                }
-
                 try
                 {
+                    var httpWebRequest = WebRequest.Create(regaddress) as HttpWebRequest;
+                    httpWebRequest.AllowAutoRedirect = false;
+                    httpWebRequest.Method = "HEAD";
+                    if (httpWebRequest.GetResponse() is HttpWebResponse httpWebResponse)
+                    {
+                        httpWebResponse.Close();
+                        if (httpWebResponse.StatusCode == HttpStatusCode.Found)
+                        {
+                            regaddress = httpWebResponse.GetResponseHeader("Location");
+                        }
+                    }
+
                     var result = wb.UploadValues(regaddress, "POST", data);
                     response = Encoding.UTF8.GetString(result);
                     response = Regex.Replace(response, @"[^\u0000-\u007F]", string.Empty);
