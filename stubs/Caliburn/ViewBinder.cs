@@ -78,7 +78,8 @@ namespace Caliburn.Micro
                 case TextBlock _: Set(element, TextBlock.TextProperty, property, false); break;
                 case ItemsControl _:
                     Set(element, ItemsControl.ItemsSourceProperty, property, false);
-                    var selected = type.GetProperty("Selected" + name);
+                    // As in Caliburn.Micro, the singular of the name is tried too (Options -> SelectedOption).
+                    var selected = type.GetProperty("Selected" + name) ?? (name.EndsWith("s") ? type.GetProperty("Selected" + name.Substring(0, name.Length - 1)) : null);
                     if (element is Selector && selected != null) Set(element, Selector.SelectedItemProperty, selected, true);
                     break;
                 case DatePicker _: Set(element, DatePicker.SelectedDateProperty, property, true); break;

@@ -45,6 +45,9 @@ namespace AlvoFen.ViewModels
             {
                 value = Math.Max(value, 200);
                 value = Math.Min(value, 2450);
+                // If not divisible by 10mm round to nearest 10
+                if (value % 10 != 0)
+                    value = (int)(10 * Math.Round((0.1 * value), MidpointRounding.AwayFromZero));
                 silencerWidth = value;
                 NotifyOfPropertyChange(() => SilencerWidth);
             }
@@ -80,6 +83,9 @@ namespace AlvoFen.ViewModels
             {
                 value = Math.Max(value, 200);
                 value = Math.Min(value, 2400);
+                // If not divisible by 10mm round to nearest 10
+                if (value % 10 != 0)
+                    value = (int)(10 * Math.Round((0.1 * value), MidpointRounding.AwayFromZero));
                 silencerHeight = value;
                 NotifyOfPropertyChange(() => SilencerHeight);
             }

@@ -1,13 +1,10 @@
 using Caliburn.Micro;
 using AlvoFen.Enums;
-using AlvoFen.Events;
 using AlvoFen.Interfaces;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace AlvoFen.ViewModels
 {
@@ -16,28 +13,18 @@ namespace AlvoFen.ViewModels
     /// selector's 50 mm steps, H 150..500 and L 650, 950 and 1250.
     /// </summary>
     [DataContract]
-    public class DimensionsSPSViewModel : PropertyChangedBase, IShell, IDimensions, IHandle<LanguageChanged>
+    public class DimensionsSPSViewModel : PropertyChangedBase, IShell, IDimensions
     {
-        private readonly IEventAggregator events;
         private int selectedWidthIndex;
         private int selectedSilencerWidth;
-        private List<string> maxFixB;
-        private string selectedMaxFixB;
         private int selectedHeightIndex;
         private int selectedSilencerHeight;
-        private List<string> maxFixH;
-        private string selectedMaxFixH;
         private int selectedLengthIndex;
         private int selectedSilencerLength;
-        private List<string> maxFixL;
-        private string selectedMaxFixL;
 
         [ImportingConstructor]
         public DimensionsSPSViewModel(IEventAggregator events)
         {
-            this.events = events;
-            this.events.SubscribeOnPublishedThread(this);
-
             SelectedSilencerWidth = SilencerWidth.Last();
             SelectedSilencerHeight = SilencerHeight.Last();
             SelectedSilencerLength = SilencerLength.Last();
@@ -49,10 +36,6 @@ namespace AlvoFen.ViewModels
             get => selectedWidthIndex;
             set
             {
-                // A list control reports -1 while its items are being replaced, as SetLabels does,
-                // so ignoring it keeps the last real choice.
-                if (value == -1) return;
-
                 selectedWidthIndex = value;
                 NotifyOfPropertyChange(() => SelectedWidthIndex);
             }
@@ -71,34 +54,12 @@ namespace AlvoFen.ViewModels
             }
         }
 
-        public List<string> MaxFixB
-        {
-            get => maxFixB;
-            set
-            {
-                maxFixB = value;
-                NotifyOfPropertyChange(() => MaxFixB);
-            }
-        }
-
-        public string SelectedMaxFixB
-        {
-            get => selectedMaxFixB;
-            set
-            {
-                selectedMaxFixB = value;
-                NotifyOfPropertyChange(() => SelectedMaxFixB);
-            }
-        }
-
         [DataMember(EmitDefaultValue = false)]
         public int SelectedHeightIndex
         {
             get => selectedHeightIndex;
             set
             {
-                if (value == -1) return;
-
                 selectedHeightIndex = value;
                 NotifyOfPropertyChange(() => SelectedHeightIndex);
             }
@@ -117,34 +78,12 @@ namespace AlvoFen.ViewModels
             }
         }
 
-        public List<string> MaxFixH
-        {
-            get => maxFixH;
-            set
-            {
-                maxFixH = value;
-                NotifyOfPropertyChange(() => MaxFixH);
-            }
-        }
-
-        public string SelectedMaxFixH
-        {
-            get => selectedMaxFixH;
-            set
-            {
-                selectedMaxFixH = value;
-                NotifyOfPropertyChange(() => SelectedMaxFixH);
-            }
-        }
-
         [DataMember(EmitDefaultValue = false)]
         public int SelectedLengthIndex
         {
             get => selectedLengthIndex;
             set
             {
-                if (value == -1) return;
-
                 selectedLengthIndex = value;
                 NotifyOfPropertyChange(() => SelectedLengthIndex);
             }
@@ -163,46 +102,10 @@ namespace AlvoFen.ViewModels
             }
         }
 
-        public List<string> MaxFixL
-        {
-            get => maxFixL;
-            set
-            {
-                maxFixL = value;
-                NotifyOfPropertyChange(() => MaxFixL);
-            }
-        }
-
-        public string SelectedMaxFixL
-        {
-            get => selectedMaxFixL;
-            set
-            {
-                selectedMaxFixL = value;
-                NotifyOfPropertyChange(() => SelectedMaxFixL);
-            }
-        }
-
         public DimensionType WidthType => (DimensionType)SelectedWidthIndex;
 
         public DimensionType HeightType => (DimensionType)SelectedHeightIndex;
 
         public DimensionType LengthType => (DimensionType)SelectedLengthIndex;
-
-        private void SetLabels()
-        {
-            MaxFixB = new List<string> { MainViewModel.dict["maxB"].ToString(), MainViewModel.dict["fixedB"].ToString() };
-            SelectedMaxFixB = MaxFixB[SelectedWidthIndex];
-            MaxFixH = new List<string> { MainViewModel.dict["maxH"].ToString(), MainViewModel.dict["fixedH"].ToString() };
-            SelectedMaxFixH = MaxFixH[SelectedHeightIndex];
-            MaxFixL = new List<string> { MainViewModel.dict["maxL"].ToString(), MainViewModel.dict["fixedL"].ToString() };
-            SelectedMaxFixL = MaxFixL[SelectedLengthIndex];
-        }
-
-        public Task HandleAsync(LanguageChanged message, CancellationToken cancellationToken)
-        {
-            SetLabels();
-            return Task.FromResult(false);
-        }
     }
 }

@@ -103,12 +103,12 @@ namespace AlvoFen.ViewModels
                 NotifyOfPropertyChange(() => SilencerModels);
                 // Images are rebuilt in model order, so an image's index is its model index. Each
                 // model needs a png named after it, e.g. Tipas/SLHS.png.
-                // A new list is assigned instead of clearing the old one so the view gets a change
-                // notification and rebinds to the rebuilt images.
-                SilencerModelsImages = new List<Border>();
+                // A new list is built and assigned once full instead of clearing the old one, so the view
+                // gets a change notification and rebinds to the rebuilt images.
+                var images = new List<Border>();
                 foreach (SilencerModel s in silencerModels)
                 {
-                    SilencerModelsImages.Add(new Border
+                    images.Add(new Border
                     {
                         BorderBrush = new SolidColorBrush(Color.FromArgb(255, 165, 172, 175)),
                         BorderThickness = new Thickness(3),
@@ -127,9 +127,10 @@ namespace AlvoFen.ViewModels
 
                     // Bitmaps are scaled to fit within 100 by 100 pixels, so high-quality scaling
                     // is requested.
-                    RenderOptions.SetBitmapScalingMode(SilencerModelsImages.Last().Child, BitmapScalingMode.HighQuality);
-                    RenderOptions.SetEdgeMode(SilencerModelsImages.Last().Child, EdgeMode.Aliased);
+                    RenderOptions.SetBitmapScalingMode(images.Last().Child, BitmapScalingMode.HighQuality);
+                    RenderOptions.SetEdgeMode(images.Last().Child, EdgeMode.Aliased);
                 }
+                SilencerModelsImages = images;
             }
         }
         private List<SilencerModel> silencerModels = new();
