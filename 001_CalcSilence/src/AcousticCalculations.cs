@@ -276,15 +276,15 @@ namespace CalcSilence
                     exhaustToMixingPlusCorners.Add(new AhuElement(ElementType.MixingSection));
                     exhaustToMixingPlusCorners.Add(new AhuElement(ElementType.CornerSection));
                     double[]  exhaustToMixing;
-                    // The source choice is the reverse of the supply-inlet branch above: fan
-                    // before mixing takes exhaustSource here, otherwise exhaustDestination.
+                    // As in the supply-inlet branch above: fan before mixing takes
+                    // exhaustDestination, otherwise exhaustSource.
                     if (exhaustElements.IndexOf(e => e.ElementType == ElementType.Fan) < exhaustElements.IndexOf(e => e.ElementType == ElementType.MixingSection))
                     {
-                        exhaustToMixing = AttenuateNoise(exhaustSource, exhaustToMixingPlusCorners.ToArray());
+                        exhaustToMixing = AttenuateNoise(exhaustDestination, exhaustToMixingPlusCorners.ToArray());
                     }
                     else
                     {
-                        exhaustToMixing = AttenuateNoise(exhaustDestination, exhaustToMixingPlusCorners.ToArray());
+                        exhaustToMixing = AttenuateNoise(exhaustSource, exhaustToMixingPlusCorners.ToArray());
                     }
                     double[] mixingToSupply = AttenuateNoise(SumTwoSources(fanToMixing,exhaustToMixing),
                     supplyElements.SkipWhile(e => e.ElementType != ElementType.MixingSection)
@@ -340,11 +340,11 @@ namespace CalcSilence
                     double[] exhaustFromMixing;
                     if (supplyElements.IndexOf(e => e.ElementType == ElementType.Fan) < supplyElements.IndexOf(e => e.ElementType == ElementType.MixingSection))
                     {
-                        exhaustFromMixing = AttenuateNoise(supplySource, supplyFromMixingPlusCorners.ToArray());
+                        exhaustFromMixing = AttenuateNoise(supplyDestination, supplyFromMixingPlusCorners.ToArray());
                     }
                     else
                     {
-                        exhaustFromMixing = AttenuateNoise(supplyDestination, supplyFromMixingPlusCorners.ToArray());
+                        exhaustFromMixing = AttenuateNoise(supplySource, supplyFromMixingPlusCorners.ToArray());
                     }
                     double[] mixingToExhaust = AttenuateNoise(SumTwoSources(fanToMixing,exhaustFromMixing), 
                         exhaustElements.SkipWhile(e => e.ElementType != ElementType.MixingSection).Skip(1).ToArray());

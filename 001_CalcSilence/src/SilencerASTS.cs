@@ -121,9 +121,9 @@ namespace CalcSilence
             // The formula uses the diameter in inches (d / 25.4) and has the form q^1.9 / d^5.02,
             // so doubling the diameter lowers delta_p by a factor of about 32.
             double delta_p = Math.Pow(AirVolumeFlowrate * 2119.0, 1.9) * 0.109136 / Math.Pow(d / 25.4, 5.02) * 249 * 3.28;
-            // Multiplies by the length in metres and by the ScrewSheetPrice constant, then adds 1
-            // Pa; the setter still enforces the 1 Pa minimum.
-            PressureDrop = 0.001 * l * ScrewSheetPrice * delta_p + 1;
+            // delta_p is the loss over 100 m of duct (249 Pa per inch of water, 3.28 ft per m), so
+            // 0.01 takes it per metre of length, then 1 Pa is added; the setter enforces 1 Pa too.
+            PressureDrop = 0.001 * l * 0.01 * delta_p + 1;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using CalcSilence.Enums;
 using CalcSilence.SilencersModels;
@@ -33,6 +34,25 @@ namespace CalcSilence.Tests
             Assert.Equal(silencer.Price, SilencerSTS.GetPrice(silencer.CaptionPublic), 6);
             Assert.Equal(7, silencer.CaptionPrivate.Split('-').Length);
             Assert.Equal(silencer.Price, SilencerSTS.GetPrice(silencer.CaptionPrivate), 6);
+        }
+
+        [Fact]
+        public void HalfMillimetreEdgeGapPricesUnderACommaCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("lt-LT");
+                var silencer = SelectionTests.Fixed(SilencerModel.STS, 670, 600, 100, 4);
+
+                Assert.Contains("-67(34.5)-", silencer.CaptionPrivate);
+                Assert.True(silencer.Price > 0);
+                Assert.Equal(silencer.Price, SilencerSTS.GetPrice(silencer.CaptionPrivate), 6);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Theory]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using CalcSilence.Enums;
 using CalcSilence.SilencerModels;
@@ -35,6 +36,25 @@ namespace CalcSilence.Tests
             });
             Assert.Equal(63.0103, AcousticCalculations.SumTwoSources(Enumerable.Repeat(60.0, 8).ToArray(), Enumerable.Repeat(60.0, 8).ToArray())[0], 4);
             Assert.Equal(fan1, AcousticCalculations.AttenuateNoise(fan1, new AhuElement[0]));
+        }
+
+        [Fact]
+        public void MixingSectionTakesTheFanSideThatFacesIt()
+        {
+            double[] silent = Enumerable.Repeat(-100.0, 8).ToArray(), inlet = Enumerable.Repeat(40.0, 8).ToArray(), outlet = Enumerable.Repeat(90.0, 8).ToArray();
+            List<AhuElement> Unit(bool fanFirst, double[] lwIn, double[] lwOut) => fanFirst
+                ? new List<AhuElement> { new AhuElement(ElementType.Fan, lwIn, lwOut), new AhuElement(ElementType.MixingSection) }
+                : new List<AhuElement> { new AhuElement(ElementType.MixingSection), new AhuElement(ElementType.Fan, lwIn, lwOut) };
+
+            // The loud unit's fan stands before its mixing section, so its outlet side reaches the other unit's mixing
+            // section, wherever that unit's silent fan stands.
+            var supplyMixingBeforeFan = AcousticCalculations.AhuAttenuation(Unit(false, silent, silent), Unit(true, inlet, outlet));
+            var supplyMixingAfterFan = AcousticCalculations.AhuAttenuation(Unit(true, silent, silent), Unit(true, inlet, outlet));
+            var exhaustMixingBeforeFan = AcousticCalculations.AhuAttenuation(Unit(true, inlet, outlet), Unit(false, silent, silent));
+            var exhaustMixingAfterFan = AcousticCalculations.AhuAttenuation(Unit(true, inlet, outlet), Unit(true, silent, silent));
+
+            Assert.Equal(supplyMixingBeforeFan.Item1, supplyMixingAfterFan.Item2, new ToleranceComparer());
+            Assert.Equal(exhaustMixingBeforeFan.Item3, exhaustMixingAfterFan.Item4, new ToleranceComparer());
         }
 
         class ToleranceComparer : System.Collections.Generic.IEqualityComparer<double>

@@ -1,14 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
 using System.Linq;
 using CalcSilence;
 using CalcSilence.Enums;
 using CalcSilence.SilencerParameters;
+using CalcSilence.SilencersData;
 using CalcSilence.SilencersModels;
 using CalcSilence.SilencersSelectors;
 using Xunit;
 
-// The STS, SLHS and SLVS parameter classes keep their options in static properties, as the program does.
+// The STS, SLHS and SLVS silencers keep their working values in static fields, and some tests alter the price table.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace CalcSilence.Tests
@@ -20,16 +23,16 @@ namespace CalcSilence.Tests
     {
         internal static readonly double[] Lw = { 80, 82, 85, 83, 80, 78, 75, 70 };
 
-        internal static (SilencerSelector, SilencerParameters.SilencerParameters) Request(SilencerModel model, double q = 0.5, int maxPressure = 50)
+        internal static (SilencerSelector, SilencerParameters.SilencerParameters) Request(SilencerModel model, double q = 0.5, int maxPressure = 50, CasingMaterial casing = CasingMaterial.ZinkBody)
         {
             switch (model)
             {
                 case SilencerModel.STS:
-                    return (new SilencerSelectorSTS(q, Lw, maxPressure), new ParametersSTS(200, 1000, 200, 1000, 500, 1500, 100, 200, 1, 0, false, CasingMaterial.ZinkBody, SuppElementMaterial.RockWool, CoatingMaterial.GlassFibre, false));
+                    return (new SilencerSelectorSTS(q, Lw, maxPressure), new ParametersSTS(200, 1000, 200, 1000, 500, 1500, 100, 200, 1, 0, false, casing, SuppElementMaterial.RockWool, CoatingMaterial.GlassFibre, false));
                 case SilencerModel.SLHS:
-                    return (new SilencerSelectorSLHS(q, Lw, maxPressure), new ParametersSLHS(200, 1000, 200, 1000, 100, 200, 1, 0, CasingMaterial.ZinkBody, SuppElementMaterial.RockWool));
+                    return (new SilencerSelectorSLHS(q, Lw, maxPressure), new ParametersSLHS(200, 1000, 200, 1000, 100, 200, 1, 0, casing, SuppElementMaterial.RockWool));
                 case SilencerModel.SLVS:
-                    return (new SilencerSelectorSLVS(q, Lw, maxPressure), new ParametersSLVS(200, 1000, 200, 1000, 100, 200, 1, 0, CasingMaterial.ZinkBody, SuppElementMaterial.RockWool));
+                    return (new SilencerSelectorSLVS(q, Lw, maxPressure), new ParametersSLVS(200, 1000, 200, 1000, 100, 200, 1, 0, casing, SuppElementMaterial.RockWool));
                 case SilencerModel.SPS:
                     return (new SilencerSelectorSPS(q, Lw, maxPressure), new ParametersSPS());
                 case SilencerModel.AGS:
@@ -52,6 +55,48 @@ namespace CalcSilence.Tests
             var (selector, parameters) = Request(model, q);
             limits?.Invoke(selector);
             return selector.GetSilencersList(parameters).Where(s => s.ErrorCode == ErrorCode.NoError).ToList();
+        }
+
+        /// <summary>
+        /// One size as MainViewModel's tools price it: GetFixedSilencer over single-value ranges.
+        /// </summary>
+        internal static Silencer Fixed(SilencerModel model, int b, int h, int a, int n, CasingMaterial casing = CasingMaterial.ZinkBody)
+        {
+            switch (model)
+            {
+                case SilencerModel.STS:
+                    return new SilencerSelectorSTS(0.5, Lw).GetFixedSilencer(new ParametersSTS(b, b, h, h, 1000, 1000, a, a, n, n, false, casing, SuppElementMaterial.RockWool, CoatingMaterial.GlassFibre, false));
+                case SilencerModel.SLHS:
+                    return new SilencerSelectorSLHS(0.5, Lw).GetFixedSilencer(new ParametersSLHS(b, b, h, h, a, a, n, n, casing, SuppElementMaterial.RockWool));
+                default:
+                    return new SilencerSelectorSLVS(0.5, Lw).GetFixedSilencer(new ParametersSLVS(b, b, h, h, a, a, n, n, casing, SuppElementMaterial.RockWool));
+            }
+        }
+
+        static STS_SilencerGap Gap(Silencer s) => s is SilencerSTS sts ? sts.STS_Gap : s is SilencerSLHS slhs ? slhs.STS_Gap : ((SilencerSLVS)s).STS_Gap;
+
+        /// <summary>
+        /// Runs with the shipped price table changed by sql, then puts the file back.
+        /// </summary>
+        static void WithPriceTable(string sql, Action run)
+        {
+            var db = Path.Combine(AppContext.BaseDirectory, "FenrarixSilencers.db3");
+            File.Copy(db, db + ".bak", true);
+            try
+            {
+                using (var connection = new SQLiteConnection("Data Source=" + db))
+                {
+                    connection.Open();
+                    using (var command = new SQLiteCommand(sql, connection))
+                        command.ExecuteNonQuery();
+                }
+                run();
+            }
+            finally
+            {
+                File.Copy(db + ".bak", db, true);
+                File.Delete(db + ".bak");
+            }
         }
 
         [Theory]
@@ -150,6 +195,76 @@ namespace CalcSilence.Tests
             var list = new SilencerSelectorSTS(0.5, Lw).GetSilencersList(
                 new ParametersSTS(1000, 1000, 500, 500, 1000, 1000, 100, 100, 1, 1, false, CasingMaterial.ZinkBody, SuppElementMaterial.RockWool, CoatingMaterial.GlassFibre, false));
             Assert.Equal(ErrorCode.BadSTSgap, Assert.Single(list).ErrorCode);
+        }
+
+        [Theory]
+        [InlineData(SilencerModel.STS)]
+        [InlineData(SilencerModel.SLHS)]
+        [InlineData(SilencerModel.SLVS)]
+        public void EachParameterSetKeepsItsOwnMaterial(SilencerModel model)
+        {
+            var (selector, painted) = Request(model, casing: CasingMaterial.PaintedBody);
+            Request(model);
+
+            var passing = selector.GetSilencersList(painted).Where(s => s.ErrorCode == ErrorCode.NoError).ToList();
+            Assert.NotEmpty(passing);
+            Assert.All(passing, s => Assert.StartsWith(model + "C-", s.CaptionPublic));
+        }
+
+        [Fact]
+        public void EveryRoundSizeHasItsOuterDiameter()
+        {
+            var all = new SilencerSelectorAGS(0.5, Lw).GetSilencersList(new ParametersAGS()).Cast<SilencerAGS>().Select(s => s.Props.Dimensions).ToList();
+
+            Assert.Contains(all, d => d.d == 355);
+            Assert.All(all, d => Assert.Equal(d.d + 2 * d.h, d.D));
+        }
+
+        [Theory]
+        [InlineData(SilencerModel.STS, "stskainos")]
+        [InlineData(SilencerModel.SLHS, "slhskainos")]
+        [InlineData(SilencerModel.SLVS, "slvskainos")]
+        public void SizeMissingFromThePriceTableIsPricedZero(SilencerModel model, string table)
+        {
+            WithPriceTable($"DELETE FROM {table} WHERE a = 150", () =>
+            {
+                var passing = Passing(model);
+
+                Assert.Contains(passing, s => Gap(s).A == 150);
+                Assert.All(passing, s => Assert.Equal(Gap(s).A == 150, s.Price == 0));
+            });
+        }
+
+        [Theory]
+        [InlineData(SilencerModel.STS, "stskainos", "l, ")]
+        [InlineData(SilencerModel.SLHS, "slhskainos", "")]
+        [InlineData(SilencerModel.SLVS, "slvskainos", "")]
+        public void FallbackPriceDoesNotDependOnTheTableRowOrder(SilencerModel model, string table, string length)
+        {
+            // A second reference row for A 100, narrower and at another height, stored after and then before the first.
+            var narrower = $"INSERT INTO {table} SELECT a, b - 50, c, n, h + 300, {length}kaina FROM old;";
+            double after = 0, before = 0;
+            WithPriceTable($"CREATE TEMP TABLE old AS SELECT * FROM {table} WHERE a = 100; {narrower}", () => after = Fixed(model, 400, 600, 100, 2).Price);
+            WithPriceTable($"CREATE TEMP TABLE old AS SELECT * FROM {table} WHERE a = 100; DELETE FROM {table} WHERE a = 100; {narrower} INSERT INTO {table} SELECT * FROM old;", () => before = Fixed(model, 400, 600, 100, 2).Price);
+
+            Assert.True(after > 0);
+            Assert.Equal(after, before, 9);
+        }
+
+        [Theory]
+        [InlineData(SilencerModel.SLHS)]
+        [InlineData(SilencerModel.SLVS)]
+        public void CurvedCasingCountsBothSideWalls(SilencerModel model)
+        {
+            Silencer zinc = Fixed(model, 400, 600, 100, 2), painted = Fixed(model, 400, 600, 100, 2, CasingMaterial.PaintedBody), steel = Fixed(model, 400, 600, 100, 2, CasingMaterial.StainlessBody304);
+            // Element sheet weighs 5.274 kg/m² in zinc and 4.8 in stainless; painting costs 0.694 per m² of casing and element sheet, tripled.
+            double elements = (zinc.Mass - steel.Mass) / (5.274 - 4.8);
+            double casing = (painted.Price - zinc.Price) / (3 * 0.694) - elements;
+            // Two quarter-ring side walls span the bend; the inner and outer curved walls span the other side.
+            double r = model == SilencerModel.SLHS ? ((SilencerSLHS)zinc).Radius : ((SilencerSLVS)zinc).Radius;
+            double bend = model == SilencerModel.SLHS ? 400 : 600, across = model == SilencerModel.SLHS ? 600 : 400;
+
+            Assert.Equal(1e-6 * (2 * Math.PI / 4 * (bend * bend + 2 * r * bend) + Math.PI / 2 * across * (2 * r + bend)), casing, 9);
         }
     }
 }

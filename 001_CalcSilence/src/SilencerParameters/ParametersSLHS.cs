@@ -8,12 +8,8 @@ namespace CalcSilence.SilencerParameters
     /// </summary>
     public class ParametersSLHS : SilencerParameters
     {
-        /// <summary>
-        /// Static with a private setter, so every new instance overwrites the value for all
-        /// instances, and the last constructor call wins.
-        /// </summary>
-        public static CasingMaterial CasingMaterial { get; private set; } //enum(CasingMaterial)
-        public static SuppElementMaterial SuppElementMaterial { get; private set; }   //enum(SuppElementMaterial)
+        public CasingMaterial CasingMaterial { get; private set; } //enum(CasingMaterial)
+        public SuppElementMaterial SuppElementMaterial { get; private set; }   //enum(SuppElementMaterial)
 
         public int B_min { get; set; }                //int(200, 2450, 200)
         public int B_max { get; set; }                //int(200, 2450, 2450)
@@ -47,8 +43,6 @@ namespace CalcSilence.SilencerParameters
             N_min = n_min;
             N_max = n_max;
 
-            // Assigning the static properties from an instance constructor changes the shared
-            // material settings seen through every ParametersSLHS.
             CasingMaterial = casingMaterial;
             SuppElementMaterial = suppElementMaterial;
         }

@@ -7,12 +7,8 @@ namespace CalcSilence.SilencerParameters
     /// </summary>
     public class ParametersSLVS : SilencerParameters
     {
-        /// <summary>
-        /// Static with a private setter, so constructing any instance replaces the material for
-        /// every instance, and the last call wins.
-        /// </summary>
-        public static CasingMaterial CasingMaterial { get; private set; } //enum(CasingMaterial)
-        public static SuppElementMaterial SuppElementMaterial { get; private set; }   //enum(SuppElementMaterial)
+        public CasingMaterial CasingMaterial { get; private set; } //enum(CasingMaterial)
+        public SuppElementMaterial SuppElementMaterial { get; private set; }   //enum(SuppElementMaterial)
 
         public int B_min { get; set; }                //int(200, 2450, 200)
         public int B_max { get; set; }                //int(200, 2450, 2450)

@@ -5,8 +5,6 @@ namespace CalcSilence.SilencerParameters
 {
   /// <summary>
   /// Search limits for STS units. The range and material values are instance properties.
-  /// Cleanability, materials and integration are static, so each new instance overwrites them for
-  /// every other instance.
   /// </summary>
   public class ParametersSTS : SilencerParameters
   {
@@ -63,27 +61,27 @@ namespace CalcSilence.SilencerParameters
     /// <summary>
     /// Is silencer cleanable.
     /// </summary>
-    public static bool IsCleanable { get; private set; }
+    public bool IsCleanable { get; private set; }
 
     /// <summary>
     /// Material of silencer casing.
     /// </summary>
-    public static CasingMaterial CasingMaterial { get; private set; }
+    public CasingMaterial CasingMaterial { get; private set; }
 
     /// <summary>
     /// Material of silencer coating.
     /// </summary>
-    public static CoatingMaterial CoatingMaterial { get; private set; }
+    public CoatingMaterial CoatingMaterial { get; private set; }
 
     /// <summary>
     /// Material of supportive element of silencer.
     /// </summary>
-    public static SuppElementMaterial SuppElementMaterial { get; private set; }
+    public SuppElementMaterial SuppElementMaterial { get; private set; }
 
     /// <summary>
     /// Is silencer integrated
     /// </summary>
-    public static bool IsIntegrated { get; private set; }
+    public bool IsIntegrated { get; private set; }
 
     /// <summary>
     /// Constructor that translates Excel form input to silencer parameters model.

@@ -8,7 +8,7 @@ namespace CalcSilence.SilencersData
     {
         /// <summary>
         /// Geometry per diameter and insulation thickness. D is the outer diameter and equals d +
-        /// 2h in every entry except d355h50 and d355h100. Diameters from 355 up use L_i 65, and
+        /// 2h in every entry. Diameters from 355 up use L_i 65, and
         /// smaller ones use 40.
         /// </summary>
         private static readonly AGS_dimensions
@@ -24,8 +24,8 @@ namespace CalcSilence.SilencersData
             d200h100 = new AGS_dimensions { d = 200, L_i = 40, D = 400, h = 100 },
             d250h100 = new AGS_dimensions { d = 250, L_i = 40, D = 450, h = 100 },
             d315h100 = new AGS_dimensions { d = 315, L_i = 40, D = 515, h = 100 },
-            d355h50 = new AGS_dimensions { d = 355, L_i = 65, D = 415, h = 50 },
-            d355h100 = new AGS_dimensions { d = 355, L_i = 65, D = 515, h = 100 },
+            d355h50 = new AGS_dimensions { d = 355, L_i = 65, D = 455, h = 50 },
+            d355h100 = new AGS_dimensions { d = 355, L_i = 65, D = 555, h = 100 },
             d400h100 = new AGS_dimensions { d = 400, L_i = 65, D = 600, h = 100 },
             d450h50 = new AGS_dimensions { d = 450, L_i = 65, D = 550, h = 50 },
             d450h100 = new AGS_dimensions { d = 450, L_i = 65, D = 650, h = 100 },

@@ -21,6 +21,9 @@ namespace CalcSilence.SilencersModels
         public STS_SilencerGap STS_Gap { get; private set; }
         public double ResistanceCoefficient { get; set; }
 
+        // The options this silencer is selected with; the selector sets them before Calculate.
+        internal ParametersSLHS ParametersSLHS { get; set; }
+
         /// <summary>
         /// These are static, so they are shared by every instance. Each SetResults call overwrites
         /// them in SetDimensions, and SetOptionsPrice and SetMass then read them. Running two
@@ -105,7 +108,7 @@ namespace CalcSilence.SilencersModels
             double MiddleAirLineLength = Math.PI / 2 * (Radius + STS_Gap.D + STS_Gap.A * 0.5 + (STS_Gap.A + STS_Gap.C) * (STS_Gap.N - 1) * 0.5);
 
             silencerCasingSurface = 1e-6 * (Math.PI *
-                 (STS_Gap.B * STS_Gap.B + 2 * Radius * STS_Gap.B) * 0.25 + // direkai
+                 (STS_Gap.B * STS_Gap.B + 2 * Radius * STS_Gap.B) * 0.5 + // direkai
                  Math.PI / 2 * Height * (2 * Radius + STS_Gap.B)); // nuolajos
 
             // Element casing and filling are reduced by 50 mm of arc and multiplied by the element
@@ -391,7 +394,7 @@ namespace CalcSilence.SilencersModels
 
                 // gaunam B
                 l_ef = 0;
-                using (SQLiteCommand cmd = new SQLiteCommand("SELECT b FROM slhskainos WHERE a = @a AND c = @c AND n = @n", con))
+                using (SQLiteCommand cmd = new SQLiteCommand("SELECT MIN(b) FROM slhskainos WHERE a = @a AND c = @c AND n = @n", con))
                 {
                     cmd.Parameters.AddWithValue("@a", STS_Gap.A.ToString());
                     cmd.Parameters.AddWithValue("@c", b.ToString());
@@ -437,7 +440,7 @@ namespace CalcSilence.SilencersModels
                     cmd.Parameters.AddWithValue("@n", nEFF.ToString());
                     using (SQLiteDataReader dr = cmd.ExecuteReader())
                     {
-                        if (dr.Read())
+                        if (dr.Read() && !dr.IsDBNull(0))
                         {
                             // Clamps h into the range stored for this A, C and N before the second
                             // attempt.

@@ -39,6 +39,9 @@ namespace CalcSilence.SilencersModels
         /// </summary>
         public STS_SilencerGap STS_Gap { get; private set; }
 
+        // The options this silencer is selected with; the selector sets them before Calculate.
+        internal ParametersSLVS ParametersSLVS { get; set; }
+
         private static CasingMetalThick casingMetalThick;
 
         private static int rivetsCount;
@@ -132,7 +135,7 @@ namespace CalcSilence.SilencersModels
 
             // Area in m² of the two quarter-ring side walls plus the curved walls, with sizes
             // taken in mm. The constant is PI/2.
-            silencerCasingSurface = 0.000001 * (Math.PI * (Height * Height + 2 * Radius * Height) * 0.25 +
+            silencerCasingSurface = 0.000001 * (Math.PI * (Height * Height + 2 * Radius * Height) * 0.5 +
                 1.5707963267948966 * STS_Gap.B * (2 * Radius + Height));//m2
 
             // Area of the splitter element casings over all N elements, in m².
@@ -423,7 +426,7 @@ namespace CalcSilence.SilencersModels
                 double noDividers = Math.Min(STS_Gap.N, maxDividers);
 
                 double B2 = 0.0;
-                using (SQLiteCommand minBCommand = new SQLiteCommand(@"SELECT b FROM slvskainos WHERE a = @a AND c = @c AND n = @n", dbase))
+                using (SQLiteCommand minBCommand = new SQLiteCommand(@"SELECT MIN(b) FROM slvskainos WHERE a = @a AND c = @c AND n = @n", dbase))
                 {
                     minBCommand.Parameters.AddWithValue("@a", STS_Gap.A.ToString());
                     minBCommand.Parameters.AddWithValue("@c", dividerWidth.ToString());
@@ -466,7 +469,7 @@ namespace CalcSilence.SilencersModels
 
                     using (SQLiteDataReader reader = heightCommand.ExecuteReader())
                     {
-                        if (reader.Read())
+                        if (reader.Read() && !reader.IsDBNull(0))
                         {
                             // The reference height is clamped into the range of heights stored for
                             // this a, c and n.
@@ -705,9 +708,7 @@ namespace CalcSilence.SilencersModels
             // band.
             double[] suppressions = AcousticCalculations.GetSuppressionsStandardSTS(STS_Gap.A, Length);
 
-            // This local hides the ResistanceCoefficient property, so the property is never set
-            // here.
-            double ResistanceCoefficient = suppressions[9];
+            ResistanceCoefficient = suppressions[9];
 
             PressureDrop = ResistanceCoefficient * Math.Pow(ChannelVelocity, 2) *
                 Math.Pow(AcousticCalculations.Koeficientasf(STS_Gap.B, STS_Gap.A, STS_Gap.N), 2);

@@ -26,6 +26,9 @@ namespace CalcSilence.SilencersModels
 
         public double ResistanceCoefficient { get; set; }
 
+        // The options this silencer is selected with; the selector sets them before Calculate.
+        internal ParametersSTS ParametersSTS { get; set; }
+
 
         /// <summary>
         /// 36-symbol alphabet for the encoded middle segment of the code. Position in this array is
@@ -269,9 +272,9 @@ namespace CalcSilence.SilencersModels
                         if (siurano[2].Contains('('))
                         {
                             d = int.Parse(siurano[2].Remove(siurano[2].IndexOf('(')));
-                            // Takes the text between the parentheses; the decimal separator
-                            // follows the current culture.
-                            e = double.Parse(siurano[2].Substring(siurano[2].IndexOf('(') + 1, siurano[2].Length - siurano[2].IndexOf('(') - 2));
+                            // Takes the text between the parentheses, written with '.' as
+                            // SetCaption writes it.
+                            e = double.Parse(siurano[2].Substring(siurano[2].IndexOf('(') + 1, siurano[2].Length - siurano[2].IndexOf('(') - 2), System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -459,7 +462,7 @@ namespace CalcSilence.SilencersModels
 
                 double n1 = Math.Min(STS_Gap.N, n);
 
-                double b1 = 0; using (SQLiteCommand nc2 = new SQLiteCommand("SELECT b FROM stskainos WHERE a = @a AND c = @c AND n = @n", connection)) { nc2.Parameters.AddWithValue("@a", STS_Gap.A.ToString()); nc2.Parameters.AddWithValue("@c", c.ToString()); nc2.Parameters.AddWithValue("@n", n1.ToString()); double.TryParse(nc2.ExecuteScalar().ToString(), out b1); }
+                double b1 = 0; using (SQLiteCommand nc2 = new SQLiteCommand("SELECT MIN(b) FROM stskainos WHERE a = @a AND c = @c AND n = @n", connection)) { nc2.Parameters.AddWithValue("@a", STS_Gap.A.ToString()); nc2.Parameters.AddWithValue("@c", c.ToString()); nc2.Parameters.AddWithValue("@n", n1.ToString()); double.TryParse(nc2.ExecuteScalar().ToString(), out b1); }
 
                 // Height is rounded up to the next multiple of 300 after subtracting 150; e.g. 700
                 // gives 600 and 800 gives 900.
@@ -497,7 +500,7 @@ namespace CalcSilence.SilencersModels
                     command.Parameters.AddWithValue("@n", n1.ToString());
                     using (SQLiteDataReader reader = command.ExecuteReader())
                     {
-                        if (reader.Read()) { h2 = Math.Max(h2, Convert.ToInt32(reader["minh"])); h2 = Math.Min(h2, Convert.ToInt32(reader["maxh"])); }
+                        if (reader.Read() && !reader.IsDBNull(0)) { h2 = Math.Max(h2, Convert.ToInt32(reader["minh"])); h2 = Math.Min(h2, Convert.ToInt32(reader["maxh"])); }
                     }
                 }
                 using (SQLiteCommand command = new SQLiteCommand("SELECT * FROM stskainos WHERE a = @a AND c = @c AND n = @n AND h = @h", connection))

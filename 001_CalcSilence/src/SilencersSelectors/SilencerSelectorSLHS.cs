@@ -41,6 +41,7 @@ namespace CalcSilence.SilencersSelectors
 					           ChannelVelocity = AirChannelVelocity, 
 					           FaceVelocity = u
 			           };
+			silencer.ParametersSLHS = sp;
 			silencer.Calculate();
 			silencer.SetResults();
 
@@ -91,6 +92,7 @@ namespace CalcSilence.SilencersSelectors
 								// their reason.
 								res.Add(var_duct);
 								var_duct.FaceVelocity = u;
+								var_duct.ParametersSLHS = sp;
 								// Face velocity depends only on b and h, so one failure ends both
 								// the count loop and the splitter size loop for this width and
 								// height.

@@ -39,6 +39,7 @@ namespace CalcSilence.SilencersSelectors
 					               ChannelVelocity = AirChannelVelocity,
 					               FaceVelocity = u
 			               };
+			silencer.ParametersSLVS = sp;
 			silencer.Calculate();
 			silencer.SetResults();
 
@@ -87,6 +88,7 @@ namespace CalcSilence.SilencersSelectors
 								var var_duct = new SilencerSLVS(st, h, Lw1, AirVolumeFlowrate);
 								res.Add(var_duct);
 								var_duct.FaceVelocity = u;
+								var_duct.ParametersSLVS = sp;
 								// Face velocity does not depend on a or n, so its failure skips
 								// all remaining splitter sizes and counts for this b and h.
 								if (var_duct.FaceVelocity > 6)

@@ -31,6 +31,7 @@ namespace CalcSilence.SilencersSelectors
 			Double faceVelocity = 1000000 * this.AirVolumeFlowrate / (gp.B_min * gp.H_min);
 			Double channelVelocity = AcousticCalculations.GetChannelVelocity(this.AirVolumeFlowrate, gp.A_min, gp.B_min, gp.N_min, gp.H_min);
 			SilencerSTS silencer = new SilencerSTS(gap, gp.L_min, gp.H_min, this.Lw1, this.AirVolumeFlowrate) { ChannelVelocity = channelVelocity, FaceVelocity = faceVelocity };
+			silencer.ParametersSTS = gp;
 
 			silencer.Calculate();
 			silencer.SetResults();
@@ -87,6 +88,7 @@ namespace CalcSilence.SilencersSelectors
 									SilencerSTS silencer = new SilencerSTS(silencerGap, l, h, this.Lw1, this.AirVolumeFlowrate);
 									list.Add(silencer);
 									silencer.FaceVelocity = faceVelocity;
+									silencer.ParametersSTS = gp;
 									// Face velocity does not change with l, a or n, so the rest of
 									// this b is skipped. The while loop adds a step after l =
 									// L_max and exits.
