@@ -127,10 +127,16 @@ namespace AlvoFen.ViewModels
                         }
                         
                     }
+                    else
+                    {
+                        MessageBox.Show("Bad response from the server: " + (int)response.StatusCode + " " + response.ReasonPhrase);
+                    }
                 }
             }
             catch (Exception e)
             {
+                // The user is told, e.g. when the service cannot be reached or times out.
+                MessageBox.Show("Couldn't download the 3D model: " + e.Message);
                 // Prints each nested cause as well as the outer message.
                 do
                 {
