@@ -1541,7 +1541,19 @@ namespace AlvoFen.ViewModels
             // Two ThreadStart delegates are combined into one multicast delegate. On the worker
             // thread they run in order, so IsActive goes back to false only after Report.CreatePdf
             // has returned.
-            var myThreadDelegate = new ThreadStart(() => Report.CreatePdf(this.ProjectInfoView, this.PriceView, this.ResultsView.SelectedSilencersList));
+            var myThreadDelegate = new ThreadStart(() =>
+            {
+                // A failing report, e.g. a locked file, is shown to the user; the delegate still
+                // returns, so the process goes on and IsActive is reset below.
+                try
+                {
+                    Report.CreatePdf(this.ProjectInfoView, this.PriceView, this.ResultsView.SelectedSilencersList);
+                }
+                catch (Exception exception)
+                {
+                    this._dialogCoordinator.ShowMessageAsync(this, dict["Error"].ToString(), exception.Message);
+                }
+            });
             myThreadDelegate += () =>
             {
                 this.IsActive = false;
