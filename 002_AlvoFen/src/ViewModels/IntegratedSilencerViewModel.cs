@@ -301,6 +301,10 @@ namespace AlvoFen.ViewModels
         public async void OpenElement(AhuElement ahuElement, int n)
         {
             SupressionElementViewModel supressionElement = new(ahuElement);
+            // As in SetFan and AddElementToPath, no dialog opens on an instance restored by
+            // deserialization, where no constructor set the window manager.
+            if (_windowManager is null)
+                return;
             bool? result = await _windowManager.ShowDialogAsync(supressionElement);
 
             if (result is true)
