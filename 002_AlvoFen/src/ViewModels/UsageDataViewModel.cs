@@ -52,6 +52,15 @@ namespace AlvoFen.ViewModels
             Initialize();
         }
 
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            // The deserializer replaces both collections after Initialize, so the handlers are
+            // attached again to the restored ones.
+            LwIn.CollectionChanged += LwIn_CollectionChanged;
+            SuppInput.CollectionChanged += SuppInput_CollectionChanged;
+        }
+
         private void Initialize()
         {
             // Exactly eight slots, one per octave band; other code indexes 0..7 and zips against
