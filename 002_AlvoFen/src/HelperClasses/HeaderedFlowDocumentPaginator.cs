@@ -118,7 +118,8 @@ namespace AlvoFen.HelperClasses
                 FormattedText silencer = new FormattedText("SILENCER", System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
                                          new Typeface(new FontFamily("Calibri"), FontStyles.Italic, FontWeights.DemiBold, FontStretches.Normal), 32, new SolidColorBrush(Color.FromArgb(255, 41, 160, 211)));
                 headerdc.DrawText(silencer, new Point(120, 42));
-                var xr = new XmlTextReader(Application.GetResourceStream(new Uri("AlvoFen;component/Resources/Logos/FenrarixLogoReport.xaml", UriKind.Relative)).Stream);
+                // Disposing the reader also closes the resource stream it reads.
+                using var xr = new XmlTextReader(Application.GetResourceStream(new Uri("AlvoFen;component/Resources/Logos/FenrarixLogoReport.xaml", UriKind.Relative)).Stream);
                 var resDic = System.Windows.Markup.XamlReader.Load(xr);
 
                 ImageSource fenrarixLogo = new DrawingImage((((ResourceDictionary)resDic)["FenrarixLogo"] as System.Windows.Media.DrawingBrush).Drawing);
