@@ -933,7 +933,7 @@ namespace AlvoFen.ViewModels
         /// </summary>
         private void DecodeSts()
         {
-            var decPar = SilencerSTS.Decode(this.StsCode.ToUpper(), this.Width);
+            var decPar = SilencerSTS.Decode(this.StsCode?.ToUpper(), this.Width);
             this.StsDecodedA = decPar.Item1;
             this.StsDecodedC = decPar.Item2;
             this.StsDecodedD = decPar.Item3;
