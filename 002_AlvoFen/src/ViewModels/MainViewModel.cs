@@ -368,8 +368,9 @@ namespace AlvoFen.ViewModels
                 }
 
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                this._dialogCoordinator.ShowMessageAsync(this, dict["Error"].ToString(), exception.Message);
             }
         }
 
