@@ -172,7 +172,7 @@ namespace AlvoFen.ViewModels
             }
             else
             {
-                this.NuskaitomFaila("last.slop2");
+                this.NuskaitomFaila(AppDomain.CurrentDomain.BaseDirectory + "last.slop2");
             }
 
             DontCodeStsSilencers = false;
