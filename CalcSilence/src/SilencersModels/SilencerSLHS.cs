@@ -196,7 +196,7 @@ namespace CalcSilence.SilencersModels
             // model+material, A, C(D), B, H, radius, and the filling/material tail.
             if (splittedCaption.Count() != 7) { return 0; }
 
-            string lengthVent = splittedCaption[6];
+            string lastWord = splittedCaption[6];
 
             try
             {
@@ -210,12 +210,12 @@ namespace CalcSilence.SilencersModels
                     case "SLHSN":
                         // A stainless caption without a " (AISIxxx)" suffix makes index 1 fail.
                         // The catch below turns that into 0.
-                        if (lengthVent.Split(' ')[1] == "(AISI304)")
+                        if (lastWord.Split(' ')[1] == "(AISI304)")
                         {
                             material = CasingMaterial.StainlessBody304;
                             break;
                         }
-                        if (lengthVent.Split(' ')[1] == "(AISI316)")
+                        if (lastWord.Split(' ')[1] == "(AISI316)")
                         {
                             material = CasingMaterial.StainlessBody316;
                             break;
@@ -227,7 +227,7 @@ namespace CalcSilence.SilencersModels
                         return 0;
                 }
 
-                int tempCaptionParameter;
+                int a;
                 int width;
 
                 int.TryParse(splittedCaption[3], out width);
@@ -236,11 +236,11 @@ namespace CalcSilence.SilencersModels
                     return 0;
                 }
 
-                int.TryParse(splittedCaption[1], out tempCaptionParameter);
+                int.TryParse(splittedCaption[1], out a);
 
                 // Only A values of 100, 150 and 200 are priced. The same value is also passed as
                 // the second gap size to ParametersSLHS.
-                switch (tempCaptionParameter)
+                switch (a)
                 {
                     case 100:
                     case 150:
@@ -252,7 +252,7 @@ namespace CalcSilence.SilencersModels
                             return 0;
                         }
 
-                        if (lengthVent.Split(' ')[0] != "M" && lengthVent.Split(' ')[0] != "DM")
+                        if (lastWord.Split(' ')[0] != "M" && lastWord.Split(' ')[0] != "DM")
                         {
                             return 0;
                         }
@@ -260,49 +260,49 @@ namespace CalcSilence.SilencersModels
                         // Zinc and painted captions must not carry a material suffix.
                         if (material == CasingMaterial.ZinkBody || material == CasingMaterial.PaintedBody)
                         {
-                            if (lengthVent.Split(' ').Length > 1)
+                            if (lastWord.Split(' ').Length > 1)
                             {
                                 return 0;
                             }
                         }
 
-                        int intergerA;
+                        int gap;
                         int n;
                         double N;
 
                         SuppElementMaterial elementMaterial = SuppElementMaterial.RockWool;
 
-                        if (lengthVent.Split(' ')[0] == "DM")
+                        if (lastWord.Split(' ')[0] == "DM")
                         {
                             elementMaterial = SuppElementMaterial.Dacron;
                         }
 
-                        string aGap = splittedCaption[2];
+                        string gapText = splittedCaption[2];
 
                         // With no parenthesis, the D value used as N is half of C, which matches
                         // the omission rule in SetCaption.
-                        if (int.TryParse(aGap, out intergerA))
+                        if (int.TryParse(gapText, out gap))
                         {
-                            N = (int)(0.5 * intergerA);
+                            N = (int)(0.5 * gap);
                         }
                         else
                         {
-                            int.TryParse(aGap.Split('(')[0], out intergerA);
-                            double.TryParse(aGap.Split('(')[1].Replace(")", string.Empty), out N);
+                            int.TryParse(gapText.Split('(')[0], out gap);
+                            double.TryParse(gapText.Split('(')[1].Replace(")", string.Empty), out N);
                         }
 
-                        if (intergerA > 0 && N > 0)
+                        if (gap > 0 && N > 0)
                         {
                             // Element count from width. Example: B = 600, C = 100, D = 50, A = 100
                             // gives (600 − 100 + 100)/200 = 3.
-                            n = (int)((width - (2 * N) + intergerA) / (intergerA + tempCaptionParameter));
+                            n = (int)((width - (2 * N) + gap) / (gap + a));
                         }
                         else
                         {
                             return 0;
                         }
 
-                        ParametersSLHS neededParameters = new ParametersSLHS(width, width, height, height, tempCaptionParameter, tempCaptionParameter, n, n, material, elementMaterial);
+                        ParametersSLHS neededParameters = new ParametersSLHS(width, width, height, height, a, a, n, n, material, elementMaterial);
 
                         Silencer newSilencer = new SilencersSelectors.SilencerSelectorSLHS(1, new double[] { 50, 50, 50, 50, 50, 50, 50, 50 }, 50).GetFixedSilencer(neededParameters);
                         
@@ -345,7 +345,6 @@ namespace CalcSilence.SilencersModels
                 int n;
                 double nEFF;
                 double bEFF;
-                double l_ef;
                 double h;
 
                 // patikrinam ar yra šitoje konsolydacijoje
@@ -393,15 +392,15 @@ namespace CalcSilence.SilencersModels
                 nEFF = Math.Min(STS_Gap.N, n);
 
                 // gaunam B
-                l_ef = 0;
+                bEFF = 0;
                 using (SQLiteCommand cmd = new SQLiteCommand("SELECT MIN(b) FROM slhskainos WHERE a = @a AND c = @c AND n = @n", con))
                 {
                     cmd.Parameters.AddWithValue("@a", STS_Gap.A.ToString());
                     cmd.Parameters.AddWithValue("@c", b.ToString());
                     cmd.Parameters.AddWithValue("@n", nEFF.ToString());
-                    // l_ef is the width B of the reference row and serves as the base for the kb
+                    // bEFF is the width B of the reference row and serves as the base for the kb
                     // width scaling.
-                    Double.TryParse(cmd.ExecuteScalar().ToString(), out l_ef);
+                    Double.TryParse(cmd.ExecuteScalar().ToString(), out bEFF);
                 }
                 // Snaps H to a multiple of 300 after subtracting 150. Example: H = 700 gives
                 // ceil(550/300)·300 = 600, and H = 400 gives 300.
@@ -419,12 +418,12 @@ namespace CalcSilence.SilencersModels
                         {
                             // The reference arc uses +50 while MiddleLineLength uses −50, so kl
                             // also picks up this fixed 100 mm offset.
-                            double MiddleAirLineLength = Math.PI * (Radius + 0.5 * l_ef) * 0.5 + 50;
+                            double MiddleAirLineLength = Math.PI * (Radius + 0.5 * bEFF) * 0.5 + 50;
 
                             // The stored price is scaled by linear relative deviations in width,
                             // height, bend length and element count, each weighted by its own
                             // coefficient.
-                            this.Price = Convert.ToDouble(dr["kaina"]) * (1 + kb * ((STS_Gap.B - l_ef) / l_ef)) * (1 + kh * ((Height - h) / h)) * (1 + kl * ((MiddleLineLength - MiddleAirLineLength) / MiddleAirLineLength)) * (1 + kn * ((STS_Gap.N - nEFF) / nEFF));
+                            this.Price = Convert.ToDouble(dr["kaina"]) * (1 + kb * ((STS_Gap.B - bEFF) / bEFF)) * (1 + kh * ((Height - h) / h)) * (1 + kl * ((MiddleLineLength - MiddleAirLineLength) / MiddleAirLineLength)) * (1 + kn * ((STS_Gap.N - nEFF) / nEFF));
                             return;
                         }
                     }
@@ -459,9 +458,9 @@ namespace CalcSilence.SilencersModels
                     {
                         if (dr.Read())
                         {
-                            double MiddleAirLineLength = Math.PI * (Radius + 0.5 * l_ef) * 0.5 + 50;
+                            double MiddleAirLineLength = Math.PI * (Radius + 0.5 * bEFF) * 0.5 + 50;
 
-                            this.Price = Convert.ToDouble(dr["kaina"]) * (1 + kb * ((STS_Gap.B - l_ef) / l_ef)) * (1 + kh * ((Height - h) / h)) * (1 + kl * ((MiddleLineLength - MiddleAirLineLength) / MiddleAirLineLength)) * (1 + kn * ((STS_Gap.N - nEFF) / nEFF));
+                            this.Price = Convert.ToDouble(dr["kaina"]) * (1 + kb * ((STS_Gap.B - bEFF) / bEFF)) * (1 + kh * ((Height - h) / h)) * (1 + kl * ((MiddleLineLength - MiddleAirLineLength) / MiddleAirLineLength)) * (1 + kn * ((STS_Gap.N - nEFF) / nEFF));
                             return;
                         }
                     }

@@ -272,7 +272,7 @@ namespace CalcSilence.SilencersModels
                 int.TryParse(words[1], out height);
 
                 int radius;
-                int noGaps;
+                int gap;
                 int noDividers;
                 double dividerWidth;
 
@@ -317,22 +317,22 @@ namespace CalcSilence.SilencersModels
 
                 {
                     string tempString = words[2];
-                    if (int.TryParse(tempString, out noGaps))//закончилось числом
+                    if (int.TryParse(tempString, out gap))//закончилось числом
                     {
-                        dividerWidth = (int)(0.5 * noGaps);
+                        dividerWidth = (int)(0.5 * gap);
                     }
                     else //закончилось числом в скобках
                     {
-                        int.TryParse(tempString.Split('(')[0], out noGaps);//натуральное число
+                        int.TryParse(tempString.Split('(')[0], out gap);//натуральное число
                         double.TryParse(tempString.Split('(')[1].Replace(@")", string.Empty), out dividerWidth);
                         
                     }
 
-                    if (noGaps > 0 && dividerWidth > 0)
+                    if (gap > 0 && dividerWidth > 0)
                     {
                         // Depends on length, height and the gap. Integer truncation sets the
                         // count.
-                        noDividers = (int)((length - (2 * dividerWidth) + noGaps) / (noGaps + height));
+                        noDividers = (int)((length - (2 * dividerWidth) + gap) / (gap + height));
                     }
                     else
                     {
@@ -625,7 +625,7 @@ namespace CalcSilence.SilencersModels
         {
             //Пометры: 0 - по толщине; 1- по типу покрытия;
             double cSurweight_0 = 3.885;
-            double eSurweightStefanless = 5.274;
+            double eSurweight = 5.274;
 
             double stuWeight = 80;
             double flangeWeight;
@@ -658,7 +658,7 @@ namespace CalcSilence.SilencersModels
                 case CasingMaterial.StainlessBody316:
                     // For stainless casings only the element weight changes, not the casing
                     // weight.
-                    eSurweightStefanless = 4.8;
+                    eSurweight = 4.8;
                     break;
                 default:
                     break;
@@ -693,7 +693,7 @@ namespace CalcSilence.SilencersModels
             // Mass sum. Surfaces, volume and flange length are in SI units, the accessories count
             // is fixed at 8, and each rivet weighs 0.0015.
             Mass = silencerCasingSurface * cSurweight_0 + elementCasingSurface
-                * eSurweightStefanless + stuffingVolume * stuWeight +
+                * eSurweight + stuffingVolume * stuWeight +
                 l_flanges * flangeWeight + 8 * optionsWeight + rivetsCount * rivetW;
         }
 
