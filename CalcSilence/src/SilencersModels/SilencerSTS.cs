@@ -258,33 +258,33 @@ namespace CalcSilence.SilencersModels
         /// </summary>
         public static double GetPrice(string Caption)
         {
-            string[] siurano = Caption.Split('-');
+            string[] words = Caption.Split('-');
             // Six segments is the public form. Seven means the private "A-C[(D)]" form, which is
             // encoded and rechecked.
-            if (siurano.Count() != 6)
+            if (words.Count() != 6)
             {
-                if (siurano.Count() == 7)
+                if (words.Count() == 7)
                 {
                     try
                     {
-                        int c = int.Parse(siurano[1]);
+                        int c = int.Parse(words[1]);
                         int d; double e;
-                        if (siurano[2].Contains('('))
+                        if (words[2].Contains('('))
                         {
-                            d = int.Parse(siurano[2].Remove(siurano[2].IndexOf('(')));
+                            d = int.Parse(words[2].Remove(words[2].IndexOf('(')));
                             // Takes the text between the parentheses, written with '.' as
                             // SetCaption writes it.
-                            e = double.Parse(siurano[2].Substring(siurano[2].IndexOf('(') + 1, siurano[2].Length - siurano[2].IndexOf('(') - 2), System.Globalization.CultureInfo.InvariantCulture);
+                            e = double.Parse(words[2].Substring(words[2].IndexOf('(') + 1, words[2].Length - words[2].IndexOf('(') - 2), System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                         {
-                            d = int.Parse(siurano[2]);
+                            d = int.Parse(words[2]);
                             // D defaults to C/2, matching the caption rule that omits D in that
                             // case.
                             e = 0.5 * d;
                         }
                         string f = EncodeCaption(c, d, e);
-                        return GetPrice(Caption.Replace(siurano[1] + "-" + siurano[2], f));
+                        return GetPrice(Caption.Replace(words[1] + "-" + words[2], f));
                     }
                     catch (Exception)
                     {
@@ -295,7 +295,7 @@ namespace CalcSilence.SilencersModels
             }
             // Last segment holds the suffix letters, optionally followed by " (AISI304)" or "
             // (AISI316)".
-            string dintai = siurano[5];
+            string lastWord = words[5];
             try
             {
                 bool Integrated = false, Cleanable = false;
@@ -303,48 +303,48 @@ namespace CalcSilence.SilencersModels
 
                 // Each prefix sets its flags and then jumps to the shared "STS" case. The N
                 // prefixes require a stainless grade in the suffix.
-                switch (siurano[0])
+                switch (words[0])
                 {
                     case "STSI": Integrated = true; goto case "STS";
                     case "STSC": cm = CasingMaterial.PaintedBody; goto case "STS";
                     case "STSN":
                         // Split(' ')[1] throws when there is no grade; the outer catch then
                         // returns 0.
-                        if (dintai.Split(' ')[1] == "(AISI304)") { cm = CasingMaterial.StainlessBody304; goto case "STS"; }
-                        else if (dintai.Split(' ')[1] == "(AISI316)") { cm = CasingMaterial.StainlessBody316; goto case "STS"; }
+                        if (lastWord.Split(' ')[1] == "(AISI304)") { cm = CasingMaterial.StainlessBody304; goto case "STS"; }
+                        else if (lastWord.Split(' ')[1] == "(AISI316)") { cm = CasingMaterial.StainlessBody316; goto case "STS"; }
                         else return 0;
                     case "STSP": Cleanable = true; goto case "STS";
                     case "STSIC": Integrated = true; cm = CasingMaterial.PaintedBody; goto case "STS";
                     case "STSIN":
                         Integrated = true;
-                        if (dintai.Split(' ')[1] == "(AISI304)") { cm = CasingMaterial.StainlessBody304; goto case "STS"; }
-                        else if (dintai.Split(' ')[1] == "(AISI316)") { cm = CasingMaterial.StainlessBody316; goto case "STS"; }
+                        if (lastWord.Split(' ')[1] == "(AISI304)") { cm = CasingMaterial.StainlessBody304; goto case "STS"; }
+                        else if (lastWord.Split(' ')[1] == "(AISI316)") { cm = CasingMaterial.StainlessBody316; goto case "STS"; }
                         else return 0;
                     case "STSIP": Integrated = true; Cleanable = true; goto case "STS";
                     case "STSCP": cm = CasingMaterial.PaintedBody; Cleanable = true; goto case "STS";
                     case "STSNP":
-                        if (dintai.Split(' ')[1] == "(AISI304)") cm = CasingMaterial.StainlessBody304;
-                        else if (dintai.Split(' ')[1] == "(AISI316)") cm = CasingMaterial.StainlessBody316;
+                        if (lastWord.Split(' ')[1] == "(AISI304)") cm = CasingMaterial.StainlessBody304;
+                        else if (lastWord.Split(' ')[1] == "(AISI316)") cm = CasingMaterial.StainlessBody316;
                         else return 0;
                         Cleanable = true;
                         goto case "STS";
                     case "STSICP": Integrated = true; cm = CasingMaterial.PaintedBody; Cleanable = true; goto case "STS";
                     case "STSINP":
                         Integrated = true;
-                        if (dintai.Split(' ')[1] == "(AISI304)") cm = CasingMaterial.StainlessBody304;
-                        else if (dintai.Split(' ')[1] == "(AISI316)") cm = CasingMaterial.StainlessBody316;
+                        if (lastWord.Split(' ')[1] == "(AISI304)") cm = CasingMaterial.StainlessBody304;
+                        else if (lastWord.Split(' ')[1] == "(AISI316)") cm = CasingMaterial.StainlessBody316;
                         else return 0;
                         Cleanable = true;
                         goto case "STS";
                     default: return 0;
                     case "STS":
-                        string encodedPart = siurano[1];
+                        string encodedPart = words[1];
 
                         // Encoded segment must be six upper-case letters or digits.
                         if (encodedPart.Length != 6 || encodedPart.Contains(' ') || encodedPart.Any(char.IsLower) || !encodedPart.All(char.IsLetterOrDigit)) return 0;
 
                         // A failed parse leaves 0, which then fails the range check.
-                        int.TryParse(siurano[2], out int q);
+                        int.TryParse(words[2], out int q);
                         if (!Integrated && !Cleanable) { if (q < 200 || q > 6000) return 0; }
                         if (Integrated) { if (q < 200 || q > 6000) return 0; }
                         if (Cleanable) { if (q < 200 || q > 6000) return 0; }
@@ -360,27 +360,27 @@ namespace CalcSilence.SilencersModels
                             case 200:
                                 int n = decodedPart.Item4;
 
-                                int.TryParse(siurano[3], out int L);
+                                int.TryParse(words[3], out int L);
                                 if (!Integrated && !Cleanable) { if (L < 200 || L > 4000) return 0; }
                                 if (Integrated) { if (L < 200 || L > 4000) return 0; }
                                 if (Cleanable) { if (L < 200 || L > 4000) return 0; }
 
-                                int.TryParse(siurano[4], out int h);
+                                int.TryParse(words[4], out int h);
                                 if (!Integrated && !Cleanable) { if (h < 500 || h > 2500) return 0; }
                                 if (Integrated) { if (h < 500 || h > 2500) return 0; }
                                 // Cleanable units allow heights of 700..2700; other units allow
                                 // 500..2700.
                                 if (Cleanable) { if (h < 700 || h > 2700) return 0; }
 
-                                if (!(dintai.Split(' ')[0] == "S" || dintai.Split(' ')[0] == "DS" || dintai.Split(' ')[0] == "W")) return 0;
+                                if (!(lastWord.Split(' ')[0] == "S" || lastWord.Split(' ')[0] == "DS" || lastWord.Split(' ')[0] == "W")) return 0;
 
                                 // Zinc and painted bodies must not carry a grade.
-                                if ((cm == CasingMaterial.ZinkBody || cm == CasingMaterial.PaintedBody) && dintai.Split(' ').Length > 1) return 0;
+                                if ((cm == CasingMaterial.ZinkBody || cm == CasingMaterial.PaintedBody) && lastWord.Split(' ').Length > 1) return 0;
 
                                 SuppElementMaterial sem = SuppElementMaterial.RockWool;
                                 CoatingMaterial cg = CoatingMaterial.GlassFibre;
-                                if (dintai.Split(' ')[0] == "DS") sem = SuppElementMaterial.Dacron;
-                                else if (dintai.Split(' ')[0] == "W") cg = CoatingMaterial.GlassFabric;
+                                if (lastWord.Split(' ')[0] == "DS") sem = SuppElementMaterial.Dacron;
+                                else if (lastWord.Split(' ')[0] == "W") cg = CoatingMaterial.GlassFabric;
 
                                 // Rebuilds the silencer from the decoded values, with the same
                                 // value as both bounds of each range, so selection is fixed.

@@ -39,61 +39,61 @@ namespace CalcSilence.SilencersSelectors
 			double u;
 			// Only catalogue sizes with diameter inside [d_min, d_max] are considered, so an empty
 			// or inverted range yields an empty list.
-			foreach (var m_silencer in AllSilencers.Where(m_silencer => m_silencer.Dimensions.d <= sp.d_max && m_silencer.Dimensions.d >= sp.d_min))
+			foreach (var silencer in AllSilencers.Where(silencer => silencer.Dimensions.d <= sp.d_max && silencer.Dimensions.d >= sp.d_min))
 			{
 				// Face velocity over the full round cross-section. The factor 1000000 turns the
 				// mm² area into m², e.g. a flow of 0.1 over d = 200 (area 31416 mm²) gives about
 				// 3.18.
-				u = 1000000 * AirVolumeFlowrate / (System.Math.PI * m_silencer.Dimensions.d * m_silencer.Dimensions.d / 4);
+				u = 1000000 * AirVolumeFlowrate / (System.Math.PI * silencer.Dimensions.d * silencer.Dimensions.d / 4);
 				// Candidates outside the length or B/H ranges are skipped silently and never
 				// appear in the result.
-				if (m_silencer.L > sp.L_max || m_silencer.L < sp.L_min ||
-						m_silencer.Dimensions.B > sp.B_max || m_silencer.Dimensions.B < sp.B_min ||
-						m_silencer.Dimensions.H > sp.H_max || m_silencer.Dimensions.H < sp.H_min)
+				if (silencer.L > sp.L_max || silencer.L < sp.L_min ||
+						silencer.Dimensions.B > sp.B_max || silencer.Dimensions.B < sp.B_min ||
+						silencer.Dimensions.H > sp.H_max || silencer.Dimensions.H < sp.H_min)
 					continue;
-				var var_duct = new SilencerASTS(m_silencer, Lw1, AirVolumeFlowrate);
+				var newS = new SilencerASTS(silencer, Lw1, AirVolumeFlowrate);
 				// The candidate is added before the checks, so rejected sizes stay in the list
 				// with their ErrorCode as the reason.
-				res.Add(var_duct);
-				var_duct.FaceVelocity = u;
-				if (var_duct.FaceVelocity > 6)
+				res.Add(newS);
+				newS.FaceVelocity = u;
+				if (newS.FaceVelocity > 6)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighFaceVelocity;
+					newS.ErrorCode = ErrorCode.TooHighFaceVelocity;
 					continue;
 				}
 
 				// This family has no separate channel, so the face velocity is checked against
 				// MinAirChannelVelocity, which is set to 1 in the constructor.
-				if (var_duct.FaceVelocity < MinAirChannelVelocity)
+				if (newS.FaceVelocity < MinAirChannelVelocity)
 				{
-					var_duct.ErrorCode = ErrorCode.TooLowChannelVelocity;
+					newS.ErrorCode = ErrorCode.TooLowChannelVelocity;
 					continue;
 				}
 
 				// Calculate must run before PressureDrop, SilencerAttenuation and LwA2total are
 				// read below.
-				var_duct.Calculate();
-				if (var_duct.PressureDrop > MaxPressure)
+				newS.Calculate();
+				if (newS.PressureDrop > MaxPressure)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighPressureDrop;
+					newS.ErrorCode = ErrorCode.TooHighPressureDrop;
 					continue;
 				}
 
 				// Bands whose minimum attenuation is 0 or less impose no requirement.
-				if (var_duct.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
+				if (newS.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+					newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 					continue;
 				}
 
 				// A MaxLwA of 0 or less disables the check on total outgoing level.
-				if (MaxLwA > 0 && var_duct.LwA2total > MaxLwA)
+				if (MaxLwA > 0 && newS.LwA2total > MaxLwA)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+					newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 					continue;
 				}
 
-				var_duct.SetResults();
+				newS.SetResults();
 				// The count grows by at most one per candidate, so the equality test stops the
 				// search exactly when MaxSilencersCount good ones exist.
 				if (res.Where(s => s.ErrorCode == ErrorCode.NoError).Count() == MaxSilencersCount)

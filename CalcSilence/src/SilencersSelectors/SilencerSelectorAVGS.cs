@@ -38,69 +38,69 @@ namespace CalcSilence.SilencersSelectors
 			double u;
 			// Only diameters inside [d_min, d_max] are tried; the list order sets which good sizes
 			// are found first when the search stops early.
-			foreach (var m_silencer in AllSilencers.Where(m_silencer => m_silencer.Dimensions.d <= sp.d_max && m_silencer.Dimensions.d >= sp.d_min))
+			foreach (var silencer in AllSilencers.Where(silencer => silencer.Dimensions.d <= sp.d_max && silencer.Dimensions.d >= sp.d_min))
 			{
 				// Face velocity over the full round section in m/s, with the mm² area scaled by
 				// 1000000.
-				u = 1000000 * AirVolumeFlowrate / (System.Math.PI * m_silencer.Dimensions.d * m_silencer.Dimensions.d / 4);
-				if (m_silencer.L > sp.L_max || m_silencer.L < sp.L_min)
+				u = 1000000 * AirVolumeFlowrate / (System.Math.PI * silencer.Dimensions.d * silencer.Dimensions.d / 4);
+				if (silencer.L > sp.L_max || silencer.L < sp.L_min)
 					continue;
-				var var_duct = new SilencerAVGS(m_silencer, Lw1, AirVolumeFlowrate);
+				var newS = new SilencerAVGS(silencer, Lw1, AirVolumeFlowrate);
 				// Rejected candidates are kept in the result together with their ErrorCode.
-				res.Add(var_duct);
-				var_duct.FaceVelocity = u;
+				res.Add(newS);
+				newS.FaceVelocity = u;
 				if (u > 6)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighFaceVelocity;
+					newS.ErrorCode = ErrorCode.TooHighFaceVelocity;
 					continue;
 				}
 
 				// 100.0 / d must not exceed 1 for Asin to give a number, so this step relies on
 				// every catalogue diameter being at least 100.
-				var arc_level = 2 * System.Math.Asin(100.0 / m_silencer.Dimensions.d); //central angle of the insert in radians
-				var s_sec = System.Math.Pow(0.5 * m_silencer.Dimensions.d, 2) * System.Math.Sin(arc_level) + (arc_level * System.Math.Pow(m_silencer.Dimensions.d, 2) / 4); //square of the arc sector
+				var arc_level = 2 * System.Math.Asin(100.0 / silencer.Dimensions.d); //central angle of the insert in radians
+				var s_sec = System.Math.Pow(0.5 * silencer.Dimensions.d, 2) * System.Math.Sin(arc_level) + (arc_level * System.Math.Pow(silencer.Dimensions.d, 2) / 4); //square of the arc sector
 				// Channel velocity uses the round area minus the sector taken by the insert, so it
 				// is always above the face velocity while s_sec is positive.
-				var_duct.ChannelVelocity = 1000000 * AirVolumeFlowrate / (System.Math.PI * m_silencer.Dimensions.d * m_silencer.Dimensions.d / 4 - s_sec);
-				if (var_duct.ChannelVelocity < MinAirChannelVelocity)
+				newS.ChannelVelocity = 1000000 * AirVolumeFlowrate / (System.Math.PI * silencer.Dimensions.d * silencer.Dimensions.d / 4 - s_sec);
+				if (newS.ChannelVelocity < MinAirChannelVelocity)
 				{
-					var_duct.ErrorCode = ErrorCode.TooLowChannelVelocity;
+					newS.ErrorCode = ErrorCode.TooLowChannelVelocity;
 					continue;
 				}
 
 				// The upper channel velocity limit is checked only after the lower one, so a
 				// candidate carries a single reason.
-				if (var_duct.ChannelVelocity > MaxAirChannelVelocity)
+				if (newS.ChannelVelocity > MaxAirChannelVelocity)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighChannelVelocity;
+					newS.ErrorCode = ErrorCode.TooHighChannelVelocity;
 					continue;
 				}
 
 				// Calculate fills PressureDrop, SilencerAttenuation and LwA2total, which the
 				// following checks read.
-				var_duct.Calculate();
-				if (var_duct.PressureDrop > MaxPressure)
+				newS.Calculate();
+				if (newS.PressureDrop > MaxPressure)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighPressureDrop;
+					newS.ErrorCode = ErrorCode.TooHighPressureDrop;
 					continue;
 				}
 
 				// A band is only required to reach its minimum attenuation when that minimum is
 				// positive.
-				if (var_duct.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
+				if (newS.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+					newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 					continue;
 				}
 
 				// A MaxLwA of 0 or less means no limit on the total outgoing level.
-				if (MaxLwA > 0 && var_duct.LwA2total > MaxLwA)
+				if (MaxLwA > 0 && newS.LwA2total > MaxLwA)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+					newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 					continue;
 				}
 
-				var_duct.SetResults();
+				newS.SetResults();
 				// The search ends as soon as MaxSilencersCount candidates are free of errors.
 				if (res.Where(s => s.ErrorCode == ErrorCode.NoError).Count() == MaxSilencersCount)
 					return res;

@@ -35,65 +35,65 @@ namespace CalcSilence.SilencersSelectors
 			var sp = (ParametersAVSGS)silencerParameters;
 			var res = new System.Collections.Generic.List<Silencer>();
 			double u;
-			foreach (var m_silencer in AllSilencers.Where(m_silencer => m_silencer.Dimensions.d <= sp.d_max && m_silencer.Dimensions.d >= sp.d_min))
+			foreach (var silencer in AllSilencers.Where(silencer => silencer.Dimensions.d <= sp.d_max && silencer.Dimensions.d >= sp.d_min))
 			{
 				// Face velocity is taken over a round area of diameter d, scaled from mm² by
 				// 1000000.
-				u = 1000000 * AirVolumeFlowrate / (System.Math.PI * m_silencer.Dimensions.d * m_silencer.Dimensions.d / 4);
-				if (m_silencer.L > sp.L_max || m_silencer.L < sp.L_min)
+				u = 1000000 * AirVolumeFlowrate / (System.Math.PI * silencer.Dimensions.d * silencer.Dimensions.d / 4);
+				if (silencer.L > sp.L_max || silencer.L < sp.L_min)
 					continue;
-				var var_duct = new SilencerAVSGS(m_silencer, Lw1, AirVolumeFlowrate);
+				var newS = new SilencerAVSGS(silencer, Lw1, AirVolumeFlowrate);
 				// Rejected sizes remain in the result with their ErrorCode as the reason.
-				res.Add(var_duct);
-				var_duct.FaceVelocity = u;
+				res.Add(newS);
+				newS.FaceVelocity = u;
 				// This family allows a face velocity up to 10, higher than the 6 used by the other
 				// selectors.
-				if (var_duct.FaceVelocity > 10)
+				if (newS.FaceVelocity > 10)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighFaceVelocity;
+					newS.ErrorCode = ErrorCode.TooHighFaceVelocity;
 					continue;
 				}
 
 				// Channel velocity through one passage of width 100, with the free width and
 				// height being B and H less twice b and h.
-				var_duct.ChannelVelocity = AcousticCalculations.GetChannelVelocity(AirVolumeFlowrate, 100, m_silencer.Dimensions.B - 2 * m_silencer.Dimensions.b, 1,
-				                                                                   m_silencer.Dimensions.H - 2 * m_silencer.Dimensions.h);
+				newS.ChannelVelocity = AcousticCalculations.GetChannelVelocity(AirVolumeFlowrate, 100, silencer.Dimensions.B - 2 * silencer.Dimensions.b, 1,
+				                                                                   silencer.Dimensions.H - 2 * silencer.Dimensions.h);
 
-				if (var_duct.ChannelVelocity < MinAirChannelVelocity)
+				if (newS.ChannelVelocity < MinAirChannelVelocity)
 				{
-					var_duct.ErrorCode = ErrorCode.TooLowChannelVelocity;
+					newS.ErrorCode = ErrorCode.TooLowChannelVelocity;
 					continue;
 				}
 
-				if (var_duct.ChannelVelocity > MaxAirChannelVelocity)
+				if (newS.ChannelVelocity > MaxAirChannelVelocity)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighChannelVelocity;
+					newS.ErrorCode = ErrorCode.TooHighChannelVelocity;
 					continue;
 				}
 
 				// Calculate must precede the pressure, attenuation and total level checks.
-				var_duct.Calculate();
-				if (var_duct.PressureDrop > MaxPressure)
+				newS.Calculate();
+				if (newS.PressureDrop > MaxPressure)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighPressureDrop;
+					newS.ErrorCode = ErrorCode.TooHighPressureDrop;
 					continue;
 				}
 
 				// Bands with a minimum attenuation of 0 or less are ignored.
-				if (var_duct.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
+				if (newS.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+					newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 					continue;
 				}
 
 				// A MaxLwA of 0 or less turns off the total level check.
-				if (MaxLwA > 0 && var_duct.LwA2total > MaxLwA)
+				if (MaxLwA > 0 && newS.LwA2total > MaxLwA)
 				{
-					var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+					newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 					continue;
 				}
 
-				var_duct.SetResults();
+				newS.SetResults();
 				// Stops once MaxSilencersCount error-free candidates have been collected.
 				if (res.Where(s => s.ErrorCode == ErrorCode.NoError).Count() == MaxSilencersCount)
 					return res;

@@ -56,7 +56,7 @@ namespace CalcSilence.SilencersSelectors
 			const int dB = 50;
 			const int dH = 50;
 			const int dA = 50;
-			int m_maxN_byB;
+			int maxCount;
 
 			for (var h = sp.H_min; h <= sp.H_max; h += dH)
 				for (var b = sp.B_min; b <= sp.B_max; b += dB)
@@ -66,95 +66,95 @@ namespace CalcSilence.SilencersSelectors
 					{
 						// Integer division gives the most splitters that fit the width, e.g. b =
 						// 600 and a = 100 give 570 / 130 = 4.
-						m_maxN_byB = (b - 30) / (a + 30);
+						maxCount = (b - 30) / (a + 30);
 						// An N_max of 0 means the count is limited only by the width.
-						int m_maxN = sp.N_max == 0 ? m_maxN_byB : System.Math.Min(sp.N_max, m_maxN_byB);
+						int maxN = sp.N_max == 0 ? maxCount : System.Math.Min(sp.N_max, maxCount);
 						// At least one splitter is always tried, even when N_min is 0 or negative.
-						var m_minN = System.Math.Max(sp.N_min, 1);
+						var minN = System.Math.Max(sp.N_min, 1);
 						// When no count fits, one BadSTSgap entry records this width and splitter
 						// size.
-						if (m_minN > m_maxN)
+						if (minN > maxN)
 						{
-							var sss = new STS_SilencerGap(b, a, m_minN);
-							sss.Calc();
-							var var_duct_s = new SilencerSLHS(sss, h, Lw1, AirVolumeFlowrate);
-							res.Add(var_duct_s);
-							var_duct_s.ErrorCode = ErrorCode.BadSTSgap;
+							var silencerGap = new STS_SilencerGap(b, a, minN);
+							silencerGap.Calc();
+							var newS = new SilencerSLHS(silencerGap, h, Lw1, AirVolumeFlowrate);
+							res.Add(newS);
+							newS.ErrorCode = ErrorCode.BadSTSgap;
 						}
 						else
 						{
-							for (var n = m_minN; n <= m_maxN; n++)
+							for (var n = minN; n <= maxN; n++)
 							{
-								var st = new STS_SilencerGap(b, a, n);
-								st.Calc();
-								var var_duct = new SilencerSLHS(st, h, Lw1, AirVolumeFlowrate);
+								var silencerGap = new STS_SilencerGap(b, a, n);
+								silencerGap.Calc();
+								var newS = new SilencerSLHS(silencerGap, h, Lw1, AirVolumeFlowrate);
 								// Every tried count is added to the result, so rejected ones carry
 								// their reason.
-								res.Add(var_duct);
-								var_duct.FaceVelocity = u;
-								var_duct.ParametersSLHS = sp;
+								res.Add(newS);
+								newS.FaceVelocity = u;
+								newS.ParametersSLHS = sp;
 								// Face velocity depends only on b and h, so one failure ends both
 								// the count loop and the splitter size loop for this width and
 								// height.
-								if (var_duct.FaceVelocity > 6)
+								if (newS.FaceVelocity > 6)
 								{
-									var_duct.ErrorCode = ErrorCode.TooHighFaceVelocity;
-									n = m_maxN;
+									newS.ErrorCode = ErrorCode.TooHighFaceVelocity;
+									n = maxN;
 									a = sp.A_max + 1;
 									continue;
 								}
 
-								if (st.GapState == GapState.Impossible || st.ErrorCode != 0)
+								if (silencerGap.GapState == GapState.Impossible || silencerGap.ErrorCode != 0)
 								{
-									var_duct.ErrorCode = ErrorCode.BadSTSgap;
+									newS.ErrorCode = ErrorCode.BadSTSgap;
 									continue;
 								}
 
 								// Channel velocity is computed only for a valid gap layout.
-								var_duct.ChannelVelocity = AcousticCalculations.GetChannelVelocity(AirVolumeFlowrate, a, b, n, h);
+								newS.ChannelVelocity = AcousticCalculations.GetChannelVelocity(AirVolumeFlowrate, a, b, n, h);
 
-								if (var_duct.ChannelVelocity < MinAirChannelVelocity)
+								if (newS.ChannelVelocity < MinAirChannelVelocity)
 								{
-									var_duct.ErrorCode = ErrorCode.TooLowChannelVelocity;
+									newS.ErrorCode = ErrorCode.TooLowChannelVelocity;
 									continue;
 								}
 
 								// A too-high channel velocity stops trying further counts for this
 								// splitter size.
-								if (var_duct.ChannelVelocity > MaxAirChannelVelocity)
+								if (newS.ChannelVelocity > MaxAirChannelVelocity)
 								{
-									var_duct.ErrorCode = ErrorCode.TooHighChannelVelocity;
-									n = m_maxN;
+									newS.ErrorCode = ErrorCode.TooHighChannelVelocity;
+									n = maxN;
 									break;
 								}
 
 								// Calculate must precede the pressure, attenuation and total level
 								// checks.
-								var_duct.Calculate();
+								newS.Calculate();
 								// A too-high pressure drop also stops the remaining counts for
 								// this splitter size.
-								if (var_duct.PressureDrop > MaxPressure)
+								if (newS.PressureDrop > MaxPressure)
 								{
-									var_duct.ErrorCode = ErrorCode.TooHighPressureDrop;
-									n = m_maxN;
+									newS.ErrorCode = ErrorCode.TooHighPressureDrop;
+									n = maxN;
 									break;
 								}
 
 								// Only bands with a positive minimum attenuation are checked.
-								if (var_duct.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
+								if (newS.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
 								{
-									var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+									newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 									continue;
 								}
 
 								// A MaxLwA of 0 or less disables the total level check.
-								if (MaxLwA > 0 && var_duct.LwA2total > MaxLwA)
+								if (MaxLwA > 0 && newS.LwA2total > MaxLwA)
 								{
-									var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+									newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 									continue;
 								}
 
-								var_duct.SetResults();
+								newS.SetResults();
 								// Returns as soon as MaxSilencersCount error-free candidates
 								// exist, leaving the remaining sizes untried.
 								if (res.Where(s => s.ErrorCode == ErrorCode.NoError).Count() == MaxSilencersCount)

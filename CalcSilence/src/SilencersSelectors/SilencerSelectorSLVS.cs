@@ -54,7 +54,7 @@ namespace CalcSilence.SilencersSelectors
 			const int dB = 50;
 			const int dH = 50;
 			const int dA = 50;
-			int m_maxN_byB;
+			int maxCount;
 
 			for (var h = sp.H_min; h <= sp.H_max; h += dH)
 				for (var b = sp.B_min; b <= sp.B_max; b += dB)
@@ -64,92 +64,92 @@ namespace CalcSilence.SilencersSelectors
 					{
 						// Integer division gives the most splitters that fit the width, e.g. (600
 						// - 30) / (100 + 30) = 4.
-						m_maxN_byB = (b - 30) / (a + 30);
+						maxCount = (b - 30) / (a + 30);
 						// An N_max of 0 leaves the count limited only by the width.
-						int m_maxN = sp.N_max == 0 ? m_maxN_byB : System.Math.Min(sp.N_max, m_maxN_byB);
+						int maxN = sp.N_max == 0 ? maxCount : System.Math.Min(sp.N_max, maxCount);
 						// At least one splitter is always tried.
-						var m_minN = System.Math.Max(sp.N_min, 1);
+						var minN = System.Math.Max(sp.N_min, 1);
 						// When no count fits, a single BadSTSgap entry is recorded for this width
 						// and splitter size.
-						if (m_minN > m_maxN)
+						if (minN > maxN)
 						{
-							var sss = new STS_SilencerGap(b, a, m_minN);
-							sss.Calc();
-							var var_duct_s = new SilencerSLVS(sss, h, Lw1, AirVolumeFlowrate);
-							res.Add(var_duct_s);
-							var_duct_s.ErrorCode = ErrorCode.BadSTSgap;
+							var silencerGap = new STS_SilencerGap(b, a, minN);
+							silencerGap.Calc();
+							var newS = new SilencerSLVS(silencerGap, h, Lw1, AirVolumeFlowrate);
+							res.Add(newS);
+							newS.ErrorCode = ErrorCode.BadSTSgap;
 						}
 						else
 						{
-							for (var n = m_minN; n <= m_maxN; n++)
+							for (var n = minN; n <= maxN; n++)
 							{
-								var st = new STS_SilencerGap(b, a, n);
-								st.Calc();
-								var var_duct = new SilencerSLVS(st, h, Lw1, AirVolumeFlowrate);
-								res.Add(var_duct);
-								var_duct.FaceVelocity = u;
-								var_duct.ParametersSLVS = sp;
+								var silencerGap = new STS_SilencerGap(b, a, n);
+								silencerGap.Calc();
+								var newS = new SilencerSLVS(silencerGap, h, Lw1, AirVolumeFlowrate);
+								res.Add(newS);
+								newS.FaceVelocity = u;
+								newS.ParametersSLVS = sp;
 								// Face velocity does not depend on a or n, so its failure skips
 								// all remaining splitter sizes and counts for this b and h.
-								if (var_duct.FaceVelocity > 6)
+								if (newS.FaceVelocity > 6)
 								{
-									var_duct.ErrorCode = ErrorCode.TooHighFaceVelocity;
-									n = m_maxN;
+									newS.ErrorCode = ErrorCode.TooHighFaceVelocity;
+									n = maxN;
 									a = sp.A_max + 1;
 									continue;
 								}
 
-								if (st.GapState == GapState.Impossible || st.ErrorCode != 0)
+								if (silencerGap.GapState == GapState.Impossible || silencerGap.ErrorCode != 0)
 								{
-									var_duct.ErrorCode = ErrorCode.BadSTSgap;
+									newS.ErrorCode = ErrorCode.BadSTSgap;
 									continue;
 								}
 
 								// Reached only for a gap layout without errors.
-								var_duct.ChannelVelocity = AcousticCalculations.GetChannelVelocity(AirVolumeFlowrate, a, b, n, h);
+								newS.ChannelVelocity = AcousticCalculations.GetChannelVelocity(AirVolumeFlowrate, a, b, n, h);
 
-								if (var_duct.ChannelVelocity < MinAirChannelVelocity)
+								if (newS.ChannelVelocity < MinAirChannelVelocity)
 								{
-									var_duct.ErrorCode = ErrorCode.TooLowChannelVelocity;
+									newS.ErrorCode = ErrorCode.TooLowChannelVelocity;
 									continue;
 								}
 
 								// A too-high channel velocity ends the count loop for this
 								// splitter size.
-								if (var_duct.ChannelVelocity > MaxAirChannelVelocity)
+								if (newS.ChannelVelocity > MaxAirChannelVelocity)
 								{
-									var_duct.ErrorCode = ErrorCode.TooHighChannelVelocity;
-									n = m_maxN;
+									newS.ErrorCode = ErrorCode.TooHighChannelVelocity;
+									n = maxN;
 									break;
 								}
 
 								// Calculate must run before PressureDrop, SilencerAttenuation and
 								// LwA2total are read.
-								var_duct.Calculate();
+								newS.Calculate();
 								// A too-high pressure drop also ends the count loop for this
 								// splitter size.
-								if (var_duct.PressureDrop > MaxPressure)
+								if (newS.PressureDrop > MaxPressure)
 								{
-									var_duct.ErrorCode = ErrorCode.TooHighPressureDrop;
-									n = m_maxN;
+									newS.ErrorCode = ErrorCode.TooHighPressureDrop;
+									n = maxN;
 									break;
 								}
 
 								// Bands with a non-positive minimum impose no requirement.
-								if (var_duct.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
+								if (newS.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
 								{
-									var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+									newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 									continue;
 								}
 
 								// A MaxLwA of 0 or less means no total level limit.
-								if (MaxLwA > 0 && var_duct.LwA2total > MaxLwA)
+								if (MaxLwA > 0 && newS.LwA2total > MaxLwA)
 								{
-									var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+									newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 									continue;
 								}
 
-								var_duct.SetResults();
+								newS.SetResults();
 								// Stops once MaxSilencersCount error-free candidates are
 								// collected.
 								if (res.Where(s => s.ErrorCode == ErrorCode.NoError).Count() == MaxSilencersCount)

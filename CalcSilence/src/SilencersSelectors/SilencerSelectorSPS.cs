@@ -41,71 +41,71 @@ namespace CalcSilence.SilencersSelectors
 			double u;
 			// Every catalogue entry is tried, with no diameter prefilter; entries outside the
 			// ranges are skipped per width below.
-			foreach (var m_silencer in AllSilencers)
+			foreach (var silencer in AllSilencers)
 			{
 				for (var i = sp.B_min; i <= sp.B_max; i += 50)
 				{
-					var var_duct = new SilencerSPS(m_silencer, Lw1, AirVolumeFlowrate, i);
+					var newS = new SilencerSPS(silencer, Lw1, AirVolumeFlowrate, i);
 					// Face velocity over the width i by the catalogue height H, scaled from mm² by
 					// 1000000.
-					u = 1000000 * AirVolumeFlowrate / (i * m_silencer.Dimensions.H);
-					var_duct.FaceVelocity = u;
-					if (var_duct.FaceVelocity > 6)
+					u = 1000000 * AirVolumeFlowrate / (i * silencer.Dimensions.H);
+					newS.FaceVelocity = u;
+					if (newS.FaceVelocity > 6)
 					{
-						var_duct.ErrorCode = ErrorCode.TooHighFaceVelocity;
+						newS.ErrorCode = ErrorCode.TooHighFaceVelocity;
 						continue;
 					}
 					// The width must lie both in the catalogue range of this entry and in the
 					// requested range, and L and H must be within the requested ranges.
-					if (m_silencer.Dimensions.B_max < i ||
-					    m_silencer.Dimensions.B_min > i ||
-					    m_silencer.L > sp.L_max || m_silencer.L < sp.L_min ||
-					    m_silencer.Dimensions.H > sp.H_max || m_silencer.Dimensions.H < sp.H_min)
+					if (silencer.Dimensions.B_max < i ||
+					    silencer.Dimensions.B_min > i ||
+					    silencer.L > sp.L_max || silencer.L < sp.L_min ||
+					    silencer.Dimensions.H > sp.H_max || silencer.Dimensions.H < sp.H_min)
 						continue;
 					
 					// Channel velocity is taken as twice the face velocity, e.g. a face velocity
 					// of 3 gives 6.
-					var_duct.ChannelVelocity = 2 * u;
+					newS.ChannelVelocity = 2 * u;
 					// Channel velocity grows as the width shrinks and falls as it grows, so once
 					// it is too low, wider widths of this entry are not tried.
-					if (var_duct.ChannelVelocity < MinAirChannelVelocity)
+					if (newS.ChannelVelocity < MinAirChannelVelocity)
 					{
-						var_duct.ErrorCode = ErrorCode.TooLowChannelVelocity;
+						newS.ErrorCode = ErrorCode.TooLowChannelVelocity;
 						break;
 					}
 
-					if (var_duct.ChannelVelocity > MaxAirChannelVelocity)
+					if (newS.ChannelVelocity > MaxAirChannelVelocity)
 					{
-						var_duct.ErrorCode = ErrorCode.TooHighChannelVelocity;
+						newS.ErrorCode = ErrorCode.TooHighChannelVelocity;
 						continue;
 					}
 
 					// Calculate fills the values that the following checks read.
-					var_duct.Calculate();
-					if (var_duct.PressureDrop > MaxPressure)
+					newS.Calculate();
+					if (newS.PressureDrop > MaxPressure)
 					{
-						var_duct.ErrorCode = ErrorCode.TooHighPressureDrop;
+						newS.ErrorCode = ErrorCode.TooHighPressureDrop;
 						continue;
 					}
 
 					// Only bands with a positive minimum attenuation are checked.
-					if (var_duct.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
+					if (newS.SilencerAttenuation.Where((x, index) => x < MinAttenuations[index] && MinAttenuations[index] > 0).Count() > 0)
 					{
-						var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+						newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 						continue;
 					}
 
 					// A MaxLwA of 0 or less disables the total level check.
-					if (MaxLwA > 0 && var_duct.LwA2total > MaxLwA)
+					if (MaxLwA > 0 && newS.LwA2total > MaxLwA)
 					{
-						var_duct.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
+						newS.ErrorCode = ErrorCode.TooHighDesirableAttenuation;
 						continue;
 					}
 
-					var_duct.SetResults();
+					newS.SetResults();
 					// Only candidates that pass every check are added, so this result holds no
 					// rejected entries.
-					res.Add(var_duct);
+					res.Add(newS);
 					// Returns once MaxSilencersCount error-free candidates exist.
 					if (res.Where(s => s.ErrorCode == ErrorCode.NoError).Count() == MaxSilencersCount)
 						return res;

@@ -19,19 +19,19 @@ namespace CalcSilence.SilencersSelectors
 		}
 		public override Silencer GetFixedSilencer(SilencerParameters.SilencerParameters silencerParameters)
 		{
-			ParametersSTS gp = (ParametersSTS)silencerParameters;
-			STS_SilencerGap gap = new STS_SilencerGap(gp.B_min, gp.A_min, gp.N_min);
+			ParametersSTS sp = (ParametersSTS)silencerParameters;
+			STS_SilencerGap gap = new STS_SilencerGap(sp.B_min, sp.A_min, sp.N_min);
 			gap.Calc();
 			if (gap.GapState == GapState.Impossible)
 			{
-				return new SilencerSTS(gap, gp.L_min, gp.H_min, this.Lw1, AirVolumeFlowrate) { ErrorCode = ErrorCode.BadSTSgap };
+				return new SilencerSTS(gap, sp.L_min, sp.H_min, this.Lw1, AirVolumeFlowrate) { ErrorCode = ErrorCode.BadSTSgap };
 			}
 			// Face velocity over the full b x h face. 1000000 turns mm² into m², e.g. q = 0.5, b =
 			// h = 500 gives 2.
-			Double faceVelocity = 1000000 * this.AirVolumeFlowrate / (gp.B_min * gp.H_min);
-			Double channelVelocity = AcousticCalculations.GetChannelVelocity(this.AirVolumeFlowrate, gp.A_min, gp.B_min, gp.N_min, gp.H_min);
-			SilencerSTS silencer = new SilencerSTS(gap, gp.L_min, gp.H_min, this.Lw1, this.AirVolumeFlowrate) { ChannelVelocity = channelVelocity, FaceVelocity = faceVelocity };
-			silencer.ParametersSTS = gp;
+			Double faceVelocity = 1000000 * this.AirVolumeFlowrate / (sp.B_min * sp.H_min);
+			Double channelVelocity = AcousticCalculations.GetChannelVelocity(this.AirVolumeFlowrate, sp.A_min, sp.B_min, sp.N_min, sp.H_min);
+			SilencerSTS silencer = new SilencerSTS(gap, sp.L_min, sp.H_min, this.Lw1, this.AirVolumeFlowrate) { ChannelVelocity = channelVelocity, FaceVelocity = faceVelocity };
+			silencer.ParametersSTS = sp;
 
 			silencer.Calculate();
 			silencer.SetResults();
@@ -44,31 +44,31 @@ namespace CalcSilence.SilencersSelectors
 		/// </summary>
 		public override List<Silencer> GetSilencersList(SilencerParameters.SilencerParameters silencerParameters)
 		{
-			ParametersSTS gp = (ParametersSTS)silencerParameters;
+			ParametersSTS sp = (ParametersSTS)silencerParameters;
 			List<Silencer> list = new List<Silencer>();
 			Int32 minN, maxN;
 			STS_SilencerGap silencerGap;
 			Int32 B_step = 50;//skersmuo
 			Int32 H_step = 50;//Ilgis
 			Int32 A_step = 50;//Plotis
-			for (Int32 h = gp.H_min; h <= gp.H_max; h += H_step)
+			for (Int32 h = sp.H_min; h <= sp.H_max; h += H_step)
 			{
-				for (Int32 b = gp.B_min; b <= gp.B_max; b += B_step)
+				for (Int32 b = sp.B_min; b <= sp.B_max; b += B_step)
 				{
-					Int32 l = gp.L_min;
+					Int32 l = sp.L_min;
 					// Face velocity depends only on b and h, so it is worked out once per b and
 					// reused for every l, a and n.
 					Double faceVelocity = 1000000 * this.AirVolumeFlowrate / (b * h);
-					while (l <= gp.L_max)
+					while (l <= sp.L_max)
 					{
-						for (Int32 a = gp.A_min; a <= gp.A_max; a += 50)
+						for (Int32 a = sp.A_min; a <= sp.A_max; a += 50)
 						{
 							// Integer division gives the most splitters that fit, e.g. b = 500, a
 							// = 100 gives 470 / 130 = 3.
 							Int32 maxCount = (b - 30) / (a + 30);
 							// N_max of 0 means only the fitting limit applies.
-							maxN = gp.N_max == 0 ? maxCount : Math.Min(gp.N_max, maxCount);
-							minN = Math.Max(gp.N_min, 1);
+							maxN = sp.N_max == 0 ? maxCount : Math.Min(sp.N_max, maxCount);
+							minN = Math.Max(sp.N_min, 1);
 							// When no count fits, one entry is still recorded as BadSTSgap so the
 							// size shows up in the list.
 							if (minN > maxN)
@@ -88,7 +88,7 @@ namespace CalcSilence.SilencersSelectors
 									SilencerSTS silencer = new SilencerSTS(silencerGap, l, h, this.Lw1, this.AirVolumeFlowrate);
 									list.Add(silencer);
 									silencer.FaceVelocity = faceVelocity;
-									silencer.ParametersSTS = gp;
+									silencer.ParametersSTS = sp;
 									// Face velocity does not change with l, a or n, so the rest of
 									// this b is skipped. The while loop adds a step after l =
 									// L_max and exits.
@@ -96,8 +96,8 @@ namespace CalcSilence.SilencersSelectors
 									{
 										silencer.ErrorCode = ErrorCode.TooHighFaceVelocity;
 										n = maxN;// ends loop for
-										a = gp.A_max;//ends loop for
-										l = gp.L_max;// ends while loop
+										a = sp.A_max;//ends loop for
+										l = sp.L_max;// ends while loop
 										break;
 									}
 									if (silencerGap.GapState == GapState.Impossible || silencerGap.ErrorCode != (int)ErrorCode.NoError)
