@@ -210,11 +210,7 @@ namespace CalcSilence.SilencersData
             Price = 158.0
         };
 
-        /// <summary>
-        /// The member name says 200 but L is 1200; code that picks entries by L reads the field,
-        /// not the name.
-        /// </summary>
-        public static readonly ASGS_props d400l200 = new ASGS_props
+        public static readonly ASGS_props d400l1200 = new ASGS_props
         {
             Efektyvumas = new int[8] { 5,3,6,10,14,10,7,7 },
             L = 1200, 

@@ -14,7 +14,7 @@ namespace CalcSilence.SilencersSelectors
             CalcSilence.SilencersData.SilencerDataASGS.d160l1200, CalcSilence.SilencersData.SilencerDataASGS.d200l600, CalcSilence.SilencersData.SilencerDataASGS.d200l900,
             CalcSilence.SilencersData.SilencerDataASGS.d200l1200, CalcSilence.SilencersData.SilencerDataASGS.d250l600, CalcSilence.SilencersData.SilencerDataASGS.d250l900,
             CalcSilence.SilencersData.SilencerDataASGS.d250l1200, CalcSilence.SilencersData.SilencerDataASGS.d315l600, CalcSilence.SilencersData.SilencerDataASGS.d315l900,
-            CalcSilence.SilencersData.SilencerDataASGS.d315l1200, CalcSilence.SilencersData.SilencerDataASGS.d400l900, CalcSilence.SilencersData.SilencerDataASGS.d400l200,
+            CalcSilence.SilencersData.SilencerDataASGS.d315l1200, CalcSilence.SilencersData.SilencerDataASGS.d400l900, CalcSilence.SilencersData.SilencerDataASGS.d400l1200,
             CalcSilence.SilencersData.SilencerDataASGS.d500l900, CalcSilence.SilencersData.SilencerDataASGS.d500l1200, CalcSilence.SilencersData.SilencerDataASGS.d630l900,
             CalcSilence.SilencersData.SilencerDataASGS.d630l1200, 
         };
