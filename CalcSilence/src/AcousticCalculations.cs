@@ -254,9 +254,9 @@ namespace CalcSilence
                     
                     // The two streams are summed energetically at the mixing section, then
                     // attenuated by every supply element before the mixing section.
-                    double[] mixingToExhaust = AttenuateNoise(SumTwoSources(supplyToMixing,exhaustToMixing),
+                    double[] mixingToSupply = AttenuateNoise(SumTwoSources(supplyToMixing,exhaustToMixing),
                                                             supplyElements.TakeWhile(e => e.ElementType != ElementType.MixingSection).ToArray());
-                    suppOut = mixingToExhaust;
+                    suppOut = mixingToSupply;
                 }
                 else
                 {
@@ -318,9 +318,9 @@ namespace CalcSilence
                     }
 
 
-                    double[] mixingToSupply = AttenuateNoise(SumTwoSources(exhaustToMixing, supplyToMixing), 
+                    double[] mixingToExhaust = AttenuateNoise(SumTwoSources(exhaustToMixing, supplyToMixing), 
                         exhaustElements.TakeWhile(e => e.ElementType != ElementType.MixingSection).ToArray());
-                    exOut = mixingToSupply;
+                    exOut = mixingToExhaust;
                 }
                 else
                 {
@@ -332,21 +332,21 @@ namespace CalcSilence
                 {
                     double[] fanToMixing = AttenuateNoise(exhaustDestination,exhaustElements.SkipWhile(e => e.ElementType != ElementType.Fan).Skip(1)
                         .TakeWhile(e => e.ElementType != ElementType.MixingSection).ToArray());
-                    List<AhuElement> supplyFromMixingPlusCorners = supplyElements.SkipWhile(e => e.ElementType != ElementType.Fan && e.ElementType != ElementType.MixingSection)
+                    List<AhuElement> supplyToMixingPlusCorners = supplyElements.SkipWhile(e => e.ElementType != ElementType.Fan && e.ElementType != ElementType.MixingSection)
                         .Skip(1).TakeWhile(e => e.ElementType != ElementType.MixingSection && e.ElementType != ElementType.Fan).ToList();
-                    supplyFromMixingPlusCorners.Add(new AhuElement(ElementType.CornerSection));
-                    supplyFromMixingPlusCorners.Add(new AhuElement(ElementType.MixingSection));
-                    supplyFromMixingPlusCorners.Add(new AhuElement(ElementType.CornerSection));
-                    double[] exhaustFromMixing;
+                    supplyToMixingPlusCorners.Add(new AhuElement(ElementType.CornerSection));
+                    supplyToMixingPlusCorners.Add(new AhuElement(ElementType.MixingSection));
+                    supplyToMixingPlusCorners.Add(new AhuElement(ElementType.CornerSection));
+                    double[] supplyToMixing;
                     if (supplyElements.IndexOf(e => e.ElementType == ElementType.Fan) < supplyElements.IndexOf(e => e.ElementType == ElementType.MixingSection))
                     {
-                        exhaustFromMixing = AttenuateNoise(supplyDestination, supplyFromMixingPlusCorners.ToArray());
+                        supplyToMixing = AttenuateNoise(supplyDestination, supplyToMixingPlusCorners.ToArray());
                     }
                     else
                     {
-                        exhaustFromMixing = AttenuateNoise(supplySource, supplyFromMixingPlusCorners.ToArray());
+                        supplyToMixing = AttenuateNoise(supplySource, supplyToMixingPlusCorners.ToArray());
                     }
-                    double[] mixingToExhaust = AttenuateNoise(SumTwoSources(fanToMixing,exhaustFromMixing), 
+                    double[] mixingToExhaust = AttenuateNoise(SumTwoSources(fanToMixing,supplyToMixing), 
                         exhaustElements.SkipWhile(e => e.ElementType != ElementType.MixingSection).Skip(1).ToArray());
                     exIn = mixingToExhaust;
                 }
