@@ -497,7 +497,7 @@ namespace CalcSilence.SilencersModels
                 switch (casingMetalThick)
                 {
                     case CasingMetalThick.mm05:
-                        casingPrice += 8.030999999999999 * silencerCasingSurface;
+                        casingPrice += (Steel30405Price - Sheet05Price) * silencerCasingSurface;
                         break;
                     case CasingMetalThick.mm07:
                         casingPrice += 9.232 * silencerCasingSurface;
@@ -518,10 +518,10 @@ namespace CalcSilence.SilencersModels
                         flangesPrice = 3.052 * l_flanges;
                         break;
                     case 30:
-                        flangesPrice = 3.6599999999999997 * l_flanges;
+                        flangesPrice = (L30Aisi304Price - L30SheetPrice) * l_flanges;
                         break;
                     case 40:
-                        flangesPrice = 5.986000000000001 * l_flanges;
+                        flangesPrice = (L40Aisi304Price - L40SheetPrice) * l_flanges;
                         break;
                     default:
                         break;
@@ -540,7 +540,7 @@ namespace CalcSilence.SilencersModels
                 switch (casingMetalThick)
                 {
                     case CasingMetalThick.mm05:
-                        casingPrice += 12.431000000000001 * silencerCasingSurface;
+                        casingPrice += (Steel31605Price - Sheet05Price) * silencerCasingSurface;
                         break;
                     case CasingMetalThick.mm07:
                         casingPrice += 14.512 * silencerCasingSurface;
@@ -560,10 +560,10 @@ namespace CalcSilence.SilencersModels
                         flangesPrice = 4.449 * l_flanges;
                         break;
                     case 30:
-                        flangesPrice = 6.7509999999999994 * l_flanges;
+                        flangesPrice = (L30Aisi316Price - L30SheetPrice) * l_flanges;
                         break;
                     case 40:
-                        flangesPrice = 6.7669999999999995 * l_flanges;
+                        flangesPrice = (L40Aisi316Price - L40SheetPrice) * l_flanges;
                         break;
                     default:
                         break;
@@ -581,7 +581,7 @@ namespace CalcSilence.SilencersModels
             {
                 // Dacron cost is per m² of filling face, obtained by dividing the volume by the
                 // thickness A in metres.
-                stuffingPrice = 1.0999999999999996 * (stuffingVolume / (0.001 * STS_Gap.A));
+                stuffingPrice = (DacronPrice - WoolPrice) * (stuffingVolume / (0.001 * STS_Gap.A));
             }
 
             // The summed surcharges are tripled before being added, so calling this twice would

@@ -545,7 +545,7 @@ namespace CalcSilence.SilencersModels
                     switch (casingMetalThick)
                     {
                         case CasingMetalThick.mm05:
-                            sheetCost += 8.030999999999999 * silencerCasingSurface;
+                            sheetCost += (Steel30405Price - Sheet05Price) * silencerCasingSurface;
                             break;
                         case CasingMetalThick.mm07:
                             sheetCost += 9.232 * silencerCasingSurface;
@@ -562,10 +562,10 @@ namespace CalcSilence.SilencersModels
                             flangeCost = 3.052 * l_flanges;
                             break;
                         case 30:
-                            flangeCost = 3.6599999999999997 * l_flanges;
+                            flangeCost = (L30Aisi304Price - L30SheetPrice) * l_flanges;
                             break;
                         case 40:
-                            flangeCost = 5.986000000000001 * l_flanges;
+                            flangeCost = (L40Aisi304Price - L40SheetPrice) * l_flanges;
                             break;
                     }
                     flangeCost *= 1.1;
@@ -578,7 +578,7 @@ namespace CalcSilence.SilencersModels
                     switch (casingMetalThick)
                     {
                         case CasingMetalThick.mm05:
-                            sheetCost += 12.431000000000001 * silencerCasingSurface;
+                            sheetCost += (Steel31605Price - Sheet05Price) * silencerCasingSurface;
                             break;
                         case CasingMetalThick.mm07:
                             sheetCost += 14.512 * silencerCasingSurface;
@@ -594,10 +594,10 @@ namespace CalcSilence.SilencersModels
                             flangeCost = 4.449 * l_flanges;
                             break;
                         case 30:
-                            flangeCost = 6.7509999999999994 * l_flanges;
+                            flangeCost = (L30Aisi316Price - L30SheetPrice) * l_flanges;
                             break;
                         case 40:
-                            flangeCost = 6.7669999999999995 * l_flanges;
+                            flangeCost = (L40Aisi316Price - L40SheetPrice) * l_flanges;
                             break;
                     }
                     flangeCost *= 1.1;
@@ -611,7 +611,7 @@ namespace CalcSilence.SilencersModels
             if (ParametersSTS.CoatingMaterial == CoatingMaterial.GlassFabric) glassFabricCost = GlassFabricPriceIncrease * (stuffingVolume / 0.05);
 
             double dacronCost = 0;
-            if (ParametersSTS.SuppElementMaterial == SuppElementMaterial.Dacron) dacronCost = 1.0999999999999996 * (stuffingVolume / 0.05);
+            if (ParametersSTS.SuppElementMaterial == SuppElementMaterial.Dacron) dacronCost = (DacronPrice - WoolPrice) * (stuffingVolume / 0.05);
 
             // Option costs are tripled, the same multiplier as integrated pricing.
             Price += (paintingCost + flangeCost + assemblingCost + glassFabricCost + dacronCost + stainlessCost + sheetCost) * 3;
