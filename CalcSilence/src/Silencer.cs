@@ -233,7 +233,7 @@ namespace CalcSilence
             Lw2 = AcousticCalculations.AttenuateNoiseSingle(Lw1, SilencerAttenuation90);
             // Per-band attenuation is inlet minus outlet; Zip stops at the shorter of the two
             // arrays.
-            SilencerAttenuation = Array.ConvertAll(Lw1, new Converter<double, double>((a) => { return a; })).Zip(Array.ConvertAll(Lw2, new Converter<double, double>((a) => { return a; })), (x, y) => x - y).ToArray();
+            SilencerAttenuation = Lw1.Zip(Lw2, (x, y) => x - y).ToArray();
         }
     }
 

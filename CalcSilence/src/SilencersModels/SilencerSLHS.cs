@@ -531,7 +531,7 @@ namespace CalcSilence.SilencersModels
 
                 // Fixation cost grows with Length in steps of 300 mm and with element count,
                 // counting two sides per element.
-                fixationPrice = 0.04 * (double)Length / 300.0 * (double)STS_Gap.N * 2; // 4 arba 16 tvirtinimo taškų kiekvienoje kameroje
+                fixationPrice = 0.04 * Length / 300.0 * STS_Gap.N * 2; // 4 arba 16 tvirtinimo taškų kiekvienoje kameroje
                 resistancePrice = 0.05 * Price;
             }
             else if (ParametersSLHS.CasingMaterial == CasingMaterial.StainlessBody316)
@@ -571,7 +571,7 @@ namespace CalcSilence.SilencersModels
 
                 flangesPrice *= 1.1; // 1/0.9 -0.7 maržos išvedimas
 
-                fixationPrice = 0.04 * (double)Length / 300.0 * (double)STS_Gap.N * 2; // 4 arba 16 tvirtinimo taškų kiekvienoje kameroje
+                fixationPrice = 0.04 * Length / 300.0 * STS_Gap.N * 2; // 4 arba 16 tvirtinimo taškų kiekvienoje kameroje
                 resistancePrice = 0.05 * Price;
             }
 

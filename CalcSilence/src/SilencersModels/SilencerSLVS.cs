@@ -134,9 +134,9 @@ namespace CalcSilence.SilencersModels
             double middleCircumferenceLenght = Math.PI * (Radius + 0.5 * Height) * 0.5;//m
 
             // Area in m² of the two quarter-ring side walls plus the curved walls, with sizes
-            // taken in mm. The constant is PI/2.
+            // taken in mm.
             silencerCasingSurface = 0.000001 * (Math.PI * (Height * Height + 2 * Radius * Height) * 0.5 +
-                1.5707963267948966 * STS_Gap.B * (2 * Radius + Height));//m2
+                Math.PI / 2 * STS_Gap.B * (2 * Radius + Height));//m2
 
             // Area of the splitter element casings over all N elements, in m².
             elementCasingSurface = 0.000001 * (2 * (Height + (middleCircumferenceLenght - 50)) * (STS_Gap.A + 40)
@@ -719,8 +719,7 @@ namespace CalcSilence.SilencersModels
             SilencerAttenuation = AcousticCalculations.GetSuppressionsCustomSTS(STS_Gap.A, STS_Gap.B, STS_Gap.N, suppressions);
             SilencerSelfGeneration = AcousticCalculations.GetSTSGeneratedNoise(AirVolumeFlowrate, STS_Gap.A, STS_Gap.B, Height, STS_Gap.N, ResistanceCoefficient);
             double[] noiseAfterImpact = AcousticCalculations.NoiseGenerationImpact(Lw1, SilencerAttenuation, this.SilencerSelfGeneration);
-            double[] insertionLossWithGeneration = noiseAfterImpact;
-            SilencerAttenuationWithGeneration = SilencerAttenuation.Zip(insertionLossWithGeneration, (x, y) => x - y).ToArray();
+            SilencerAttenuationWithGeneration = SilencerAttenuation.Zip(noiseAfterImpact, (x, y) => x - y).ToArray();
             // Net attenuation per band is capped at 50.
             SilencerAttenuationWithGeneration = SilencerAttenuationWithGeneration.Select(a => a = Math.Min(a, 50)).ToArray();
 

@@ -116,7 +116,7 @@ namespace CalcSilence.SilencersModels
             stuffingVolume = 0.000000001 * Height * STS_Gap.N * l_element * STS_Gap.A;
 
             // Rivet estimate, truncated toward zero.
-            rivetsCount = (int)(0.004 * STS_Gap.N * (5 * ((double)l_element + 0.5 * Height) + 3000));
+            rivetsCount = (int)(0.004 * STS_Gap.N * (5 * (l_element + 0.5 * Height) + 3000));
         }
         private void SetCaption()
         {
@@ -171,7 +171,7 @@ namespace CalcSilence.SilencersModels
             sb1.Append(STS_Gap.C);
             // D is shown only when it is not C/2. It is formatted with '.' whatever the culture's
             // decimal separator.
-            if ((double)STS_Gap.D * 2 != (double)STS_Gap.C) { sb1.Append("(" + STS_Gap.D.ToString().Replace(',', '.') + ")"); }
+            if (STS_Gap.D * 2 != STS_Gap.C) { sb1.Append("(" + STS_Gap.D.ToString().Replace(',', '.') + ")"); }
             // Swaps the encoded segment for "A-C[(D)]", giving one extra '-'. If that segment's
             // text also appears elsewhere in the caption, those places are replaced too.
             CaptionPrivate = CaptionPublic.Replace(CaptionPublic.Split('-')[1], sb1.ToString());
@@ -394,7 +394,7 @@ namespace CalcSilence.SilencersModels
                                 sb.Append(a);
                                 sb.Append("-");
                                 sb.Append(decodedPart.Item2);
-                                if ((double)decodedPart.Item3 * 2 != (double)decodedPart.Item2) { sb.Append("(" + decodedPart.Item3.ToString().Replace(',', '.') + ")"); }
+                                if (decodedPart.Item3 * 2 != decodedPart.Item2) { sb.Append("(" + decodedPart.Item3.ToString().Replace(',', '.') + ")"); }
                                 string c = Caption.Replace(Caption.Split('-')[1], sb.ToString());
                                 // The rebuilt private caption must equal the quoted one with its
                                 // code decoded, or the code is rejected.

@@ -61,7 +61,7 @@ namespace CalcSilence.SilencersSelectors
 					Double faceVelocity = 1000000 * this.AirVolumeFlowrate / (b * h);
 					while (l <= sp.L_max)
 					{
-						for (Int32 a = sp.A_min; a <= sp.A_max; a += 50)
+						for (Int32 a = sp.A_min; a <= sp.A_max; a += A_step)
 						{
 							// Integer division gives the most splitters that fit, e.g. b = 500, a
 							// = 100 gives 470 / 130 = 3.
