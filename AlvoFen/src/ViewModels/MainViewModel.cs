@@ -223,56 +223,56 @@ namespace AlvoFen.ViewModels
             try
             {
                 var serializer = new DataContractSerializer(typeof(SilencerProjectSaver));
-                SilencerProjectSaver my;
+                SilencerProjectSaver savedProject;
                 using (Stream stream = File.OpenRead(failas))
                 {
-                    my = (SilencerProjectSaver)serializer.ReadObject(stream);
+                    savedProject = (SilencerProjectSaver)serializer.ReadObject(stream);
                 }
 
                 if (!Settings.Default.slaptas)
                 {
-                    my.MainViewModel.IntegratedSilencerView.IsIntegrated = false;
+                    savedProject.MainViewModel.IntegratedSilencerView.IsIntegrated = false;
                 }
 
-                this.UsageDataView.SelectedFlowDimensionIndex = my.MainViewModel.UsageDataView.SelectedFlowDimensionIndex;
-                this.UsageDataView.AirFlowrate = my.MainViewModel.UsageDataView.AirFlowrate;
-                this.UsageDataView.MaxAllowedPressure = my.MainViewModel.UsageDataView.MaxAllowedPressure;
-                this.UsageDataView.SelectedSilencerSetpointIndex = my.MainViewModel.UsageDataView.SelectedSilencerSetpointIndex;
+                this.UsageDataView.SelectedFlowDimensionIndex = savedProject.MainViewModel.UsageDataView.SelectedFlowDimensionIndex;
+                this.UsageDataView.AirFlowrate = savedProject.MainViewModel.UsageDataView.AirFlowrate;
+                this.UsageDataView.MaxAllowedPressure = savedProject.MainViewModel.UsageDataView.MaxAllowedPressure;
+                this.UsageDataView.SelectedSilencerSetpointIndex = savedProject.MainViewModel.UsageDataView.SelectedSilencerSetpointIndex;
                 for (var i = 0; i < 8; i++)
                 {
-                    this.UsageDataView.LwIn[i] = my.MainViewModel.UsageDataView.LwIn[i];
-                    this.UsageDataView.SuppInput[i] = my.MainViewModel.UsageDataView.SuppInput[i];
+                    this.UsageDataView.LwIn[i] = savedProject.MainViewModel.UsageDataView.LwIn[i];
+                    this.UsageDataView.SuppInput[i] = savedProject.MainViewModel.UsageDataView.SuppInput[i];
                 }
 
-                this.UsageDataView.SuppInputTotalA = my.MainViewModel.UsageDataView.SuppInputTotalA;
-                this.SilencerTypeView.SelectedSilencerTypeIndex = my.MainViewModel.SilencerTypeView.SelectedSilencerTypeIndex;
-                if (my.MainViewModel.SilencerTypeView.SelectedSilencerTypeIndex == 0 && my.MainViewModel.SilencerTypeView.SelectedSilencerModelIndex == 3)
+                this.UsageDataView.SuppInputTotalA = savedProject.MainViewModel.UsageDataView.SuppInputTotalA;
+                this.SilencerTypeView.SelectedSilencerTypeIndex = savedProject.MainViewModel.SilencerTypeView.SelectedSilencerTypeIndex;
+                if (savedProject.MainViewModel.SilencerTypeView.SelectedSilencerTypeIndex == 0 && savedProject.MainViewModel.SilencerTypeView.SelectedSilencerModelIndex == 3)
                     return;
-                this.SilencerTypeView.SelectedSilencerModelIndex = my.MainViewModel.SilencerTypeView.SelectedSilencerModelIndex;
-                this.OptionsSTSView.SelectedCleaningOptionIndex = my.MainViewModel.OptionsSTSView.SelectedCleaningOptionIndex;
-                this.OptionsSTSView.SelectedSplitterMetalIndex = my.MainViewModel.OptionsSTSView.SelectedSplitterMetalIndex;
-                this.OptionsSTSView.SelectedSplitterStuffingIndex = my.MainViewModel.OptionsSTSView.SelectedSplitterStuffingIndex;
-                this.OptionsSTSView.SelectedSplitterCoatingIndex = my.MainViewModel.OptionsSTSView.SelectedSplitterCoatingIndex;
-                if (my.MainViewModel.IntegratedSilencerView.IsIntegrated)
+                this.SilencerTypeView.SelectedSilencerModelIndex = savedProject.MainViewModel.SilencerTypeView.SelectedSilencerModelIndex;
+                this.OptionsSTSView.SelectedCleaningOptionIndex = savedProject.MainViewModel.OptionsSTSView.SelectedCleaningOptionIndex;
+                this.OptionsSTSView.SelectedSplitterMetalIndex = savedProject.MainViewModel.OptionsSTSView.SelectedSplitterMetalIndex;
+                this.OptionsSTSView.SelectedSplitterStuffingIndex = savedProject.MainViewModel.OptionsSTSView.SelectedSplitterStuffingIndex;
+                this.OptionsSTSView.SelectedSplitterCoatingIndex = savedProject.MainViewModel.OptionsSTSView.SelectedSplitterCoatingIndex;
+                if (savedProject.MainViewModel.IntegratedSilencerView.IsIntegrated)
                 {
                     this.IntegratedSilencerView.IsDeserializing = true;
                     this.IntegratedSilencerView.IsIntegrated = true;
-                    this.IntegratedSilencerView.InputPowerLevelsFan1 = my.MainViewModel.IntegratedSilencerView.InputPowerLevelsFan1;
-                    if (my.MainViewModel.IntegratedSilencerView.AcoustPath2)
+                    this.IntegratedSilencerView.InputPowerLevelsFan1 = savedProject.MainViewModel.IntegratedSilencerView.InputPowerLevelsFan1;
+                    if (savedProject.MainViewModel.IntegratedSilencerView.AcoustPath2)
                     {
                         this.IntegratedSilencerView.AcoustPath2 = true;
-                        this.IntegratedSilencerView.InputPowerLevelsFan2 = my.MainViewModel.IntegratedSilencerView.InputPowerLevelsFan2;
-                        foreach (var element in my.MainViewModel.IntegratedSilencerView.AhuElements1)
+                        this.IntegratedSilencerView.InputPowerLevelsFan2 = savedProject.MainViewModel.IntegratedSilencerView.InputPowerLevelsFan2;
+                        foreach (var element in savedProject.MainViewModel.IntegratedSilencerView.AhuElements1)
                         {
                             this.IntegratedSilencerView.AhuElements1.Add(element);
                         }
 
-                        foreach (var element in my.MainViewModel.IntegratedSilencerView.AhuElements2)
+                        foreach (var element in savedProject.MainViewModel.IntegratedSilencerView.AhuElements2)
                         {
                             this.IntegratedSilencerView.AhuElements2.Add(element);
                         }
 
-                        foreach (var element in my.MainViewModel.IntegratedSilencerView.AhuElements3)
+                        foreach (var element in savedProject.MainViewModel.IntegratedSilencerView.AhuElements3)
                         {
                             this.IntegratedSilencerView.AhuElements3.Add(element);
                         }
@@ -281,10 +281,10 @@ namespace AlvoFen.ViewModels
                     this.IntegratedSilencerView.IsDeserializing = false;
                 }
 
-                switch (my.MainViewModel.SilencerTypeView.SelectedSilencerModel)
+                switch (savedProject.MainViewModel.SilencerTypeView.SelectedSilencerModel)
                 {
                     case SilencerModel.AGS:
-                        var sidAGS = (DimensionsAGSViewModel)my.MainViewModel.DimensionsView;
+                        var sidAGS = (DimensionsAGSViewModel)savedProject.MainViewModel.DimensionsView;
                         ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedDiameterIndex = sidAGS.SelectedDiameterIndex;
                         ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedLengthIndex = sidAGS.SelectedLengthIndex;
                         ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedInsulationIndex = sidAGS.SelectedInsulationIndex;
@@ -293,47 +293,47 @@ namespace AlvoFen.ViewModels
                         ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedSilencerInsulation = sidAGS.SelectedSilencerInsulation;
                         break;
                     case SilencerModel.ALGS:
-                        var sidALGS = (DimensionsALGSViewModel)my.MainViewModel.DimensionsView;
+                        var sidALGS = (DimensionsALGSViewModel)savedProject.MainViewModel.DimensionsView;
                         ((DimensionsALGSViewModel)this.DimensionsALGSView).SelectedDiameterIndex = sidALGS.SelectedDiameterIndex;
                         ((DimensionsALGSViewModel)this.DimensionsALGSView).SelectedSilencerConnectionDiameter = sidALGS.SelectedSilencerConnectionDiameter;
                         break;
                     case SilencerModel.ASTS:
-                        var sidASTS = (DimensionsASTSViewModel)my.MainViewModel.DimensionsView;
+                        var sidASTS = (DimensionsASTSViewModel)savedProject.MainViewModel.DimensionsView;
                         ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedDiameterIndex = sidASTS.SelectedDiameterIndex;
                         ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedSilencerConnectionDiameter = sidASTS.SelectedSilencerConnectionDiameter;
                         ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedLengthIndex = sidASTS.SelectedLengthIndex;
                         ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedSilencerLength = sidASTS.SelectedSilencerLength;
                         break;
                     case SilencerModel.AVGS:
-                        var sidAVGS = (DimensionsAVGSViewModel)my.MainViewModel.DimensionsView;
+                        var sidAVGS = (DimensionsAVGSViewModel)savedProject.MainViewModel.DimensionsView;
                         ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedDiameterIndex = sidAVGS.SelectedDiameterIndex;
                         ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedSilencerConnectionDiameter = sidAVGS.SelectedSilencerConnectionDiameter;
                         ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedLengthIndex = sidAVGS.SelectedLengthIndex;
                         ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedSilencerLength = sidAVGS.SelectedSilencerLength;
                         break;
                     case SilencerModel.AVSGS:
-                        var sidAVSGS = (DimensionsAVSGSViewModel)my.MainViewModel.DimensionsView;
+                        var sidAVSGS = (DimensionsAVSGSViewModel)savedProject.MainViewModel.DimensionsView;
                         ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedDiameterIndex = sidAVSGS.SelectedDiameterIndex;
                         ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedSilencerConnectionDiameter = sidAVSGS.SelectedSilencerConnectionDiameter;
                         ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedLengthIndex = sidAVSGS.SelectedLengthIndex;
                         ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedSilencerLength = sidAVSGS.SelectedSilencerLength;
                         break;
                     case SilencerModel.SLHS:
-                        var sidSLHS = (DimensionsSLHSViewModel)my.MainViewModel.DimensionsView;
+                        var sidSLHS = (DimensionsSLHSViewModel)savedProject.MainViewModel.DimensionsView;
                         ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SelectedWidthIndex = sidSLHS.SelectedWidthIndex;
                         ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SilencerWidth = sidSLHS.SilencerWidth;
                         ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SelectedHeightIndex = sidSLHS.SelectedHeightIndex;
                         ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SilencerHeight = sidSLHS.SilencerHeight;
                         break;
                     case SilencerModel.SLVS:
-                        var sidSLVS = (DimensionsSLVSViewModel)my.MainViewModel.DimensionsView;
+                        var sidSLVS = (DimensionsSLVSViewModel)savedProject.MainViewModel.DimensionsView;
                         ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SelectedWidthIndex = sidSLVS.SelectedWidthIndex;
                         ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SilencerWidth = sidSLVS.SilencerWidth;
                         ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SelectedHeightIndex = sidSLVS.SelectedHeightIndex;
                         ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SilencerHeight = sidSLVS.SilencerHeight;
                         break;
                     case SilencerModel.SPS:
-                        var sidSPS = (DimensionsSPSViewModel)my.MainViewModel.DimensionsView;
+                        var sidSPS = (DimensionsSPSViewModel)savedProject.MainViewModel.DimensionsView;
                         ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedWidthIndex = sidSPS.SelectedWidthIndex;
                         ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedSilencerWidth = sidSPS.SelectedSilencerWidth;
                         ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedHeightIndex = sidSPS.SelectedHeightIndex;
@@ -342,7 +342,7 @@ namespace AlvoFen.ViewModels
                         ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedSilencerLength = sidSPS.SelectedSilencerLength;
                         break;
                     case SilencerModel.STS:
-                        var sidSTS = (DimensionsSTSViewModel)my.MainViewModel.DimensionsView;
+                        var sidSTS = (DimensionsSTSViewModel)savedProject.MainViewModel.DimensionsView;
                         ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedWidthIndex = sidSTS.SelectedWidthIndex;
                         ((DimensionsSTSViewModel)this.DimensionsSTSView).SilencerWidth = sidSTS.SilencerWidth;
                         ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedHeightIndex = sidSTS.SelectedHeightIndex;
@@ -1369,34 +1369,34 @@ namespace AlvoFen.ViewModels
                         ? (this.OptionsSTSView.SelectedCleaningOptionIndex == 0 ? 500 : 700)
                         : ((DimensionsSTSViewModel)this.DimensionsView).SilencerLength;
 
-                    int stringInternalWidth, stringInternaHeight, stringsCount;
+                    int elementWidthMin, elementWidthMax, elementsCountMin;
                     // Element width mode 0 passes 100 and 200 as the pair. Otherwise the selected
                     // element width is passed for both.
                     if ((int)((DimensionsSTSViewModel)this.DimensionsView).SelectedElementWidth.Mode == 0)
                     {
-                        stringInternalWidth = 100;
-                        stringInternaHeight = 200;
+                        elementWidthMin = 100;
+                        elementWidthMax = 200;
                     }
                     else
                     {
-                        stringInternalWidth = ((DimensionsSTSViewModel)this.DimensionsView).SelectedSuppressElementWidth;
-                        stringInternaHeight = ((DimensionsSTSViewModel)this.DimensionsView).SelectedSuppressElementWidth;
+                        elementWidthMin = ((DimensionsSTSViewModel)this.DimensionsView).SelectedSuppressElementWidth;
+                        elementWidthMax = ((DimensionsSTSViewModel)this.DimensionsView).SelectedSuppressElementWidth;
                     }
 
                     // Count mode 0 passes 1 and 0. Otherwise the chosen count is passed for both.
                     if ((int)((DimensionsSTSViewModel)this.DimensionsView).SelectedElementsCount.Mode == 0)
                     {
-                        stringsCount = 1;
+                        elementsCountMin = 1;
                         connectionDiameter = 0;
                     }
                     else
                     {
-                        stringsCount = ((DimensionsSTSViewModel)this.DimensionsView).SuppressElementsCount;
+                        elementsCountMin = ((DimensionsSTSViewModel)this.DimensionsView).SuppressElementsCount;
                         connectionDiameter = ((DimensionsSTSViewModel)this.DimensionsView).SuppressElementsCount;
                     }
 
                     parameters = new ParametersSTS(baseDiameter, width, baseHeight, height, baseLength, length,
-                                                   stringInternalWidth, stringInternaHeight, stringsCount, connectionDiameter,
+                                                   elementWidthMin, elementWidthMax, elementsCountMin, connectionDiameter,
                                                    this.OptionsSTSView.SelectedCleaningOptionIndex == 1,
                                                    (CasingMaterial)this.OptionsSTSView.SelectedSplitterMetalIndex,
                                                    (SuppElementMaterial)this.OptionsSTSView.SelectedSplitterStuffingIndex,
