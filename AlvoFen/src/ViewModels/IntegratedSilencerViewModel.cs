@@ -117,7 +117,7 @@ namespace AlvoFen.ViewModels
             }
             else
             {
-                // Non-regular models cannot be integrated, so the option is disabled and any
+                // Models other than STS cannot be integrated, so the option is disabled and any
                 // integrated state is cleared.
                 IntegratedOptionEnabled = false;
                 IsIntegrated = false;

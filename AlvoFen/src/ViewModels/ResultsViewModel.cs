@@ -343,7 +343,7 @@ namespace AlvoFen.ViewModels
             // Price needs a non-zero price on some silencer, and either local mode or a registered
             // user.
             IsPriceVisible = (MainViewModel.IsLocal || MainViewModel.IsRegistered) && SilencersList.Any(s => s.Price != 0);
-            // Requires an ST silencer in the list, and both DontCodeStsSilencers and IsLocal.
+            // Requires an STS silencer in the list, and both DontCodeStsSilencers and IsLocal.
             IsPublicNameVisible = SilencersList.Any(s => s.SilencerModel == SilencerModel.STS) && MainViewModel.DontCodeStsSilencers && MainViewModel.IsLocal;
             // True when any silencer in the list is rectangular, even if others are not.
             IsRectangle = SilencersList.Any(s => s.SilencerType == SilencerType.Rectangular);

@@ -66,7 +66,7 @@ namespace AlvoFen.ViewModels
             // in Downloader.
             if (NetworkInterface.GetIsNetworkAvailable())
             {
-                // AddExtension with DefaultExt turns "3DM_SLH" into "3DM_SLH.zip".
+                // AddExtension with DefaultExt turns "3DM_SLHS" into "3DM_SLHS.zip".
                 SaveFileDialog dialog = new SaveFileDialog
                 {
                     AddExtension = true,
@@ -80,7 +80,7 @@ namespace AlvoFen.ViewModels
                 { 
                     // Not awaited, so RevitDownload returns at once and failures are caught inside
                     // Downloader. The json names both files, e.g.
-                    // {"1":"3DM_SLH.rfa","2":"3DM_SLH.txt"}.
+                    // {"1":"3DM_SLHS.rfa","2":"3DM_SLHS.txt"}.
                     Downloader(dialog.FileName, json, "3D", "test.zip");
                 }
             }
@@ -151,7 +151,7 @@ namespace AlvoFen.ViewModels
             // Stores the model, not the type, for the file name. Until the first event it is null
             // and the name is just "3DM_".
             SilencerType = message.SilencerModel.ToString();
-            // Circ silencers have no 3D download; every other type enables it.
+            // RectangularRound silencers have no 3D download; every other type enables it.
             if (message.SilencerType == CalcSilence.Enums.SilencerType.RectangularRound)
             {
                 RevitDownloadOptionEnabled = false;

@@ -64,7 +64,7 @@ namespace AlvoFen.ViewModels
             { 
                 // Order matters: the model list is replaced first, then index 0 selects and
                 // publishes its first model, then the type label updates. With no equality check,
-                // setting the same type again still resets the model. An index outside Rect, Circ
+                // setting the same type again still resets the model. An index outside Rectangular, RectangularRound
                 // and Round keeps the previous models and type label.
                 selectedSilencerTypeIndex = value;
                 NotifyOfPropertyChange(() => SelectedSilencerTypeIndex);
@@ -209,7 +209,7 @@ namespace AlvoFen.ViewModels
             switch (SelectedSilencerTypeIndex)
             {
                 case (int)SilencerType.Rectangular: SilencerTypeLabel = MainViewModel.dict["RectangularLabel"].ToString(); break;
-                // Circ and Round share the CircularLabel text.
+                // RectangularRound and Round share the CircularLabel text.
                 case (int)SilencerType.RectangularRound: SilencerTypeLabel = MainViewModel.dict["CircularLabel"].ToString(); break;
                 case (int)SilencerType.Round: SilencerTypeLabel = MainViewModel.dict["CircularLabel"].ToString(); break;
             }
