@@ -41,7 +41,7 @@ namespace AlvoFen.ViewModels
         private readonly IEventAggregator events;
 
         // Selected silencer model name
-        private string SilencerType;
+        private string silencerModelName;
 
         [ImportingConstructor]
         public RevitViewModel(IEventAggregator events)
@@ -57,7 +57,7 @@ namespace AlvoFen.ViewModels
             if (!RevitDownloadOptionEnabled) return;
 
             // Default file name
-            string save_file_name = "3DM_" + SilencerType;
+            string save_file_name = "3DM_" + silencerModelName;
 
             // JSON as a string
             string json = "{\"1\":\"" + save_file_name + ".rfa\",\"2\":\"" + save_file_name + ".txt\"}";
@@ -150,7 +150,7 @@ namespace AlvoFen.ViewModels
         {
             // Stores the model, not the type, for the file name. Until the first event it is null
             // and the name is just "3DM_".
-            SilencerType = message.SilencerModel.ToString();
+            silencerModelName = message.SilencerModel.ToString();
             // RectangularRound silencers have no 3D download; every other type enables it.
             if (message.SilencerType == CalcSilence.Enums.SilencerType.RectangularRound)
             {
