@@ -16,7 +16,7 @@ namespace AlvoFen.HelperClasses
     /// </summary>
     public class HeaderedFlowDocumentPaginator : DocumentPaginator
     {
-        private readonly DocumentPaginator _flowDocumentpaginator;
+        private readonly DocumentPaginator _flowDocumentPaginator;
 
         /// <summary>
         /// Initializes a new instance of the
@@ -25,7 +25,7 @@ namespace AlvoFen.HelperClasses
         /// <param name="document">The document.</param>
         public HeaderedFlowDocumentPaginator(FlowDocument document)
         {
-            this._flowDocumentpaginator =
+            this._flowDocumentPaginator =
             ((IDocumentPaginatorSource)document).DocumentPaginator;
         }
 
@@ -45,7 +45,7 @@ namespace AlvoFen.HelperClasses
         {
             get
             {
-                return _flowDocumentpaginator.IsPageCountValid;
+                return _flowDocumentPaginator.IsPageCountValid;
             }
         }
 
@@ -58,7 +58,7 @@ namespace AlvoFen.HelperClasses
         /// </returns>
         override public int PageCount
         {
-            get { return _flowDocumentpaginator.PageCount; }
+            get { return _flowDocumentPaginator.PageCount; }
         }
 
         /// <summary>
@@ -72,11 +72,11 @@ namespace AlvoFen.HelperClasses
         {
             get
             {
-                return _flowDocumentpaginator.PageSize;
+                return _flowDocumentPaginator.PageSize;
             }
             set
             {
-                _flowDocumentpaginator.PageSize = value;
+                _flowDocumentPaginator.PageSize = value;
             }
         }
 
@@ -89,7 +89,7 @@ namespace AlvoFen.HelperClasses
         /// </returns>
         override public IDocumentPaginatorSource Source
         {
-            get { return _flowDocumentpaginator.Source; }
+            get { return _flowDocumentPaginator.Source; }
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace AlvoFen.HelperClasses
         override public DocumentPage GetPage(int pageNumber)
         {
             // Inner page first; the header and footer are laid out from its size.
-            DocumentPage documentPage = _flowDocumentpaginator.GetPage(pageNumber);
+            DocumentPage documentPage = _flowDocumentPaginator.GetPage(pageNumber);
             ContainerVisual newPage = new ContainerVisual();
 
             // header on each page

@@ -33,7 +33,7 @@ namespace AlvoFen.ViewModels
         private double? suppInputTotalA;
         private double? minTotalSuppression;
         private double? maxTotalLwA;
-        private List<string> silencerSetPoint;
+        private List<string> silencerSetpoint;
         private string selectedSilencerSetpoint;
         private int selectedSilencerSetpointIndex;
         private int selectedFlowDimensionIndex;
@@ -259,11 +259,11 @@ namespace AlvoFen.ViewModels
         {
             get
             {
-                return silencerSetPoint;
+                return silencerSetpoint;
             }
             set
             {
-                silencerSetPoint = value;
+                silencerSetpoint = value;
                 NotifyOfPropertyChange(() => SilencerSetpoint);
             }
         }
