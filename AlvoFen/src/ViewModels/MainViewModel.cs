@@ -768,8 +768,7 @@ namespace AlvoFen.ViewModels
             get
             {
                 // The version is read from the file of the executing assembly on every get.
-                var version = System.Reflection.Assembly.GetExecutingAssembly();
-                return FileVersionInfo.GetVersionInfo(version.Location).ProductVersion;
+                return FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location).ProductVersion;
             }
         }
 
