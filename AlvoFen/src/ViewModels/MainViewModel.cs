@@ -284,77 +284,77 @@ namespace AlvoFen.ViewModels
                 switch (savedProject.MainViewModel.SilencerTypeView.SelectedSilencerModel)
                 {
                     case SilencerModel.AGS:
-                        var sidAGS = (DimensionsAGSViewModel)savedProject.MainViewModel.DimensionsView;
-                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedDiameterIndex = sidAGS.SelectedDiameterIndex;
-                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedLengthIndex = sidAGS.SelectedLengthIndex;
-                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedInsulationIndex = sidAGS.SelectedInsulationIndex;
-                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedSilencerConnectionDiameter = sidAGS.SelectedSilencerConnectionDiameter;
-                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedSilencerLength = sidAGS.SelectedSilencerLength;
-                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedSilencerInsulation = sidAGS.SelectedSilencerInsulation;
+                        var savedAGS = (DimensionsAGSViewModel)savedProject.MainViewModel.DimensionsView;
+                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedDiameterIndex = savedAGS.SelectedDiameterIndex;
+                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedLengthIndex = savedAGS.SelectedLengthIndex;
+                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedInsulationIndex = savedAGS.SelectedInsulationIndex;
+                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedSilencerConnectionDiameter = savedAGS.SelectedSilencerConnectionDiameter;
+                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedSilencerLength = savedAGS.SelectedSilencerLength;
+                        ((DimensionsAGSViewModel)this.DimensionsAGSView).SelectedSilencerInsulation = savedAGS.SelectedSilencerInsulation;
                         break;
                     case SilencerModel.ALGS:
-                        var sidALGS = (DimensionsALGSViewModel)savedProject.MainViewModel.DimensionsView;
-                        ((DimensionsALGSViewModel)this.DimensionsALGSView).SelectedDiameterIndex = sidALGS.SelectedDiameterIndex;
-                        ((DimensionsALGSViewModel)this.DimensionsALGSView).SelectedSilencerConnectionDiameter = sidALGS.SelectedSilencerConnectionDiameter;
+                        var savedALGS = (DimensionsALGSViewModel)savedProject.MainViewModel.DimensionsView;
+                        ((DimensionsALGSViewModel)this.DimensionsALGSView).SelectedDiameterIndex = savedALGS.SelectedDiameterIndex;
+                        ((DimensionsALGSViewModel)this.DimensionsALGSView).SelectedSilencerConnectionDiameter = savedALGS.SelectedSilencerConnectionDiameter;
                         break;
                     case SilencerModel.ASTS:
-                        var sidASTS = (DimensionsASTSViewModel)savedProject.MainViewModel.DimensionsView;
-                        ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedDiameterIndex = sidASTS.SelectedDiameterIndex;
-                        ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedSilencerConnectionDiameter = sidASTS.SelectedSilencerConnectionDiameter;
-                        ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedLengthIndex = sidASTS.SelectedLengthIndex;
-                        ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedSilencerLength = sidASTS.SelectedSilencerLength;
+                        var savedASTS = (DimensionsASTSViewModel)savedProject.MainViewModel.DimensionsView;
+                        ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedDiameterIndex = savedASTS.SelectedDiameterIndex;
+                        ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedSilencerConnectionDiameter = savedASTS.SelectedSilencerConnectionDiameter;
+                        ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedLengthIndex = savedASTS.SelectedLengthIndex;
+                        ((DimensionsASTSViewModel)this.DimensionsASTSView).SelectedSilencerLength = savedASTS.SelectedSilencerLength;
                         break;
                     case SilencerModel.AVGS:
-                        var sidAVGS = (DimensionsAVGSViewModel)savedProject.MainViewModel.DimensionsView;
-                        ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedDiameterIndex = sidAVGS.SelectedDiameterIndex;
-                        ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedSilencerConnectionDiameter = sidAVGS.SelectedSilencerConnectionDiameter;
-                        ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedLengthIndex = sidAVGS.SelectedLengthIndex;
-                        ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedSilencerLength = sidAVGS.SelectedSilencerLength;
+                        var savedAVGS = (DimensionsAVGSViewModel)savedProject.MainViewModel.DimensionsView;
+                        ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedDiameterIndex = savedAVGS.SelectedDiameterIndex;
+                        ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedSilencerConnectionDiameter = savedAVGS.SelectedSilencerConnectionDiameter;
+                        ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedLengthIndex = savedAVGS.SelectedLengthIndex;
+                        ((DimensionsAVGSViewModel)this.DimensionsAVGSView).SelectedSilencerLength = savedAVGS.SelectedSilencerLength;
                         break;
                     case SilencerModel.AVSGS:
-                        var sidAVSGS = (DimensionsAVSGSViewModel)savedProject.MainViewModel.DimensionsView;
-                        ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedDiameterIndex = sidAVSGS.SelectedDiameterIndex;
-                        ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedSilencerConnectionDiameter = sidAVSGS.SelectedSilencerConnectionDiameter;
-                        ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedLengthIndex = sidAVSGS.SelectedLengthIndex;
-                        ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedSilencerLength = sidAVSGS.SelectedSilencerLength;
+                        var savedAVSGS = (DimensionsAVSGSViewModel)savedProject.MainViewModel.DimensionsView;
+                        ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedDiameterIndex = savedAVSGS.SelectedDiameterIndex;
+                        ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedSilencerConnectionDiameter = savedAVSGS.SelectedSilencerConnectionDiameter;
+                        ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedLengthIndex = savedAVSGS.SelectedLengthIndex;
+                        ((DimensionsAVSGSViewModel)this.DimensionsAVSGSView).SelectedSilencerLength = savedAVSGS.SelectedSilencerLength;
                         break;
                     case SilencerModel.SLHS:
-                        var sidSLHS = (DimensionsSLHSViewModel)savedProject.MainViewModel.DimensionsView;
-                        ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SelectedWidthIndex = sidSLHS.SelectedWidthIndex;
-                        ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SilencerWidth = sidSLHS.SilencerWidth;
-                        ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SelectedHeightIndex = sidSLHS.SelectedHeightIndex;
-                        ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SilencerHeight = sidSLHS.SilencerHeight;
+                        var savedSLHS = (DimensionsSLHSViewModel)savedProject.MainViewModel.DimensionsView;
+                        ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SelectedWidthIndex = savedSLHS.SelectedWidthIndex;
+                        ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SilencerWidth = savedSLHS.SilencerWidth;
+                        ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SelectedHeightIndex = savedSLHS.SelectedHeightIndex;
+                        ((DimensionsSLHSViewModel)this.DimensionsSLHSView).SilencerHeight = savedSLHS.SilencerHeight;
                         break;
                     case SilencerModel.SLVS:
-                        var sidSLVS = (DimensionsSLVSViewModel)savedProject.MainViewModel.DimensionsView;
-                        ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SelectedWidthIndex = sidSLVS.SelectedWidthIndex;
-                        ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SilencerWidth = sidSLVS.SilencerWidth;
-                        ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SelectedHeightIndex = sidSLVS.SelectedHeightIndex;
-                        ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SilencerHeight = sidSLVS.SilencerHeight;
+                        var savedSLVS = (DimensionsSLVSViewModel)savedProject.MainViewModel.DimensionsView;
+                        ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SelectedWidthIndex = savedSLVS.SelectedWidthIndex;
+                        ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SilencerWidth = savedSLVS.SilencerWidth;
+                        ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SelectedHeightIndex = savedSLVS.SelectedHeightIndex;
+                        ((DimensionsSLVSViewModel)this.DimensionsSLVSView).SilencerHeight = savedSLVS.SilencerHeight;
                         break;
                     case SilencerModel.SPS:
-                        var sidSPS = (DimensionsSPSViewModel)savedProject.MainViewModel.DimensionsView;
-                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedWidthIndex = sidSPS.SelectedWidthIndex;
-                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedSilencerWidth = sidSPS.SelectedSilencerWidth;
-                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedHeightIndex = sidSPS.SelectedHeightIndex;
-                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedSilencerHeight = sidSPS.SelectedSilencerHeight;
-                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedLengthIndex = sidSPS.SelectedLengthIndex;
-                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedSilencerLength = sidSPS.SelectedSilencerLength;
+                        var savedSPS = (DimensionsSPSViewModel)savedProject.MainViewModel.DimensionsView;
+                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedWidthIndex = savedSPS.SelectedWidthIndex;
+                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedSilencerWidth = savedSPS.SelectedSilencerWidth;
+                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedHeightIndex = savedSPS.SelectedHeightIndex;
+                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedSilencerHeight = savedSPS.SelectedSilencerHeight;
+                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedLengthIndex = savedSPS.SelectedLengthIndex;
+                        ((DimensionsSPSViewModel)this.DimensionsSPSView).SelectedSilencerLength = savedSPS.SelectedSilencerLength;
                         break;
                     case SilencerModel.STS:
-                        var sidSTS = (DimensionsSTSViewModel)savedProject.MainViewModel.DimensionsView;
-                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedWidthIndex = sidSTS.SelectedWidthIndex;
-                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SilencerWidth = sidSTS.SilencerWidth;
-                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedHeightIndex = sidSTS.SelectedHeightIndex;
-                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SilencerHeight = sidSTS.SilencerHeight;
-                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedLengthIndex = sidSTS.SelectedLengthIndex;
-                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SilencerLength = sidSTS.SilencerLength;
+                        var savedSTS = (DimensionsSTSViewModel)savedProject.MainViewModel.DimensionsView;
+                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedWidthIndex = savedSTS.SelectedWidthIndex;
+                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SilencerWidth = savedSTS.SilencerWidth;
+                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedHeightIndex = savedSTS.SelectedHeightIndex;
+                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SilencerHeight = savedSTS.SilencerHeight;
+                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedLengthIndex = savedSTS.SelectedLengthIndex;
+                        ((DimensionsSTSViewModel)this.DimensionsSTSView).SilencerLength = savedSTS.SilencerLength;
                         if (IsLocal)
                         {
-                            ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedElementWidthIndex = sidSTS.SelectedElementWidthIndex;
-                            ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedSuppressElementWidth = sidSTS.SelectedSuppressElementWidth;
-                            ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedElementsCount = sidSTS.SelectedElementsCount;
-                            ((DimensionsSTSViewModel)this.DimensionsSTSView).SuppressElementsCount = sidSTS.SuppressElementsCount;
+                            ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedElementWidthIndex = savedSTS.SelectedElementWidthIndex;
+                            ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedSuppressElementWidth = savedSTS.SelectedSuppressElementWidth;
+                            ((DimensionsSTSViewModel)this.DimensionsSTSView).SelectedElementsCount = savedSTS.SelectedElementsCount;
+                            ((DimensionsSTSViewModel)this.DimensionsSTSView).SuppressElementsCount = savedSTS.SuppressElementsCount;
                         }
                         else
                         {
