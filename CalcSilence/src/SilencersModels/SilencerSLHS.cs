@@ -691,7 +691,7 @@ namespace CalcSilence.SilencersModels
                 return;
             }
 
-            using (System.IO.StreamWriter sr = new System.IO.StreamWriter("SLHS_weights.txt"))
+            using (System.IO.StreamWriter sw = new System.IO.StreamWriter("SLHS_weights.txt"))
             {
                 using (SQLiteConnection con = new SQLiteConnection("Data Source=" + PathToFenrarixSilenceDb))
                 {
@@ -715,7 +715,7 @@ namespace CalcSilence.SilencersModels
                                 ParametersSLHS pa = new ParametersSLHS(b, b, h, h, a, a, n, n, CasingMaterial.ZinkBody, SuppElementMaterial.RockWool);
                                 Silencer s = new SilencersSelectors.SilencerSelectorSLHS(1, new double[] { 50, 50, 50, 50, 50, 50, 50, 50 }, 50).GetFixedSilencer(pa);
 
-                                sr.Write(s.CaptionPublic + "\t" + s.Mass + "\n");
+                                sw.Write(s.CaptionPublic + "\t" + s.Mass + "\n");
                             }
                         }
                     }
