@@ -368,8 +368,8 @@ namespace CalcSilence.SilencersModels
                                 int.TryParse(words[4], out int h);
                                 if (!Integrated && !Cleanable) { if (h < 500 || h > 2500) return 0; }
                                 if (Integrated) { if (h < 500 || h > 2500) return 0; }
-                                // Cleanable units allow heights of 700..2700; other units allow
-                                // 500..2700.
+                                // Cleanable units allow lengths of 700..2700; other units allow
+                                // 500..2500.
                                 if (Cleanable) { if (h < 700 || h > 2700) return 0; }
 
                                 if (!(lastWord.Split(' ')[0] == "S" || lastWord.Split(' ')[0] == "DS" || lastWord.Split(' ')[0] == "W")) return 0;
