@@ -239,7 +239,7 @@ namespace CalcSilence.SilencersModels
                 int.TryParse(splittedCaption[1], out a);
 
                 // Only A values of 100, 150 and 200 are priced. The same value is also passed as
-                // the second gap size to ParametersSLHS.
+                // both A bounds to ParametersSLHS.
                 switch (a)
                 {
                     case 100:
